@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Buffs
+{
+    public class BuffNull : IBuffData
+    {
+
+    }
+}

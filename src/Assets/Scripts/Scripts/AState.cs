@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public enum AState
+{
+    Empty = -1,
+    Idle = 0,
+    LowBack = 3,
+    Walk = 5,
+    Run = 10,
+    DaZuo = 15,
+    BackSing = 20,
+    Sing = 30,
+    PickUp = 35,
+    Cast = 40,
+    HitPoint = 45,
+    Hit = 50,
+    Weak = 55,
+    Roll = 60,
+    WindMill = 65,
+    XP = 70,
+    Sleep = 75,
+    Charm = 77,
+    Stun = 80,
+    HitDown = 85,
+    HitFly = 90,
+    ZhuaTou = 92,
+    LockFrame = 95,
+    Jump = 97,
+    Die = 100,
+    Fall = 105,
+    Born = 110,
+}

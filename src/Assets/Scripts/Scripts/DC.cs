@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum DC
+{
+    InValid = -1,
+    Easy,
+    Normal,
+    Hard,
+    Inferno,
+    Count,
+}

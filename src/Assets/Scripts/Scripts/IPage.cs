@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IPage
+{
+    void Hide();
+    void Show();
+}

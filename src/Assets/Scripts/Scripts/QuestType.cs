@@ -1,0 +1,5 @@
+public enum QuestType
+{
+    主线 = 0,
+    支线 = 1
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface SlotView : IView
+{
+    void OnSlotClick(ItemData data);
+}

@@ -1,0 +1,8 @@
+public enum TarType
+{
+    none = 0,
+    attacking,
+    smart,
+
+    resume,
+}

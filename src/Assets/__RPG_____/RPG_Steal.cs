@@ -1,0 +1,50 @@
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions
+{
+	[ActionCategory("0RPG_New")]
+	[Tooltip("执行偷窃.")]
+	public class RPG_Steal : FsmStateAction
+	{
+		[Tooltip("执行者")]
+		[RequiredField]
+		public FsmOwnerDefault gameObject;
+
+		[Tooltip("目标对象")]
+		[RequiredField]
+		public FsmGameObject targetObject;
+
+		public FsmEvent succEvent;
+		public FsmEvent failEvent; 
+
+		public RPG_Steal()
+		{
+			targetObject = new FsmGameObject {UseVariable = true};
+		}
+		public override void OnEnter()
+		{
+			var theft = Fsm.GetOwnerDefaultTarget(gameObject);
+			if (theft)
+			{
+				var actor = theft.GetComponent<Actor>();
+				var monster = targetObject.Value.GetComponent<Monster>();
+				
+				if (actor && monster)
+				{
+					if (monster.data.OnSteal(actor, monster))
+					{
+						Fsm.Event(succEvent);
+					}
+					else
+					{
+						Fsm.Event(failEvent);
+					}
+				}
+			}
+
+			Finish();
+		}
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// APC
+/// </summary>
+public class Apc : Monster
+{
+}

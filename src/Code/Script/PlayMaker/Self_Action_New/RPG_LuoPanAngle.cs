@@ -1,0 +1,28 @@
+using UnityEngine;
+using ActionSP;
+
+
+namespace HutongGames.PlayMaker.Actions
+{
+    [ActionCategory("0RPG_New")]
+    [Tooltip("设置罗盘偏移角.")]
+    public class RPG_LuoPanAngle : FsmStateAction
+    {
+        [Tooltip("对齐到的目标.")]
+        [RequiredField]
+        public FsmFloat angle;
+
+        public RPG_LuoPanAngle()
+        {
+            FsmFloat angle = new FsmFloat();
+            this.angle = angle; angle.UseVariable = true;
+        }
+
+        public override void OnEnter()
+        {
+            ResMgr.angleLuoPan = angle.Value;
+
+            this.Finish();
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using ActionSP;
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions
+{
+    [ActionCategory("0RPG_New")]
+    [Tooltip("设置材质的属性.")]
+    public class RPG_MatAttr : FsmStateAction
+    {
+        [Tooltip("执行者.")]
+        [RequiredField]
+        [CheckForComponent(typeof(Renderer))]
+        public FsmOwnerDefault gameObject;
+
+        [Tooltip("执行者.")]
+        [RequiredField]
+        public FsmString varName;
+
+        public FsmVar varValue;
+
+        private Renderer _rt;
+
+        public FsmBool everyFrame = true;
+
+        public RPG_MatAttr()
+        {
+
+        }
+
+        public override void OnEnter()
+        {
+            var obj = Fsm.GetOwnerDefaultTarget(gameObject);
+            if (obj)
+            {
+                _rt = obj.GetComponent<Renderer>();
+
+                SetValue();
+            }
+
+            if (!everyFrame.Value)
+            {
+                Finish();
+            }
+        }
+
+        public override void OnUpdate()
+        {
+            if (!_rt)
+            {
+                Finish();
+                return;
+            }
+
+            SetValue();
+        }
+
+        private void SetValue()
+        {
+            varValue.UpdateValue();
+            if(varValue.RealType == typeof(Color))
+            {
+                _rt.material.SetColor(varName.Value, varValue.colorValue);
+            }
+        }
+    }
+}

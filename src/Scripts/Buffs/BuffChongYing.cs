@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+
+namespace Buffs 
+{
+	/// <summary>
+	/// 充盈
+	/// </summary> 
+	public class BuffChongYing : IBuffData {
+		[Header("充盈：自身存在下列Buff时，每次普攻回复x点剑意")]
+		public IBuffData[] m_MyBuff;//触发所需buff
+		public int m_ResumeSP;//每次回复的剑意
+		public override void OnEntry(Actor a,BufferBase.BuffRTData rtd )
+		{
+			base.OnEntry (a, rtd);
+			(a as Player).funOnFirstHit=Delegate.Combine((a as Player).funOnFirstHit, new Action<IActor,IActor,SkillNode>(OnFirstHit)) as Action<IActor, IActor, SkillNode>;
+		}
+		public override void OnLeave(Actor a,BufferBase.BuffRTData rtd )
+		{
+			base.OnLeave (a, rtd);
+			(a as Player).funOnFirstHit=Delegate.Remove((a as Player).funOnFirstHit, new Action<IActor,IActor,SkillNode>(OnFirstHit)) as Action<IActor, IActor, SkillNode>;
+		}
+		
+		private void OnFirstHit(IActor a, IActor other, SkillNode sk){
+			Player smy = a as Player;
+			if(sk.m_SlotType == SkillNode.SlotType.Normal && CheckConditions(a as Actor) && !(smy.m_JYTalent.m_bWanRen || smy.m_JYTalent.m_bJiRen)){
+				smy.m_JYTalent.AddSP (m_ResumeSP);
+			}
+		}
+		
+		private bool CheckConditions(Actor me){
+			foreach(IBuffData bf in m_MyBuff){
+				if(!me.m_Buffer.ContainBuffer(bf)){
+					return false;
+				}
+			}
+			return true;
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityEngine.UI;
+using PMF;
+
+public class UIF_Map : EscCloseBase
+{
+    Image _map;
+    Image _myPos;
+    UIF_Fade _fade;
+
+    void Awake()
+    {
+        _map = transform.Find("MapSprite").GetComponent<Image>();
+        _myPos = transform.Find("MyPos").GetComponent<Image>();
+        _fade = gameObject.AddComponent<UIF_Fade>();
+    }
+
+    protected override void OnShow()
+    {
+        var mCfg = GameObject.Find("DbgRoot").GetComponentInChildren<MapCfg>();
+
+        if (mCfg)
+        {
+            InitByMap(mCfg);
+            base.OnShow();
+            gameObject.SetActive(true);
+            _fade.FadeIn(Const.WhiteHya, 0.24f);
+        }
+    }
+
+    protected override void OnClose()
+    {
+        RestoreEnv();
+        _fade.FadeOut(Color.white, 0.24f, ()=> { gameObject.SetActive(false); });
+    }
+
+    void InitByMap(MapCfg mCfg)
+    {
+        _map.sprite = mCfg.m_Sprite;
+        _myPos.rectTransform.localPosition = new Vector3(-24f, 151f);
+    }
+
+    Vector3 World2Map(Vector3 v)
+    {
+        float ratio = 1.1111112f;
+
+        return Vector3.zero;
+    }
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions
+{
+    [ActionCategory("0RPG_New")]
+    [Tooltip("获取Actor参数.")]
+    public class RPG_GetActorParam : FsmStateAction
+    {
+        [RequiredField]
+        [CheckForComponent(typeof(Actor))]
+        [Tooltip("执行者.")]
+        public FsmOwnerDefault gameObject;
+
+        [ActionSection("输入")]
+        [Tooltip("参数类型.")]
+        public ActorParamBase.Type m_Type;
+        [Tooltip("输入参数.")]
+        public FsmObject m_InParam;
+
+        [ActionSection("输出")]
+        [Tooltip("获取的值.")]
+        public FsmFloat store;
+        public FsmInt intStore;
+
+        private Actor _actor;
+
+        public RPG_GetActorParam()
+        {
+            FsmObject fsmObj = new FsmObject();
+            fsmObj.UseVariable = true;
+            m_InParam = fsmObj;
+
+            FsmFloat f = new FsmFloat();
+            f.UseVariable = true;
+            store = f;
+
+            FsmInt fint = new FsmInt();
+            fint.UseVariable = true;
+            intStore = fint;
+        }
+
+        public override void OnEnter()
+        {
+            GameObject ower = Fsm.GetOwnerDefaultTarget(gameObject);
+            if (ower)
+            {
+                Actor actor = ower.GetComponent<Actor>();
+                store.Value = ActorParamBase.GetParam(m_Type, actor, m_InParam);
+                intStore.Value = (int)ActorParamBase.GetParam(m_Type, actor, m_InParam);
+            }
+            Finish();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace UnityStandardAssets.ImageEffects
+{
+    public enum BloomScreenBlendMode {
+        Screen = 0,
+        Add = 1,
+    }
+}
