@@ -13,7 +13,7 @@ using Cinemachine;
 using UnityEngine.AI;
 
 //对业务无关的基础功能函数类
-public class BaseFun
+public static class BaseFun
 {
     //自动游戏判定，对任意两次摇摆晃动判定ok, 单倍速 2.8秒判定, 双倍速 1.5秒判定
     private const int LoopLen = 24;
@@ -72,7 +72,7 @@ public class BaseFun
         }
     }
 
-    public static void DestroyAllChild(Transform tr, bool imm = false, List<Transform> exclude = null)
+    public static void DestroyAllChild(this Transform tr, bool imm = false, List<Transform> exclude = null)
     {
         if (null == tr)
             return;
@@ -110,13 +110,13 @@ public class BaseFun
     }
 
     //按名字查找
-    public static Transform GetBP(Transform parent, string name, bool nofindSetParent = true)
+    public static Transform GetBP(this Transform parent, string name, bool nofindSetParent = true)
     {
         Transform bp = FindChild(parent, name);
         return (bool)bp ? bp : (nofindSetParent ? parent : null);
     }
 
-    public static Transform GetBP(Transform parent, BindPoint bp, bool nofindSetParent = true)
+    public static Transform GetBP(this Transform parent, BindPoint bp, bool nofindSetParent = true)
     {
         if (bp == BindPoint.BP_Pos)
         {
@@ -478,7 +478,7 @@ public class BaseFun
         return space + a;
     }
 
-    public static string GetColorHp(Role p)
+    public static string GetColorHp(this Role p)
     {
         float rate = p.m_CurAttr.curHp / (float)p.m_CurAttr.maxHp;
         string c1 = rate > 0.1f ? "white" : RichColor(RC_Type.生命血量低的红色);
@@ -745,7 +745,7 @@ public class BaseFun
     }
 
     //只要是类游戏对象，会有消声器就要用这个，job是3d的
-    public static AudioSource PlayClipAtPoint(AudioClip clip, Vector3 position, AudioMixerGroup amg, float volume = 1f, float spatialBlend = 1f)
+    public static AudioSource PlayClipAtPoint(this AudioClip clip, Vector3 position, AudioMixerGroup amg, float volume = 1f, float spatialBlend = 1f)
     {
         GameObject gameObject = new GameObject("One shot audio");
         gameObject.transform.position = position;
@@ -1217,5 +1217,19 @@ public class BaseFun
             default:
                 return num;
         }
+    }
+
+    //碰撞体半径(角色控制器或碰撞体,世界尺度)
+    public static float GetColliderRadius(GameObject go)
+    {
+        CharacterController cc = go.GetComponent<CharacterController>();
+        if (cc)
+            return cc.radius * go.transform.lossyScale.x;
+
+        Collider col = go.GetComponent<Collider>();
+        if (col)
+            return Mathf.Max(col.bounds.extents.x, col.bounds.extents.z);
+
+        return 0f;
     }
 }

@@ -427,7 +427,7 @@ public class Foster
         {
             float realValue = Mathf.Min(leftMax, v);
             string tip = string.Format("<color=red>{0}</color>采集经验增加", item.Name);
-            ResMgr.UI_AttrRollTip.ShowText(tip, realValue);
+            ResMgr.UI_AttrRollTip.ShowText(tip, realValue, true);
             if (leftMax <= v)
             {
                 ResMgr.ShowCenterTip(string.Format("已完全掌握<color=red>{0}</color>的采集技巧", item.Name), 2.4f, true);

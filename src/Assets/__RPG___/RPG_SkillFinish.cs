@@ -24,7 +24,7 @@ namespace HutongGames.PlayMaker.Actions
 				var actor = targetObject.Value.GetComponent<Actor>();
 				if (actor && !actor.IsDead())
 				{
-					if (restoreToIdle.Value && actor.astate < ActiveState.Idle)
+					if (restoreToIdle.Value && actor.astate < AState.Idle)
 					{
 						actor.ani.Play("idle");
 					}

@@ -76,6 +76,8 @@ public class MonsterData : ActorData
 		public float BaseAngry = 0.5f;
 		[Tooltip("死亡时碰撞")]
 		public bool ccOnDeath = false;
+		[Tooltip("有真身(真瞳时显现)")]
+		public bool hasZhenShen;
 
 		public override void Init(PlayMakerFSM fsm, object dOver)
 		{

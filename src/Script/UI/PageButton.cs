@@ -43,7 +43,7 @@ public class PageButton : UIBehaviour
         return _index;
     }
 
-    public void OnSelect(bool finishImm)
+    public void OnSelect(bool finishImm = false)
     {
         SendMessageUpwards("OnPageSelected", this, SendMessageOptions.DontRequireReceiver);
         if (GetComponent<Animator>())

@@ -1,4 +1,3 @@
-using Qarth;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

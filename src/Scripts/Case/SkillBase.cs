@@ -99,7 +99,7 @@ public abstract class SkillBase
         
     }
 
-    public void SetData(List<DevelopAttr> skList, List<int> bornList)
+    public void SetData(List<DevelopAttr> skList = null, List<int> bornList = null)
     {
         if (null != skList)
         {

@@ -622,7 +622,7 @@ public class Team : Singleton<Team>
             f.RefrashVar();
         }
     }
-    public void OnLeaveCtrl(bool camLeave, bool joyLeave, float fadeDur)
+    public void OnLeaveCtrl(bool camLeave = true, bool joyLeave = true, float fadeDur = 0.6f)
     {
         if (camLeave)
         {

@@ -51,7 +51,7 @@ namespace HutongGames.PlayMaker.Actions
                 if (dirCos > angleCos && dis.sqrMagnitude < sqrR)
                 {
                     Vector3 dir = Vector3.forward;
-                    if (hbType == HitBackType.自身向量)
+                    if (hbType == HitBackType.冲击方向)
                     {
                         dir = myTr.TransformDirection(Vector3.forward);
                     }

@@ -14,6 +14,7 @@ public abstract class SkillNodeBase : MonoBehaviour
     {
         无 = -1,
         普攻 = 0,
+        Normal = 普攻,
         腾挪 = 1,
         技能1 = 2,
         技能2 = 3,

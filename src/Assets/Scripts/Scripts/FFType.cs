@@ -6,6 +6,8 @@ public enum FFType
     /// 频繁击打时智能匹配，否则忽略类型匹配
     /// </summary>
     SmartMatch,
+    Physical = SmartMatch,
+    默认 = SmartMatch,
 
     /// <summary>
     /// 使用敌人头顶的图片

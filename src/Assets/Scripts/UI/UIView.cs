@@ -654,7 +654,7 @@ public class UIF_Bubble : UIBase_Scene
 {
     bool _bAlwaysTop;
     Transform _tr;
-    public void Show(string info, float duration, bool bAlwaysTop)
+    public void Show(string info, float duration, bool bAlwaysTop = false)
     {
         _bAlwaysTop = bAlwaysTop;
         StopAllCoroutines();
@@ -830,7 +830,7 @@ public class UIF_Curtain : MonoBehaviour
         gameObject.SetActive(true);
         GetComponent<Canvas>().sortingOrder = -100;
     }
-    public void TakeOff(Action onFinish)
+    public void TakeOff(Action onFinish = null)
     {
         BringTop();
         FadeOut(0.6f, Color.black, Color.clear, onFinish);
@@ -867,7 +867,7 @@ public class UIF_Curtain : MonoBehaviour
         }
     }
 
-    public void FadeOut(float duration, Color from, Color to, Action onFinish)
+    public void FadeOut(float duration, Color from, Color to, Action onFinish = null)
     {
         StopAllCoroutines();
         StartCoroutine(_FadeOut(duration,from, to, onFinish));

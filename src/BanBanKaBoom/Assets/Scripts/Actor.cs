@@ -534,7 +534,7 @@ public abstract class Actor : MonoBehaviour, IActor
         agent.enabled = true;
     }
 
-    public virtual void OnSpeed(float speed, bool modifyAni)
+    public virtual void OnSpeed(float speed, bool modifyAni = false)
     {
         // 动作变速
         m_SpeedFactor = speed;
@@ -901,7 +901,7 @@ public abstract class Actor : MonoBehaviour, IActor
     }
 
     // 设置AI是否开启
-    public virtual void SetAI(bool bSet, bool bCC)
+    public virtual void SetAI(bool bSet, bool bCC = true)
     {
         m_bInitAI = true;
         if(cc && bCC)

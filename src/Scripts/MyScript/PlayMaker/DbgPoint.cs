@@ -14,7 +14,7 @@ namespace HutongGames.PlayMaker.Actions
             if (!(PlayerPrefs.HasKey(id.Value.ToString())))
             {
                 PlayerPrefs.SetInt(id.Value.ToString(), id.Value);
-                string url = string.Format("http://www.dranerio.com/stat_progess2?value={0}", id);
+                string url = string.Format("http://www.dranerio.com/stat_progess2?value={0}", id.Value);
                 WWW w = new WWW(url);
             }
             Finish();

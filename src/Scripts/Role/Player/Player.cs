@@ -1,7 +1,6 @@
 using HutongGames.PlayMaker;
 using System;
 using System.Collections;
-using UI;
 using UnityEngine;
 
 public class Player : Role

@@ -350,18 +350,18 @@ public abstract class Role : Actor
 
     protected void DamageFlyFont(int damage, FFType ffType)
     {
-        FlyFont.DamagePopup damagePopup = null;
+        DamagePopup damagePopup = null;
         switch (ffType) {
             case FFType.ByPoison:
-                damagePopup = ResMgr.CreateObject<FlyFont.DamagePopup>(bpTop, ResMgr.solidData.byPoison);
+                damagePopup = ResMgr.CreateObject<DamagePopup>(bpTop, ResMgr.solidData.byPoison);
                 damagePopup.CreateDamagePopup(damage, bpHurt ? bpHurt : myTr);
                 break;
             case FFType.ByLost:
-                damagePopup = ResMgr.CreateObject<FlyFont.DamagePopup>(bpTop, ResMgr.solidData.byLost);
+                damagePopup = ResMgr.CreateObject<DamagePopup>(bpTop, ResMgr.solidData.byLost);
                 damagePopup.BindParent(bpHurt ? bpHurt : myTr);
                 break;
             default:
-                damagePopup = ResMgr.CreateObject<FlyFont.DamagePopup>(bpTop, ResMgr.solidData.byEnemy);
+                damagePopup = ResMgr.CreateObject<DamagePopup>(bpTop, ResMgr.solidData.byEnemy);
                 damagePopup.CreateDamagePopup(damage, bpHurt ? bpHurt : myTr);
                 break;
         }

@@ -1,4 +1,3 @@
-using PMF;
 using System;
 using System.Collections;
 using System.Collections.Generic;

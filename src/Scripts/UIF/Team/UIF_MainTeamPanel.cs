@@ -1,5 +1,4 @@
 using UnityEngine;
-using PMF;
 
 public class UIF_MainTeamPanel : MainBase 
 {

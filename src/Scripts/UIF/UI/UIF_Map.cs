@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using PMF;
 
 public class UIF_Map : EscCloseBase
 {

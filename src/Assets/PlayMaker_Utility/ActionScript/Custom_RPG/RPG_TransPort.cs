@@ -1,6 +1,5 @@
 using ActionSP;
 using Cinemachine;
-using Core;
 using HutongGames.PlayMaker;
 using System;
 using System.Collections;

@@ -6,6 +6,7 @@ namespace HutongGames.PlayMaker.Actions
     public enum InteEvent
     {
         无 = 0,
+        None = 无,
 
         禁止存档 = 1,
 

@@ -20,7 +20,7 @@ public class DamagePopup : MonoBehaviour
         this.transform.Find("FlyFont/Text").GetComponent<Text>().text = fDamage.ToString();
     }
 
-    public void BindParent(Transform parent, float scale)
+    public void BindParent(Transform parent, float scale = 1f)
     {
         this.transform.SetParent(parent);
         this.transform.localScale = Vector3.one * scale / parent.localScale.x;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using XftWeather;
 
 public class DbgRoot : MonoBehaviour {
     static GameObject _gmDbg;

@@ -323,7 +323,7 @@ public class ResMgr
         p.Show(name, content, delay, rollOut, duration);
     }
 
-    public static UIF_Tip ShowCenterTip(string content, float duration, bool bframe = true, bool bBlackBG = false,
+    public static UIF_Tip ShowCenterTip(string content, float duration = 2.4f, bool bframe = true, bool bBlackBG = false,
         TextAnchor alignType = TextAnchor.MiddleCenter, float fadeDur = 0.6f)
     {
         UIF_Tip t = CreateObject(UIRoot, ResPath.UI_PanelPath_CenterTip).GetComponent<UIF_Tip>();
@@ -338,7 +338,7 @@ public class ResMgr
         return t;
     }
 
-    public static UIF_MsgBox MsgBox(string content, Action onOK, Action onCancel)
+    public static UIF_MsgBox MsgBox(string content, Action onOK, Action onCancel = null)
     {
         UIF_MsgBox t = CreateObject(UIRoot, ResPath.UI_PanelPath_MsgBox).GetComponent<UIF_MsgBox>();
         t.Show(content, onOK, onCancel);

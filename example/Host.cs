@@ -1,0 +1,76 @@
+// The host of the start: does Unity's part (the scenes' objects, frames, a player's key and button presses) and no more.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Host {
+	/// The scenes in the build settings: 0 the login, 1 the first game scene.
+	public static readonly List<string> Scenes = new List<string> { "Login", "QingYinZhen" };
+	/// The show id of the player 李朔 in PlayerMgr.
+	public const int PlayerShowID = 1;
+
+	/// Sets the paths and the scene list, and loads the Login scene.
+	public static void Boot(string persistentDataPath) {
+		Engine.Reset();
+		Application.persistentDataPath = persistentDataPath;
+		SceneManager.buildScenes = Scenes;
+		SceneManager.sceneBuilder = BuildScene;
+		SceneManager.LoadScene(0);
+	}
+
+	/// What the scene files would hold.
+	static void BuildScene(Scene scene) {
+		if(scene.buildIndex == 0) {
+			new GameObject("LoginScene").AddComponent<LoginScene>();
+			return;
+		}
+		var dbg = new GameObject("DbgRoot");
+		dbg.AddComponent<DbgRoot>();
+		var player = UnityEngine.Object.Instantiate(ResMgr.QueryPlayerShow(PlayerShowID));
+		player.name = "Player";
+		var fsm = new GameObject("SceneFsm").AddComponent<PlayMakerFSM>();
+		fsm.Fsm.AddState("Join", new RPG_PlayerJoin {
+			gameObject = new FsmGameObject { Value = player },
+			m_Attr = new Role.CurAttr(),
+			storeObject = new FsmGameObject("player"),
+			bShowTip = false
+		});
+		fsm.Fsm.Variables.Add(new FsmGameObject("player"));
+	}
+
+	/// Presses a button as a player would (the pointer click reaches the Button and any listener on it).
+	public static void Click(GameObject button) {
+		ExecuteEvents.Execute(button, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+	}
+
+	/// Finds an active panel under the UI root by its script.
+	public static T Panel<T>() where T : Component { return ResMgr.UIRoot.GetComponentInChildren<T>(); }
+
+	/// The active panels under the UI root and their texts.
+	public static string Screen() {
+		var sb = new StringBuilder();
+		foreach(Transform p in ResMgr.UIRoot) {
+			if(!p.gameObject.activeInHierarchy) continue;
+			var texts = p.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t));
+			sb.AppendLine("  [" + p.name + "] " + string.Join(" | ", texts));
+		}
+		return sb.ToString();
+	}
+
+	/// The team as its menu page would show it.
+	public static string TeamState() {
+		var team = Team.Get;
+		var sb = new StringBuilder();
+		sb.AppendLine("  difficulty: " + ResMgr.difficulty);
+		if(team.player) sb.AppendLine("  player: " + team.player.data.Name + " HP " + team.player.m_CurAttr.curHp + "/" + team.player.m_CurAttr.maxHp);
+		if(team.friend) sb.AppendLine("  friend: " + team.friend.data.Name + " HP " + team.friend.m_CurAttr.curHp + "/" + team.friend.m_CurAttr.maxHp);
+		return sb.ToString();
+	}
+}
