@@ -45,6 +45,19 @@ public static class Host {
 		fsm.Fsm.Variables.Add(new FsmGameObject("player"));
 	}
 
+	/// New Game on the login panel, then the difficulty button (Easy, Normal, Hard, Inferno), until scene 1 runs.
+	public static void NewGame(string difficulty, Action<string> show = null) {
+		Engine.Run(60);
+		show?.Invoke("Login scene, the panels shown:\n" + Screen() + "Choosing 新游戏 (New Game)");
+		Click(Panel<UIF_Login>().transform.Find("Menu/New").gameObject);
+		Engine.Run(120);
+		show?.Invoke("The panels shown:\n" + Screen() + "Choosing " + difficulty);
+		Click(Panel<UIF_DCLevel>().transform.Find(difficulty).gameObject);
+		Engine.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1, 600);
+		Engine.Run(60);
+		show?.Invoke("Scene " + SceneManager.GetActiveScene().name + ", the panels shown:\n" + Screen() + "The team:\n" + TeamState());
+	}
+
 	/// Presses a button as a player would (the pointer click reaches the Button and any listener on it).
 	public static void Click(GameObject button) {
 		ExecuteEvents.Execute(button, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
@@ -57,7 +70,7 @@ public static class Host {
 	public static string Screen() {
 		var sb = new StringBuilder();
 		foreach(Transform p in ResMgr.UIRoot) {
-			if(!p.gameObject.activeInHierarchy) continue;
+			if(!p.gameObject.activeInHierarchy || p.GetComponent<Camera>()) continue;
 			var texts = p.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t));
 			sb.AppendLine("  [" + p.name + "] " + string.Join(" | ", texts));
 		}
