@@ -19,18 +19,29 @@ public static class Host {
 	/// Sets the paths and the scene list, and loads the Login scene.
 	public static void Boot(string persistentDataPath) {
 		Engine.Reset();
+		if(Application.dataPath == null) Application.dataPath = SourceAssets();
 		Application.persistentDataPath = persistentDataPath;
 		SceneManager.buildScenes = Scenes;
 		SceneManager.sceneBuilder = BuildScene;
 		SceneManager.LoadScene(0);
 	}
 
+	// src/Assets beside this file's folder, for runs from an output folder outside the checkout
+	static string SourceAssets([System.Runtime.CompilerServices.CallerFilePath] string file = "") {
+		return System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(file), "..", "src", "Assets"));
+	}
+
 	/// What the scene files would hold.
 	static void BuildScene(Scene scene) {
+		var cam = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
 		if(scene.buildIndex == 0) {
 			new GameObject("LoginScene").AddComponent<LoginScene>();
 			return;
 		}
+		cam.AddComponent<Cinemachine.CinemachineBrain>();
+		new GameObject("FreeLook").AddComponent<Cinemachine.CinemachineFreeLook>();
+		new GameObject("Ground").AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
+		GameObject.Find("Ground").transform.position = new Vector3(0f, -0.5f, 0f);
 		var dbg = new GameObject("DbgRoot");
 		dbg.AddComponent<DbgRoot>();
 		var player = UnityEngine.Object.Instantiate(ResMgr.QueryPlayerShow(PlayerShowID));
@@ -39,10 +50,9 @@ public static class Host {
 		fsm.Fsm.AddState("Join", new RPG_PlayerJoin {
 			gameObject = new FsmGameObject { Value = player },
 			m_Attr = new Role.CurAttr(),
-			storeObject = new FsmGameObject("player"),
+			storeObject = new FsmGameObject("g_LiShuo"),
 			bShowTip = false
 		});
-		fsm.Fsm.Variables.Add(new FsmGameObject("player"));
 	}
 
 	/// New Game on the login panel, then the difficulty button (Easy, Normal, Hard, Inferno), until scene 1 runs.

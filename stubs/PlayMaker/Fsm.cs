@@ -288,6 +288,8 @@ namespace HutongGames.PlayMaker
 			}
 			if (type.IsArray)
 			{
+				// Unity's serializer never leaves a serialized array null
+				if (value == null) return Array.CreateInstance(type.GetElementType(), 0);
 				if (value is Array array)
 				{
 					Type elementType = type.GetElementType();

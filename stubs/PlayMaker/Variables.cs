@@ -252,7 +252,11 @@ namespace HutongGames.PlayMaker
 	{
 		[SerializeField] private List<NamedVariable> namedVariables = new List<NamedVariable>();
 
-		public static FsmVariables GlobalVariables { get; } = new FsmVariables();
+		static FsmVariables _globals;
+		/// The global variables, from the PlayMakerGlobals asset in Resources, as PlayMaker loads them.
+		public static FsmVariables GlobalVariables {
+			get { return _globals ?? (_globals = Resources.Load<PlayMakerGlobals>("PlayMakerGlobals")?.Variables ?? new FsmVariables()); }
+		}
 
 		public void Add(NamedVariable variable)
 		{
@@ -267,5 +271,12 @@ namespace HutongGames.PlayMaker
 		public FsmBool GetFsmBool(string name) => GetVariable(name) as FsmBool;
 		public FsmString GetFsmString(string name) => GetVariable(name) as FsmString;
 		public FsmGameObject GetFsmGameObject(string name) => GetVariable(name) as FsmGameObject;
+	}
+
+	/// The asset that holds PlayMaker's global variables (Resources/PlayMakerGlobals).
+	public class PlayMakerGlobals : ScriptableObject
+	{
+		[SerializeField] private FsmVariables variables = new FsmVariables();
+		public FsmVariables Variables => variables;
 	}
 }

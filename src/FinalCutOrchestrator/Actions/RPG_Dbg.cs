@@ -84,6 +84,11 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnEnter()
 		{
+			foreach (var n in ResMgr.itemMgr.m_Items)
+			{
+				Team.Get.bag.Insert(n.id, bRand.Value ? UnityEngine.Random.Range(1, num.Value) : num.Value, Bag.Resean.剧情获得);
+			}
+			Finish();
 		}
 	}
 

@@ -7,12 +7,12 @@ using System.Text.Json;
 namespace UnityEngine {
 	public static class Application {
 		static string _dataPath, _persistentDataPath;
-		/// src/Assets, found upward from the program's folder unless set.
+		/// src/Assets, found upward from the program's folder or the working folder unless set.
 		public static string dataPath {
 			get {
-				if(_dataPath == null)
-					for(var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-						if(Directory.Exists(Path.Combine(d.FullName, "src", "Assets"))) { _dataPath = Path.Combine(d.FullName, "src", "Assets").Replace('\\', '/'); break; }
+				foreach(var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+					for(var d = new DirectoryInfo(start); d != null && _dataPath == null; d = d.Parent)
+						if(Directory.Exists(Path.Combine(d.FullName, "src", "Assets"))) _dataPath = Path.Combine(d.FullName, "src", "Assets").Replace('\\', '/');
 				return _dataPath;
 			}
 			set { _dataPath = value; }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (Unity engine): the frame loop that the example and the tests drive.
-// It calls the scripts' Awake/OnEnable/Start/FixedUpdate/Update/LateUpdate/OnDisable/OnDestroy, runs
+// It calls the scripts' Awake/OnEnable/Start/FixedUpdate/Update/LateUpdate/OnGUI/OnDisable/OnDestroy, runs
 // coroutines and Invoke timers, advances Time and Input, and carries out Destroy and scene loads.
 using System;
 using System.Collections;
@@ -33,6 +33,7 @@ namespace UnityEngine {
 			RunInvokes();
 			RunCoroutines(false);
 			foreach(var mb in Live()) if(mb.isActiveAndEnabled && mb._started) Call(mb, "LateUpdate", null, out _);
+			foreach(var mb in Live()) if(mb.isActiveAndEnabled && mb._started) Call(mb, "OnGUI", null, out _);
 			RunCoroutines(true);
 			var eof = _endOfFrame; _endOfFrame = null; eof?.Invoke();
 			RunDestroyQueue();
@@ -212,8 +213,6 @@ namespace UnityEngine {
 			switch(w) {
 				case null: return true;
 				case WaitForSeconds s: return Time.time >= co._resumeAt;
-				case WaitForSecondsRealtime r: return Time.realtimeSinceStartup >= co._resumeAt;
-				case CustomYieldInstruction c: return !c.keepWaiting;
 				case Coroutine inner: return inner._done;
 				default: return true;
 			}
@@ -231,7 +230,6 @@ namespace UnityEngine {
 				co._wait = y;
 				co._startFrame = Time.frameCount;
 				if(y is WaitForSeconds s) co._resumeAt = Time.time + s.m_Seconds;
-				else if(y is WaitForSecondsRealtime r) co._resumeAt = Time.realtimeSinceStartup + r.waitTime;
 				return;
 			}
 			co._done = true;

@@ -24,7 +24,7 @@ namespace UnityEngine {
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object other) { return other is Object o ? this == o : (other == null && Dead(this)); }
 		public override int GetHashCode() { return _id; }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+		public override string ToString() { return _destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) {
