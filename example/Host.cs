@@ -19,11 +19,23 @@ public static class Host {
 	/// Sets the paths and the scene list, and loads the Login scene.
 	public static void Boot(string persistentDataPath) {
 		Engine.Reset();
+		ForgetDestroyed();
+		ResMgr.isInit = false;
+		CsvMgr.isInit = false;
 		if(Application.dataPath == null) Application.dataPath = SourceAssets();
 		Application.persistentDataPath = persistentDataPath;
 		SceneManager.buildScenes = Scenes;
 		SceneManager.sceneBuilder = BuildScene;
 		SceneManager.LoadScene(0);
+	}
+
+	// a new run of the program: the game's static references to objects of the last run are gone
+	static void ForgetDestroyed() {
+		foreach(var t in typeof(ResMgr).Assembly.GetTypes())
+			if(!t.ContainsGenericParameters)
+				foreach(var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+					if(!f.IsLiteral && !f.IsInitOnly && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.GetValue(null) is UnityEngine.Object o && !o)
+						f.SetValue(null, null);
 	}
 
 	// src/Assets beside this file's folder, for runs from an output folder outside the checkout

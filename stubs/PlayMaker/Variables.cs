@@ -252,7 +252,7 @@ namespace HutongGames.PlayMaker
 	{
 		[SerializeField] private List<NamedVariable> namedVariables = new List<NamedVariable>();
 
-		static FsmVariables _globals;
+		internal static FsmVariables _globals;
 		/// The global variables, from the PlayMakerGlobals asset in Resources, as PlayMaker loads them.
 		public static FsmVariables GlobalVariables {
 			get { return _globals ?? (_globals = Resources.Load<PlayMakerGlobals>("PlayMakerGlobals")?.Variables ?? new FsmVariables()); }

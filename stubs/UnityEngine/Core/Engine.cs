@@ -49,11 +49,12 @@ namespace UnityEngine {
 			return cond();
 		}
 
-		/// Empties the world: destroys every object, clears timers, input and time (between tests).
+		/// Empties the world as a new run of the program finds it: destroys every object, clears timers, input, time and loaded assets.
 		public static void Reset() {
 			foreach(var g in _objects.ToArray()) if(!g._destroyed && g._transform._parent == null) DestroyNow(g);
 			_objects.Clear(); _coroutines.Clear(); _invokes.Clear(); _destroyQueue.Clear(); _endOfFrame = null;
-			Time.Reset(); Input.Reset();
+			Time.Reset(); Input.Reset(); Resources.Reset();
+			HutongGames.PlayMaker.FsmVariables._globals = null;
 			UnityEngine.SceneManagement.SceneManager.Reset();
 		}
 

@@ -370,7 +370,7 @@ namespace HutongGames.PlayMaker.Actions
             {
                 foreach(var s in states)
                 {
-                    if (a.m_Buffer.ContainSState(s)) { Fsm.Event(trueEvent); }
+                    if (a.m_Buffer.ContainSState(s)) { Fsm.Event(trueEvent); Finish(); return; }
                 }
             }
             Fsm.Event(falseEvent);

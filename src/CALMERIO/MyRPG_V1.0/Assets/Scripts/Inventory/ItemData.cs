@@ -665,7 +665,7 @@ public class ItemEquipData : ItemData
             }
             else
             {
-                r.m_Buffer.RemoveSState(ds);
+                r.m_Buffer.RemoveImmuneState(ds);
             }
         }
 
