@@ -51,9 +51,18 @@ public static class Host {
 			return;
 		}
 		cam.AddComponent<Cinemachine.CinemachineBrain>();
+		cam.AddComponent<UnityStandardAssets.ImageEffects.MotionBlur>().shader = new Shader();
+		cam.AddComponent<UnityStandardAssets.ImageEffects.DepthOfFieldDeprecated>().enabled = false;
+		cam.AddComponent<UnityStandardAssets.ImageEffects.ScreenSpaceAmbientOcclusion>().enabled = false;
+		cam.GetComponent<UnityStandardAssets.ImageEffects.MotionBlur>().enabled = false;
 		new GameObject("FreeLook").AddComponent<Cinemachine.CinemachineFreeLook>();
-		new GameObject("Ground").AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
-		GameObject.Find("Ground").transform.position = new Vector3(0f, -0.5f, 0f);
+		var story = new GameObject("StoryCam");
+		story.SetActive(false);
+		story.AddComponent<Cinemachine.CinemachineVirtualCamera>().Priority = 20;
+		story.transform.position = new Vector3(0f, 10f, -10f);
+		var ground = new GameObject("Ground") { layer = LayerMask.NameToLayer(LayerDef.TERRAIN) };
+		ground.AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
+		ground.transform.position = new Vector3(0f, -0.5f, 0f);
 		var dbg = new GameObject("DbgRoot");
 		dbg.AddComponent<DbgRoot>();
 		var player = UnityEngine.Object.Instantiate(ResMgr.QueryPlayerShow(PlayerShowID));
@@ -92,8 +101,9 @@ public static class Host {
 	public static string Screen() {
 		var sb = new StringBuilder();
 		foreach(Transform p in ResMgr.UIRoot) {
-			if(!p.gameObject.activeInHierarchy || p.GetComponent<Camera>()) continue;
-			var texts = p.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t));
+			if(!p.gameObject.activeInHierarchy) continue;
+			var texts = p.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t)).ToList();
+			if(texts.Count == 0) continue;
 			sb.AppendLine("  [" + p.name + "] " + string.Join(" | ", texts));
 		}
 		return sb.ToString();
