@@ -1,5 +1,8 @@
 // Stand-in for UnityEngine.Rigidbody and ForceMode (Unity engine): forces change the velocity, and each physics step moves
-// the body (with gravity); a fall stops on the first collider below.
+// the body (with gravity); a fall stops on the first collider below; a trigger among its colliders and the others they
+// overlap sends OnTriggerEnter/Stay/Exit to both objects, as Unity does for pairs with a rigidbody.
+using System.Collections.Generic;
+
 namespace UnityEngine {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
@@ -21,7 +24,10 @@ namespace UnityEngine {
 			}
 		}
 
+		HashSet<(Collider, Collider)> _contacts = new HashSet<(Collider, Collider)>();
+
 		void FixedUpdate() {
+			Triggers();
 			if(isKinematic) return;
 			float dt = Time.deltaTime;
 			if(useGravity) velocity += Physics.gravity * dt;
@@ -36,6 +42,30 @@ namespace UnityEngine {
 				}
 			}
 			transform.position += step;
+		}
+
+		// overlapping world bounds (touching counts, as Bounds.Intersects); a pair with another body is that one's if its id is lower
+		void Triggers() {
+			var now = new HashSet<(Collider, Collider)>();
+			foreach(var own in GetComponentsInChildren<Collider>())
+				foreach(var c in Object.FindObjectsOfType<Collider>()) {
+					var body = c.GetComponentInParent<Rigidbody>();
+					if(!own.enabled || !c.enabled || body == this || !(own.isTrigger || c.isTrigger) || Physics.Ignored(own, c)) continue;
+					if(body != null && body.GetInstanceID() < GetInstanceID()) continue;
+					Bounds a = own.bounds, b = c.bounds;
+					if(Mathf.Abs(a.center.x - b.center.x) <= a.extents.x + b.extents.x && Mathf.Abs(a.center.y - b.center.y) <= a.extents.y + b.extents.y
+						&& Mathf.Abs(a.center.z - b.center.z) <= a.extents.z + b.extents.z) now.Add((own, c));
+				}
+			foreach(var p in now) Send(p, _contacts.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+			foreach(var p in _contacts) if(!now.Contains(p)) Send(p, "OnTriggerExit");
+			_contacts = now;
+		}
+
+		// none to or from a destroyed collider
+		static void Send((Collider, Collider) p, string message) {
+			if(!p.Item1 || !p.Item2) return;
+			p.Item1.gameObject.SendMessage(message, p.Item2, SendMessageOptions.DontRequireReceiver);
+			p.Item2.gameObject.SendMessage(message, p.Item1, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
