@@ -18,6 +18,7 @@ public class Bag
 		public void Clear()
 		{
 				_items.Clear();
+				_newGet.Clear();
 				_OnceItems.Clear();
 		}
 

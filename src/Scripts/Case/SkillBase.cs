@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 
 public abstract class SkillBase
@@ -78,7 +79,7 @@ public abstract class SkillBase
 
     public List<SkillNode> QuerySkills(SkillNodeBase.MainType type)
     {
-        return null;
+        return ResMgr.skillMgr.m_Items.Select(i => ResMgr.QuerySkill(i.id) as SkillNode).Where(sk => sk && sk.m_MainType == type && Exist(sk.ID)).ToList();
     }
 
     protected void SetSkillLevel(List<Node> skList,SkillNodeBase sk, int level)

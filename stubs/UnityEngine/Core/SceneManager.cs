@@ -41,9 +41,8 @@ namespace UnityEngine.SceneManagement {
 		}
 
 		static void Load(Scene scene, LoadSceneMode mode) {
-			// like Unity, the load completes at the end of the current frame
-			if(Engine.inFrame) Engine._endOfFrame += () => DoLoad(scene, mode);
-			else DoLoad(scene, mode);
+			// like Unity, the load completes at the end of the frame (the next one, when called between frames)
+			Engine._endOfFrame += () => DoLoad(scene, mode);
 		}
 
 		static void DoLoad(Scene scene, LoadSceneMode mode) {

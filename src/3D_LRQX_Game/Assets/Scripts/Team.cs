@@ -762,7 +762,7 @@ public class Team : Singleton<Team>
     public List<Record.MWData.Role> GetManyWeekRoleInfo()
     {
         List<Record.MWData.Role> roles = new List<Record.MWData.Role>();
-
+        roles.Add(GetRMWR(_player));
         return roles;
     }
     Record.MWData.Role GetRMWR(Player n)

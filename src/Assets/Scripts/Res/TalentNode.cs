@@ -115,7 +115,7 @@ public class TalentNode : MonoBehaviour
         if (lvHave < skNode.MaxLevel())
         {
             _isMax = false;
-            m_Param.bgText.GetComponentInChildren<Text>().text = lvHave + "/" + skNode.MaxLevel();
+            m_Param.bgText.GetComponentInChildren<Text>(true).text = lvHave + "/" + skNode.MaxLevel();
             bool bRepSkl = r.skill.QueryLevel(m_Param.vSkill.ID) >= m_Param.vSkillLevel;
             canView = isBurnDown || bRepSkl;
             m_Param.bgUnknown.SetActive(!canView);

@@ -59,7 +59,7 @@ public class UIF_Die : MonoBehaviour
         {
             Destroy(gameObject);
             Record.View vv = Record.LoadView();
-            Record.Load(ResMgr.autoLoadIndex, vv.m_Nodes[0]);
+            Record.Load(ResMgr.autoLoadIndex, vv.m_Nodes[ResMgr.autoLoadIndex]);
             ResMgr.difficulty = ResMgr.diffBak;
         });
     }
@@ -70,7 +70,7 @@ public class UIF_Die : MonoBehaviour
         {
             Destroy(gameObject);
             Record.View vv = Record.LoadView();
-            Record.Load(ResMgr.autoLoadIndex, vv.m_Nodes[0]);
+            Record.Load(ResMgr.autoLoadIndex, vv.m_Nodes[ResMgr.autoLoadIndex]);
             ResMgr.difficulty = ResMgr.diffBak;
             ResMgr.DecDCLevel();
             ResMgr.diffBak = ResMgr.difficulty;

@@ -36,6 +36,7 @@ public class UIF_Final : MonoBehaviour
 
     public void SetContent(bool orcordShow,string t)
     {
-
+        transform.Find("Text").GetComponent<Text>().text = t;
+        transform.Find("ORCord").gameObject.SetActive(orcordShow);
     }
 }

@@ -122,6 +122,7 @@ public class UIF_Record : EscCloseBase{
 
     void SaveRecord() {
         Record.Save(_param.index);
+        ResMgr.escStack.Pop();
         Init(_isLoad, _param.index);
     }
 

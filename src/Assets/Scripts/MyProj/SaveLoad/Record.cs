@@ -197,6 +197,14 @@ public class Record
     {
         _loadMWData = new MWData();
         _loadMWData.bValide = true;
+        _loadMWData.roles = Singleton<Team>.Get.GetManyWeekRoleInfo();
+        Bag bag = Singleton<Team>.Get.bag;
+        _loadMWData.bCangFeng = bag.ItemCount(ITEMID_CANGFENG) > 0;
+        _loadMWData.bLanCui = bag.ItemCount(ITEMID_LANCUI) > 0;
+        _loadMWData.bNingShuang = bag.ItemCount(ITEMID_NINGSHUANG) > 0;
+        _loadMWData.bFeiYan = bag.ItemCount(ITEMID_FEIYAN) > 0;
+        _loadMWData.bMingYu = bag.ItemCount(ITEMID_MINGYU) > 0;
+        _loadMWData.bJiuLong = bag.ItemCount(ITEMID_JIULONG) > 0;
 
         IOHelper.SaveData(ManyWeeksPath, _loadMWData, true);
     }
@@ -296,6 +304,15 @@ public class Record
 
     public static void ApplyManyWeekAttr(System.Action pFun)
     {
+        foreach (Record.MWData.Role role in _loadMWData.roles)
+        {
+            Role cur = Singleton<Team>.Get.QueryRole(role.id);
+            if (cur)
+                cur.m_CurAttr = role.attr - CsvMgr.QueryFtAttr(role.id, role.attr.level) + CsvMgr.QueryFtAttr(role.id, cur.m_CurAttr.level);
+        }
+
+        if (pFun != null)
+            pFun();
     }
 
     public static void Save(int idx = 0, GameObject roleReplacement = null)

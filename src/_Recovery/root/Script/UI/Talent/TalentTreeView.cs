@@ -8,6 +8,7 @@ public class TalentTreeView : PageView
     Role _role;//当前用于显示属性的角色
 
     List<TalentSubTree> _panels = new List<TalentSubTree>();
+    List<TalentSubTree> _all = new List<TalentSubTree>();
 
     TalentInfo _info = new TalentInfo();
 
@@ -20,7 +21,7 @@ public class TalentTreeView : PageView
 		{
 			TalentSubTree st = TalentSubTree.Get(look, idx);
 			st.Show(false);
-			_panels.Add(st);
+			_all.Add(st);
 		}
         _info.Init(tr.Find("NodeInfo"));
     }
@@ -30,7 +31,7 @@ public class TalentTreeView : PageView
         _role = r;
         _info.SetData(r);
         List<TalentSubTree> realList = new List<TalentSubTree>();
-        for (int i = 0; i < _panels.Count; ++i)
+        for (int i = 0; i < _all.Count; ++i)
         {
             bool bValid = false;
             switch(i)
@@ -42,12 +43,12 @@ public class TalentTreeView : PageView
             }
             if(bValid)
             {
-                _panels[i].SetData(r);
-                realList.Add(_panels[i]);
+                _all[i].SetData(r);
+                realList.Add(_all[i]);
             }
             else
             {
-                _panels[i].Show(false);
+                _all[i].Show(false);
             }
         }
         _panels = realList;

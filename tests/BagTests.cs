@@ -1,0 +1,260 @@
+using System.IO;
+using System.Linq;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The bag (issue 9): items got through the scene's FSM actions, the bag and equipment pages, the drug keys, darts,
+// plants, dropped items, equipment development.
+public class BagTests {
+	const int YuFu = 10280001, JiuXin = 10280002, Money = 10290000, JinChuangYao = 10310001, ManTou = 10310002,
+		LingZhi = 10320001, MuJian = 10410001, CuiYuZan = 10420001, ZhenYaoLing = 10460001, FeiBiao = 10470001;
+
+	static Player Start() {
+		Host.Boot(Path.Combine(Path.GetTempPath(), "mujian-test-bag"));
+		Host.NewGame("Normal");
+		Run(new RPG_GetControl());
+		return Team.Get.player;
+	}
+
+	static ItemData Item(int id) { return ResMgr.QueryItem(id); }
+	static FsmObject Obj(Object o) { return new FsmObject { Value = o }; }
+	static FsmOwnerDefault On(GameObject go) { return new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = new FsmGameObject { Value = go } }; }
+	static FsmEvent Ev(string n) { return FsmEvent.GetFsmEvent(n); }
+
+	// an FSM as a scene holds it: one state per action, FINISHED leads to the next; T/F events to "T"/"F"
+	static PlayMakerFSM Run(params FsmStateAction[] actions) {
+		var fsm = new GameObject("SceneFsm").AddComponent<PlayMakerFSM>();
+		for(int i = 0; i < actions.Length; i++)
+			fsm.Fsm.AddState("S" + i, actions[i]).AddTransition("FINISHED", "S" + (i + 1)).AddTransition("T", "T").AddTransition("F", "F");
+		fsm.Fsm.AddState("S" + actions.Length); fsm.Fsm.AddState("T"); fsm.Fsm.AddState("F");
+		Engine.Run(40);
+		return fsm;
+	}
+
+	static UIF_MainBagPanel OpenBag(UIF_MainBagPanel.PageIdx page) {
+		Run(new RPG_MainOpen { pType = PanelType.背包, subPageIndex = page, storeObject = new FsmGameObject() });
+		return Host.Panel<UIF_MainBagPanel>();
+	}
+
+	static void Click(Component panel, string label) {
+		var b = panel.transform.Find("BagView/Items").GetComponentsInChildren<Button>().First(x => x.GetComponentInChildren<Text>().text == label);
+		Host.Click(b.gameObject);
+		Engine.Run(10);
+	}
+
+	static bool Shown(string text) { return ResMgr.UIRoot.GetComponentsInChildren<Text>().Any(t => t.text.Contains(text)); }
+
+	[Fact]
+	public void TheBagPageEquipsWhatTheRoleCanWearAndRefusesTheRest() {
+		var p = Start();
+		Run(new RPG_GetItem { item = Item(MuJian) }, new RPG_GetItem { item = Item(CuiYuZan) });
+		var str = p.realStr;
+		var bag = OpenBag(UIF_MainBagPanel.PageIdx.装备);
+		Click(bag, "翠玉簪");
+		Assert.True(Shown("李朔不能穿戴该装备"));
+		Assert.Null(p.m_Equip.helmet);
+		Click(bag, "木剑");
+		Assert.Equal("木剑", p.m_Equip.weapon.Name);
+		Assert.Equal(str + 10, p.realStr);
+		Assert.Equal(0, Team.Get.bag.ItemCount(MuJian));
+	}
+
+	[Fact]
+	public void TheEquipPageRefusesWhatIsAlreadyWorn() {
+		var p = Start();
+		Team.Get.bag.Insert(MuJian, 2);
+		var eq = ResMgr.UI_MainEquip;
+		eq.Show();
+		Engine.Run(10);
+		Input.Press("Submit");
+		Engine.Run(2);
+		Click(eq, "木剑");
+		Assert.Equal(MuJian, p.m_Equip.weapon.ID);
+		Click(eq, "[木剑]");
+		Assert.True(Shown("该装备已经被穿戴"));
+		Assert.Equal(1, Team.Get.bag.ItemCount(MuJian));
+	}
+
+	[Fact]
+	public void DrugKeysUseTheDrugsSetOnTheirSlots() {
+		var p = Start();
+		Run(new RPG_GetItemEx { item = Obj(Item(JinChuangYao)), resean = Bag.Resean.拾取, num = 3 }, new RPG_GetItem { item = Item(ManTou), num = 2 });
+		Assert.Equal(JinChuangYao, Team.Get.drug.GetShortCut(0).ID);
+		var bag = OpenBag(UIF_MainBagPanel.PageIdx.药品);
+		Input.Press("OK");         // the first line, 馒头, to a slot: then its key
+		Engine.Run(5);
+		Input.Press(KeyCode.Alpha2);
+		Engine.Run(5);
+		Assert.Equal(ManTou, Team.Get.drug.GetShortCut(1).ID);
+		Host.Click(bag.transform.Find("CloseButton").gameObject);
+		p.m_CurAttr.curHp = 10;
+		Input.Press(KeyCode.Alpha1);
+		Engine.Run(20);
+		Input.Press(KeyCode.Alpha2);
+		Engine.Run(5);
+		Input.Press(KeyCode.Alpha3);   // an empty slot
+		Engine.Run(5);
+		Assert.Equal(60, p.m_CurAttr.curHp);
+		Assert.Equal(2, Team.Get.bag.ItemCount(JinChuangYao));
+		Assert.Equal(1, Team.Get.bag.ItemCount(ManTou));
+	}
+
+	// picked up and box items wait in the new list until tidied; money and returned items go straight in
+	[Theory]
+	[InlineData(JinChuangYao, Bag.Resean.拾取, 0, 3)]
+	[InlineData(JinChuangYao, Bag.Resean.购买, 0, 3)]
+	[InlineData(JinChuangYao, Bag.Resean.返包, 3, 0)]
+	[InlineData(Money, Bag.Resean.开箱子, 3, 0)]
+	public void WhereAnItemGoesInTheBag(int id, Bag.Resean r, int inBag, int isNew) {
+		Start();
+		var bag = Team.Get.bag;
+		bag.Insert(id, 3, r);
+		Assert.Equal(inBag, bag.ItemCount(id, Bag.BagType.分类));
+		Assert.Equal(isNew, bag.ItemCount(id, Bag.BagType.新品));
+		bag.Tidy();
+		Assert.Equal(3, bag.ItemCount(id, Bag.BagType.分类));
+		bag.Remove(id, 5);
+		Assert.Equal(0, bag.ItemCount(id));
+	}
+
+	[Fact]
+	public void CountsStopAtTheItemsMaximum() {
+		Start();
+		var bag = Team.Get.bag;
+		bag.Insert(YuFu, 1);
+		bag.Insert(YuFu, 1);
+		Assert.Equal(1, bag.ItemCount(YuFu));
+		bag.Insert(JinChuangYao, 98, Bag.Resean.返包);
+		bag.Insert(JinChuangYao, 5, Bag.Resean.返包);
+		Assert.Equal(99, bag.ItemCount(JinChuangYao));
+	}
+
+	// a quest checks the count, names the item and takes it; taking more than there is leaves none
+	[Fact]
+	public void AQuestChecksNamesAndTakesItems() {
+		Start();
+		var name = new FsmString("n");
+		var f = Run(new RPG_GetItem { item = Item(LingZhi), num = 2, bCenterTip = false },
+			new RPG_ItemCheck { item = Obj(Item(LingZhi)), Value = 3, trueEvent = Ev("T"), storeObject = new FsmObject(), storeNumber = new FsmInt() },
+			new RPG_ItemName { item = Obj(Item(LingZhi)), storeObject = name },
+			new RPG_ItemRemove { item = Obj(Item(LingZhi)), num = 5 },
+			new RPG_ItemCheck { item = Obj(Item(LingZhi)), Value = 0, valueType = RPG_ItemCheck.VType.等于, trueEvent = Ev("T"), falseEvent = Ev("F"), storeObject = new FsmObject(), storeNumber = new FsmInt() });
+		Assert.Equal("T", f.ActiveStateName);
+		Assert.Equal("灵芝", name.Value);
+		Assert.True(Shown("失去 『<color=red>灵芝</color>』x5"));
+		Team.Get.bag.Insert(MuJian, 1);
+		Run(new RPG_ClearBag());
+		Assert.Equal(0, Team.Get.bag.ItemCount(MuJian));
+	}
+
+	// the scene's quest FSM waits for one item: using another from the bag only says so
+	[Fact]
+	public void AQuestWaitsForTheRightItemFromTheBag() {
+		var p = Start();
+		Team.Get.bag.Insert(YuFu, 1);
+		Team.Get.bag.Insert(JiuXin, 1);
+		var door = Run(new RPG_WaitForUseItem { targetObject = new FsmGameObject { Value = p.gameObject }, item = Obj(Item(YuFu)), finishEvent = Ev("T") });
+		var bag = OpenBag(UIF_MainBagPanel.PageIdx.特殊);
+		Click(bag, "旧信");
+		Assert.True(Shown("没有任何反应"));
+		Assert.Equal("S0", door.ActiveStateName);
+		Click(bag, "镇宅玉符");
+		Assert.Equal("T", door.ActiveStateName);
+		Assert.False(Host.Panel<UIF_MainBagPanel>());
+	}
+
+	[Fact]
+	public void ADartFromTheBagHitsAMonsterAndPoisonsIt() {
+		var p = Start();
+		Team.Get.bag.Insert(FeiBiao, 2);
+		var mon = Object.Instantiate(Resources.Load<GameObject>("Team/ZhenShenMonster")).GetComponent<Monster>();
+		var col = mon.gameObject.AddComponent<CapsuleCollider>();
+		Engine.Run(2);
+		int hp = mon.curHP;
+		Click(OpenBag(UIF_MainBagPanel.PageIdx.投掷), "飞镖");
+		var dart = p.dartFsm;
+		Assert.Equal("throw", dart.FsmVariables.GetFsmString("v_ani").Value);
+		Assert.Equal(12f, dart.FsmVariables.GetFsmFloat("v_dis").Value);
+		Assert.Equal(1, Team.Get.bag.ItemCount(FeiBiao));
+		dart.gameObject.SendMessage("OnTriggerEnter", p.GetComponent<Collider>() ?? p.gameObject.AddComponent<CapsuleCollider>());
+		Assert.Equal("Throw", dart.ActiveStateName);   // the player is not a Monster
+		dart.gameObject.SendMessage("OnTriggerEnter", col);
+		Engine.Run(2);
+		Assert.Equal("Hit", dart.ActiveStateName);
+		Assert.Equal(hp - 20, mon.curHP);
+		Assert.True(mon.m_Buffer.ContainSState(DBuffState.赤毒));
+	}
+
+	static PlayMakerFSM Plant(int eventId) {
+		var root = new GameObject("CaoYao");
+		var go = new GameObject("LingZhi");
+		go.transform.SetParent(root.transform);
+		var box = go.AddComponent<ActionSP.Box>();
+		box.m_EventID = eventId; box.m_ExpType = ExpType.采药经验; box.m_Exp = 40;
+		box.m_Items = new[] { new ActionSP.Box.Node { idata = Item(LingZhi), num = 2 } };
+		go.AddComponent<ActionSP.SP_CaiJiWu>();
+		return root.AddComponent<PlayMakerFSM>();
+	}
+
+	// the bar fills in 3 s; 交互 near its end digs the herb, early breaks it
+	[Theory]
+	[InlineData(176, 2, true, "采集经验增加")]
+	[InlineData(30, 0, false, "草药被挖坏了")]
+	public void DiggingAPlant(int frames, int herbs, bool learnt, string tip) {
+		Start();
+		var plant = Plant(7001);
+		var go = plant.transform.GetChild(0).gameObject;
+		plant.Fsm.Variables.Add(new FsmFloat("shu"));
+		plant.Fsm.AddState("Dig", new RPG_CreatePanel { linkObject = On(go), prefab = new FsmGameObject { Value = Resources.Load<GameObject>("Panels/CaiJiPanel") }, storeObject = new FsmGameObject() }).AddTransition("FINISHED", "Query");
+		plant.Fsm.AddState("Query", new RPG_QueryBoxFamiliarity { gameObject = On(go), familiarity = new FsmFloat("shu") });
+		Engine.Run(frames);
+		Input.Press("交互");
+		Engine.Run(60);
+		Assert.Equal(herbs, Team.Get.bag.ItemCount(LingZhi));
+		Assert.Equal(learnt, plant.FsmVariables.GetFsmFloat("shu").Value > 0);
+		Assert.True(Shown(tip));
+		var again = Run(new RPG_CheckBox { gameObject = On(go), storeResult = new FsmBool(), trueEvent = Ev("T"), falseEvent = Ev("F") });
+		Assert.Equal("T", again.ActiveStateName);
+	}
+
+	[Fact]
+	public void ADroppedItemIsPickedUpWhenThePlayerComesNear() {
+		var p = Start();
+		var drop = new GameObject("MapItem", typeof(Rigidbody), typeof(MapItem));
+		var pot = new GameObject("BrokenPot");   // the item drops where the FSM's owner stands
+		pot.transform.position = p.transform.position + new Vector3(5, 0, 0);
+		pot.AddComponent<PlayMakerFSM>().Fsm.AddState("Drop", new RPG_CreateMapItem { item = Obj(Item(FeiBiao)), mapItem = new FsmGameObject { Value = drop }, num = 3 });
+		Engine.Run(10);
+		Assert.Equal(pot.transform.position, drop.transform.position);
+		Assert.Equal(0, Team.Get.bag.ItemCount(FeiBiao));
+		p.transform.position = drop.transform.position;
+		Engine.Run(10);
+		Assert.Equal(3, Team.Get.bag.ItemCount(FeiBiao));
+		Assert.False(drop);
+	}
+
+	// a weapon grows by its own count, a 法宝 by the team's; full growth adds the node's attribute
+	[Fact]
+	public void EquipmentGrowsUntilFullAndThenAddsItsNode() {
+		var p = Start();
+		var user = new FsmGameObject { Value = p.gameObject };
+		var (str, def) = (p.realStr, p.realDef);
+		var f = Run(new RPG_PutOn { gameObject = On(p.gameObject), item = Obj(Item(MuJian)) },
+			new RPG_PutOn { gameObject = On(p.gameObject), item = Obj(Item(ZhenYaoLing)) },
+			new RPG_AddItemDevelop { itemObj = Obj(Item(MuJian)), user = user, addValue = 40 },
+			new RPG_CheckItemDevelop { targetObject = Obj(Item(MuJian)), user = user, trueEvent = Ev("T"), falseEvent = Ev("F") });
+		Assert.Equal("F", f.ActiveStateName);
+		Assert.Equal((str + 10, def + 8), (p.realStr, p.realDef));
+		f = Run(new RPG_AddItemDevelop { itemObj = Obj(Item(MuJian)), user = user, addValue = 100 },
+			new RPG_CheckEquip { gameObject = On(p.gameObject), item = Obj(Item(ZhenYaoLing)), trueEvent = Ev("T"), falseEvent = Ev("F") });
+		Assert.Equal("T", f.ActiveStateName);
+		Assert.Equal((str + 15, def + 10), (p.realStr, p.realDef));
+		Assert.True(Shown("终于完全成长了"));
+		Team.Get.TakeOff(ItemEquipData.iSubType.法宝);
+		Assert.Equal(def, p.realDef);
+		Assert.Equal(1, Team.Get.bag.ItemCount(ZhenYaoLing));
+	}
+}
