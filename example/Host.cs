@@ -20,6 +20,7 @@ public static class Host {
 	public static void Boot(string persistentDataPath) {
 		Engine.Reset();
 		ForgetDestroyed();
+		ResMgr.escStack.Clear();
 		ResMgr.isInit = false;
 		CsvMgr.isInit = false;
 		if(Application.dataPath == null) Application.dataPath = SourceAssets();
