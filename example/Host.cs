@@ -11,8 +11,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Host {
-	/// The scenes in the build settings: 0 the login, 1 the first game scene.
-	public static readonly List<string> Scenes = new List<string> { "Login", "QingYinZhen" };
+	/// The scenes in the build settings: 0 the login, 1 the first game scene, 2 the next one.
+	public static readonly List<string> Scenes = new List<string> { "Login", "QingYinZhen", "JinDanMen" };
 	/// The show id of the player 李朔 in PlayerMgr.
 	public const int PlayerShowID = 1;
 
@@ -66,6 +66,14 @@ public static class Host {
 		ground.transform.position = new Vector3(0f, -0.5f, 0f);
 		var dbg = new GameObject("DbgRoot");
 		dbg.AddComponent<DbgRoot>();
+		var map = new GameObject("Map").AddComponent<MapCfg>();
+		map.transform.SetParent(dbg.transform);
+		map.m_Sprite = Resources.Load<Sprite>("Map/" + scene.name);
+		if(scene.buildIndex == 2) {
+			var entry = new GameObject("FromQYZ").transform;
+			entry.SetParent(new GameObject("Points").transform);
+			entry.SetPositionAndRotation(new Vector3(30f, 0f, 40f), Quaternion.Euler(0f, 90f, 0f));
+		}
 		var player = UnityEngine.Object.Instantiate(ResMgr.QueryPlayerShow(PlayerShowID));
 		player.name = "Player";
 		var fsm = new GameObject("SceneFsm").AddComponent<PlayMakerFSM>();
