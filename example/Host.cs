@@ -74,6 +74,7 @@ public static class Host {
 			entry.SetParent(new GameObject("Points").transform);
 			entry.SetPositionAndRotation(new Vector3(30f, 0f, 40f), Quaternion.Euler(0f, 90f, 0f));
 		}
+		if(Team.Get.player) return;   // a loaded record or a transport brings the team along
 		var player = UnityEngine.Object.Instantiate(ResMgr.QueryPlayerShow(PlayerShowID));
 		player.name = "Player";
 		var fsm = new GameObject("SceneFsm").AddComponent<PlayMakerFSM>();
