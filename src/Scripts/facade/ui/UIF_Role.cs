@@ -263,6 +263,7 @@ public class UIF_Role : MonoBehaviour
 			
             if (JoyHelper.GetAxisDown(JoyHelper.Key.地图, 1f))
 			{
+				OnKeyDown(JoyHelper.Key.地图);
 			}
 			
 			if ( JoyHelper.GetAxisDown(JoyHelper.Key.物品1, 1) ) OnShortCut(0);
