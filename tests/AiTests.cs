@@ -1,0 +1,311 @@
+using System.Collections.Generic;
+using System.IO;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using UnityEngine;
+using Xunit;
+
+// Monsters, NPCs and friends live by their AI FSMs: the monster notices the player, pursues and arrives to attack;
+// a boss tells its AI of a broken part; the villager gives way; the friend closes to the player; scene FSMs start and
+// stop the AI, wake monsters at their spawn points and move, turn and back actors off.
+public class AiTests {
+	static GameObject Player() {
+		Host.Boot(Path.Combine(Path.GetTempPath(), "mujian-test-ai"));
+		Host.NewGame("Normal");
+		return Team.Get.player.gameObject;
+	}
+
+	static GameObject Spawn(string path, Vector3 pos) {
+		var go = Object.Instantiate(Resources.Load<GameObject>(path));
+		go.transform.position = pos;
+		return go;
+	}
+
+	// A scene FSM running the actions one after another; the event T goes to the state T.
+	static PlayMakerFSM Run(GameObject owner, params FsmStateAction[] actions) {
+		var fsm = (owner ?? new GameObject("SceneFsm")).AddComponent<PlayMakerFSM>();
+		for(int i = 0; i < actions.Length; i++) fsm.Fsm.AddState("S" + i, actions[i]).AddTransition("FINISHED", i + 1 < actions.Length ? "S" + (i + 1) : "Done");
+		foreach(var s in new[] { "Done", "T" }) { fsm.Fsm.AddState(s); fsm.Fsm.AddGlobalTransition(s, s); }
+		Engine.Run(2);
+		return fsm;
+	}
+	static FsmGameObject Go(GameObject go) { return new FsmGameObject { Value = go }; }
+	static FsmOwnerDefault Self() { return new FsmOwnerDefault(); }
+	static float Flat(Vector3 a, Vector3 b) { a.y = b.y = 0; return Vector3.Distance(a, b); }
+
+	[Fact]
+	public void AMonsterNoticesThePlayerPursuesHimAndArrivesToAttack() {
+		var player = Player();
+		var near = Spawn("AI/YeGou", new Vector3(0f, 0f, 5f)).GetComponent<Monster>();
+		var far = Spawn("AI/YeGou", new Vector3(0f, 0f, 30f)).GetComponent<Monster>();
+		Engine.Run(2);
+		Assert.Equal("Pursue", near.aiFsm.ActiveStateName);
+		Assert.Equal("Patrol", far.aiFsm.ActiveStateName);
+		Assert.Equal(player, near.aiFsm.FsmVariables.GetFsmGameObject("v_target").Value);
+		var z = near.transform.position.z;
+		Engine.Run(10);
+		Assert.InRange(z - near.transform.position.z, 0.6f, 0.7f); // 4 m/s for 10 frames
+		Engine.Run(60);
+		Assert.Equal("Attack", near.aiFsm.ActiveStateName);
+		Assert.True(Flat(near.transform.position, player.transform.position) < 2f * 0.707f);
+		Assert.Equal(new Vector3(0f, 0f, 30f), far.transform.position);
+		player.transform.position = new Vector3(0f, 0f, -3f);
+		near.aiFsm.SendEvent("PLAYER_SETTARGET");
+		Run(null, new RPG_KillActor { targetObject = near.gameObject, playDeath = true });
+		var at = near.transform.position;
+		Engine.Run(30);
+		Assert.Equal("Dead", near.aiFsm.ActiveStateName);
+		Assert.Equal(at, near.transform.position);
+	}
+
+	[Fact]
+	public void ABossHitOnItsPartsLosesHpAndABrokenHornTellsItsAi() {
+		var player = Player().GetComponent<Player>();
+		player.m_CurAttr.rateCritical = 0;
+		var boss = Spawn("AI/ShanJun", new Vector3(0f, 0f, 20f)).GetComponent<Boss>();
+		Engine.Run(2);
+		Assert.Equal(1440, boss.maxHP); // 1200 x 1.2 on Normal
+		RPG_SkillDamage Hit(string part) { return new RPG_SkillDamage { caster = player.gameObject, skill = player.skill.pugong, hurtObject = boss.transform.Find(part).gameObject, rangType = RPG_SkillDamage.Type.全修正, dFactor = 1 }; }
+		Run(null, Hit("Body"));
+		Assert.Equal(1440 - 3, boss.curHP); // the pugong's 1 against the boss's defence, x3 on the body
+		Assert.Equal("Idle", boss.aiFsm.ActiveStateName);
+		player.skill.pugong.OnFinish(); // the swing ends; the next one may hurt again
+		Run(null, Hit("Horn"));
+		Assert.Equal("PartBroken", boss.aiFsm.ActiveStateName);
+		Assert.Equal(boss.transform.Find("Horn").gameObject, boss.aiFsm.FsmVariables.GetFsmGameObject("v_DestroyPart").Value);
+		Assert.Equal(1440 - 3 - 2, boss.curHP); // 1 x5 on the horn, but no more than its 2 hp
+	}
+
+	[Fact]
+	public void AVillagerNearThePlayerGivesWayToHisSide() {
+		var player = Player();
+		player.transform.position = Vector3.zero;
+		player.transform.rotation = Quaternion.identity;
+		var npc = Spawn("AI/CunMin", new Vector3(1f, 0f, 2f)).GetComponent<Npc>();
+		var far = Spawn("AI/CunMin", new Vector3(-10f, 0f, 0f)).GetComponent<Npc>();
+		Engine.Run(3);
+		Assert.Equal("GiveWay", npc.aiFsm.ActiveStateName);
+		Engine.Run(180);
+		Assert.Equal("Stand", npc.aiFsm.ActiveStateName);
+		var p = npc.transform.position;
+		Assert.InRange(Flat(p, Vector3.zero), 2.95f, 3.05f);
+		Assert.InRange((float)System.Math.Atan2(p.x, p.z) * Mathf.Rad2Deg, 29.9f, 60.1f); // to his right
+		Assert.Equal("Idle", far.aiFsm.ActiveStateName);
+		Assert.Equal(new Vector3(-10f, 0f, 0f), far.transform.position);
+	}
+
+	[Theory]
+	[InlineData(ActorData.MonType.普通, DC.Normal, 1f, 80)]      // no difficulty factor for the common ones
+	[InlineData(ActorData.MonType.精英, DC.Normal, 1f, 360)]     // 240 x 1.5
+	[InlineData(ActorData.MonType.Boss, DC.Normal, 2f, 2880)]    // 1200 x 1.2 x the scene's factor 2
+	[InlineData(ActorData.MonType.精英, DC.Easy, 1f, 240)]
+	public void AMonstersHpComesFromItsTypeTableAndTheDifficulty(ActorData.MonType type, DC dc, float factor, int hp) {
+		Player();
+		ResMgr.difficulty = dc;
+		var go = Object.Instantiate(Resources.Load<GameObject>("AI/YeGou"));
+		var m = go.GetComponent<Monster>();
+		m.m_OverData = new ActorData.OverData { m_OverMonType = true, m_MonType = type, m_HpFactor = factor, m_OverAI = true, m_AIActive = false };
+		Engine.Run(2);
+		Assert.Equal(hp, m.maxHP);
+		Assert.False(m.aiFsm.enabled);
+		Assert.Equal(2f * 0.707f, m.aiFsm.FsmVariables.GetFsmFloat("v_AttakDis").Value, 4);
+	}
+
+	[Fact]
+	public void TheScenesAiParamsWidenTheAlertRadiusAndAMisspeltOneIsReported() {
+		var player = Player();
+		player.transform.position = Vector3.zero;
+		GameObject Posted(float x, string varName) {
+			var go = Object.Instantiate(Resources.Load<GameObject>("AI/YeGou"));
+			go.transform.position = new Vector3(x, 0f, 10f);
+			var sp = go.AddComponent<ActionSP.SP_SetAIParam>();
+			sp.m_VarName = varName;
+			sp.m_Value = 12f;
+			return go;
+		}
+		var errors = new List<string>();
+		Debug.logMessageReceived = (t, s) => { if(t == LogType.Error) errors.Add(s); };
+		Monster wide, wrong;
+		try {
+			wide = Posted(0f, FsmLocVar.AI_AlertRadius).GetComponent<Monster>();
+			wrong = Posted(1f, "v_AlertRadiu").GetComponent<Monster>();
+			Engine.Run(3);
+		} finally { Debug.logMessageReceived = null; }
+		Assert.Equal(new[] { "MonsterAI 变量不存在:v_AlertRadiu" }, errors);
+		Assert.Equal(12f, wide.aiFsm.FsmVariables.GetFsmFloat("v_AlertRadius").Value);
+		Assert.Equal("Pursue", wide.aiFsm.ActiveStateName);
+		Assert.Equal(6f, wrong.aiFsm.FsmVariables.GetFsmFloat("v_AlertRadius").Value);
+		Assert.Equal("Patrol", wrong.aiFsm.ActiveStateName);
+	}
+
+	[Fact]
+	public void SpawnPointsWakeTheirMonstersNearThePlayersCameraAndPutThemToSleepFarAway() {
+		var player = Player();
+		Run(null, new RPG_GetControl());
+		var holder = new GameObject("MonsterSpawnMgr");
+		holder.SetActive(false);
+		holder.AddComponent<MonsterSpawnMgr>().m_forwardRadius = 20f;
+		holder.SetActive(true);
+		Monster Point(float z) {
+			var p = new GameObject("Spawn" + z);
+			p.transform.position = new Vector3(0f, 0f, z);
+			var m = Object.Instantiate(Resources.Load<GameObject>("AI/YeGou"), p.transform);
+			Engine.Run(1);
+			Run(p, new RegMonsterSpawn { gameObject = Self() });
+			return m.GetComponent<Monster>();
+		}
+		var near = Point(5f); var far = Point(60f);
+		player.transform.position = Vector3.zero;
+		Engine.Run(2);
+		Assert.True(near.gameObject.activeSelf);
+		Assert.False(far.gameObject.activeSelf);
+		player.transform.position = new Vector3(0f, 0f, 60f);
+		Engine.Run(2);
+		Assert.False(near.gameObject.activeSelf);
+		Assert.True(far.gameObject.activeSelf);
+		Assert.True(far.aiFsm.enabled);
+	}
+
+	[Fact]
+	public void StoppedMonsterAiStaysOffUntilStartedAndSetOnATarget() {
+		var player = Player();
+		var a = Spawn("AI/YeGou", new Vector3(0f, 0f, 4f)).GetComponent<Monster>();
+		Run(null, new RPG_AIStop { tag = "Monster", charactorControllerSet = true });
+		var b = Spawn("AI/YeGou", new Vector3(0f, 0f, -4f)).GetComponent<Monster>();
+		var c = Spawn("AI/YeGou", new Vector3(20f, 0f, 0f)).GetComponent<Monster>();
+		Engine.Run(30);
+		Assert.False(ResMgr.monAI);
+		Assert.False(a.aiFsm.enabled);
+		Assert.False(b.aiFsm.enabled);
+		Assert.Equal(new Vector3(0f, 0f, -4f), b.transform.position);
+		Run(null, new RPG_AIStart { targetObject = Go(c.gameObject) }, new RPG_AIAttack { gameObject = new[] { Go(c.gameObject) }, targetObject = Go(player) });
+		Engine.Run(5);
+		Assert.False(ResMgr.monAI);
+		Assert.Equal("Pursue", c.aiFsm.ActiveStateName);
+		Assert.Equal(player, c.aiFsm.FsmVariables.GetFsmGameObject("v_target").Value);
+		Assert.True(c.transform.position.x < 20f);
+Run(null, new RPG_AIStart { tag = "Monster" });
+		Engine.Run(2);
+		Assert.True(ResMgr.monAI);
+		Assert.Equal("Pursue", b.aiFsm.ActiveStateName);
+	}
+
+	[Fact]
+	public void CloseToEndsAtOnceWhenTheWalkerIsOffAndWalksToTheTargetWhenOn() {
+		var player = Player();
+		var xh = Object.Instantiate(ResMgr.QueryPlayerShow(2));
+		Run(null, new RPG_PlayerJoin { gameObject = Go(xh), m_Attr = new Role.CurAttr(), storeObject = new FsmGameObject("g_XiaoHui"), bShowTip = false });
+		xh.transform.position = new Vector3(8f, 0f, 0f);
+		var f = Run(xh, new RPG_AgentDisable { gameObject = Go(xh) }, new RPG_CloseTo { gameObject = Self(), targetObject = Go(player), closeSpeed = 5f, everyFrame = false });
+		Assert.Equal("Done", f.ActiveStateName);
+		Assert.Equal(new Vector3(8f, 0f, 0f), xh.transform.position);
+		f = Run(xh, new RPG_AgentEnable { gameObject = Go(xh) }, new RPG_CloseTo { gameObject = Self(), targetObject = Go(player), closeSpeed = 5f, everyFrame = false });
+		Assert.Equal("S1", f.ActiveStateName);
+		Engine.Run(120);
+		Assert.Equal("Done", f.ActiveStateName);
+		Assert.InRange(Flat(xh.transform.position, player.transform.position), 0f, 1f);
+	}
+
+	[Theory]
+	[InlineData(Walker.BMode.重置路径, false)]  // the stun drops the path: the walk ends where it stopped
+	[InlineData(Walker.BMode.暂停走路, true)]   // the walk waits for the stun to pass
+	[InlineData(Walker.BMode.无视, true)]
+	public void AStunStopsTheWalkerAndItsBreakModeSaysWhetherTheWalkGoesOn(Walker.BMode mode, bool arrives) {
+		Player();
+		var m = Spawn("AI/YeGou", new Vector3(20f, 0f, 0f)).GetComponent<Monster>();
+		var mark = new GameObject("Mark");
+		mark.transform.position = new Vector3(20f, 0f, 10f);
+		m.agent.m_BreakMode = mode;
+		var f = Run(m.gameObject, new RPG_CloseTo { gameObject = Self(), targetObject = Go(mark), closeSpeed = 5f, everyFrame = false });
+		Engine.Run(30);
+		m.astate = AState.Stun;
+		var at = m.transform.position;
+		Engine.Run(30);
+		Assert.Equal(at, m.transform.position);
+		m.astate = AState.Idle;
+		Engine.Run(150);
+		Assert.Equal("Done", f.ActiveStateName);
+		Assert.InRange(m.transform.position.z, arrives ? 9.4f : at.z, arrives ? 9.5f : at.z); // half a metre short of the mark
+	}
+
+	[Fact]
+	public void ThePlayerFacingABoxCloseByPushesItOutOfReach() {
+		var player = Player();
+		player.transform.position = Vector3.zero;
+		player.transform.rotation = Quaternion.identity;
+		GameObject Box(float x, float z) {
+			var b = new GameObject("Box");
+			b.transform.position = new Vector3(x, 0f, z);
+			b.AddComponent<BoxCollider>();
+			b.AddComponent<PushBox>();
+			return b;
+		}
+		var ahead = Box(0f, 1.2f); var beside = Box(1.2f, 0f); var far = Box(0f, 5f);
+		Engine.Run(30);
+		Assert.InRange(ahead.transform.position.z, 1.43f, 1.47f); // out of reach: half its diagonal 0.87 + the player's 0.3 + 0.3
+		Assert.Equal(new Vector3(1.2f, 0f, 0f), beside.transform.position);
+		Assert.Equal(new Vector3(0f, 0f, 5f), far.transform.position);
+	}
+
+	[Fact]
+	public void AnActorMovedAlongAPathRunsItsCourseFacingAheadAndStandsAtItsEnd() {
+		Player();
+		var npc = Spawn("AI/CunMin", new Vector3(30f, 0f, 30f));
+		var path = new GameObject("Path", typeof(CameraPathBezier), typeof(CameraPathBezierAnimator));
+		foreach(var p in new[] { new Vector3(10f, 0f, 0f), new Vector3(10f, 0f, 10f), new Vector3(20f, 2f, 10f) }) {
+			var point = new GameObject("P").transform;
+			point.SetParent(path.transform);
+			point.position = p;
+		}
+		var f = Run(npc, new RPG_MoveTo { gameObject = Self(), alongPathObject = Go(path), viewMode = CameraPathBezier.viewmodes.followpath, duration = 1f, isXZReset = true, finishEvent = FsmEvent.GetFsmEvent("T") });
+		Engine.Run(13);
+		Assert.Equal(10f, npc.transform.position.x, 3);
+		Assert.InRange(npc.transform.position.z, 4.9f, 5.2f); // a quarter of the 20.2 m path after 15 frames
+		Assert.Equal(0f, npc.transform.eulerAngles.y, 2);
+		Assert.True(npc.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("run"));
+		Engine.Run(60);
+		Assert.Equal("T", f.ActiveStateName);
+		Assert.Equal(new Vector3(20f, 2f, 10f), npc.transform.position);
+		Assert.Equal(90f, npc.transform.eulerAngles.y, 2);
+		Assert.Equal(0f, npc.transform.eulerAngles.x, 2); // the climb's pitch reset
+		Assert.True(npc.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("idle"));
+	}
+
+	[Fact]
+	public void MonstersBackOffFromThePlayerByPathOrStraightBehindThem() {
+		var player = Player();
+		player.transform.position = Vector3.zero;
+		var a = Spawn("AI/YeGou", new Vector3(2f, 0f, 0f)); var b = Spawn("AI/YeGou", new Vector3(0f, 0f, 2f));
+		Run(null, new RPG_AIStop { targetObject = Go(a) }, new RPG_AIStop { targetObject = Go(b) });
+		var fa = Run(a, new RPG_FarAway { gameObject = Self(), targetObject = Go(player), moveSpeed = 5f, finishEvent = FsmEvent.GetFsmEvent("T") });
+		var fb = Run(b, new RPG_FarAwayDirect { gameObject = Self(), targetObject = Go(player), moveSpeed = 5f, finishEvent = FsmEvent.GetFsmEvent("T") });
+		Engine.Run(90);
+		Assert.Equal("T", fa.ActiveStateName);
+		Assert.Equal("T", fb.ActiveStateName);
+		Assert.InRange(Flat(a.transform.position, Vector3.zero), 3.9f, 6.1f);
+		Assert.Equal(0f, b.transform.position.x, 3);
+		Assert.InRange(b.transform.position.z, 5.9f, 8.1f); // 4 to 6 m on along its facing, away from the player
+	}
+
+	[Fact]
+	public void ActorsTurnToTheirTargetOverTheDurationAndAMissingTargetIsReported() {
+		var player = Player();
+		player.transform.position = new Vector3(8f, 3f, 0f); // beyond the alert radius: the AI keeps patrolling
+		var m = Spawn("AI/YeGou", Vector3.zero);
+		var lost = new GameObject("Lost");
+		var errors = new List<string>();
+		Debug.logMessageReceived = (t, s) => { if(t == LogType.Error) errors.Add(s); };
+		PlayMakerFSM turn, none;
+		try {
+			turn = Run(m, new RPG_RotateTo { gameObject = Self(), targetObject = Go(player), duration = 0.5f });
+			none = Run(lost, new RPG_RotateTo { gameObject = Self(), targetObject = new FsmGameObject() });
+		} finally { Debug.logMessageReceived = null; }
+		Assert.Equal("S0", turn.ActiveStateName);
+		Assert.InRange(m.transform.eulerAngles.y, 1f, 89f);
+		Engine.Run(30);
+		Assert.Equal("Done", turn.ActiveStateName);
+		Assert.Equal(90f, m.transform.eulerAngles.y, 2);
+		Assert.Equal(new[] { "err: look=Lost (UnityEngine.GameObject)target=" }, errors);
+		Assert.Equal("S0", none.ActiveStateName);
+	}
+}
