@@ -308,4 +308,108 @@ Run(null, new RPG_AIStart { tag = "Monster" });
 		Assert.Equal(new[] { "err: look=Lost (UnityEngine.GameObject)target=" }, errors);
 		Assert.Equal("S0", none.ActiveStateName);
 	}
+
+	[Theory]
+	[InlineData(0f, 270f)]   // a left turn across north
+	[InlineData(350f, 10f)]  // a right turn across north
+	[InlineData(0f, 90f)]    // a right turn
+	public void AnActorTurnsAtItsAngularSpeedTheShortWayAndStopsFacingItsTarget(float from, float to) {
+		Player();
+		var g = new GameObject("Turner");
+		g.transform.rotation = Quaternion.Euler(0f, from, 0f);
+		var mark = new GameObject("Mark");
+		mark.transform.position = Quaternion.Euler(0f, to, 0f) * Vector3.forward * 5f;
+		var f = Run(g, new RPG_RotateByAngularSpeed { gameObject = Self(), targetObject = Go(mark), eularYSpeed = 90f, finishImm = false });
+		Engine.Run(70); // 90 degrees at 90/s
+		Assert.Equal("Done", f.ActiveStateName);
+		Assert.Equal(to, g.transform.eulerAngles.y, 1);
+	}
+
+	[Theory]
+	[InlineData("Monster", "", false, 4f)]   // the dead one counts unless it must be alive
+	[InlineData("Monster", "", true, 8f)]
+	[InlineData("Untagged", "Mark", false, 3f)] // any active object by its name; the hidden nearer one is not seen
+	public void TheClosestObjectOfATagOrNameIsFound(string tag, string name, bool alive, float dist) {
+		Player();
+		Run(null, new RPG_AIStop { tag = "Monster" });
+		var near = Spawn("AI/YeGou", new Vector3(0f, 0f, 4f)); Spawn("AI/YeGou", new Vector3(0f, 0f, 8f));
+		new GameObject("Mark").transform.position = new Vector3(3f, 0f, 0f);
+		var hidden = new GameObject("Mark"); hidden.SetActive(false);
+		Run(null, new RPG_KillActor { targetObject = near, playDeath = true });
+		var found = new FsmGameObject("found"); var d = new FsmFloat("d");
+		Run(new GameObject("Seeker"), new RPG_FindClosest { gameObject = Self(), withTag = tag, ignoreOwner = true, mustBeVisible = true, mustAlive = alive, targetName = name, storeObject = found, storeDistance = d });
+		Assert.Equal(dist, d.Value, 3);
+		Assert.Equal(dist, found.Value.transform.position.magnitude, 3);
+	}
+
+	[Theory]
+	[InlineData(180f, RPG_Detect.Type.Inner, 6f, 0, "T", "T")]
+	[InlineData(0f, RPG_Detect.Type.Inner, 6f, 0, "S0", "S0")]   // its back is turned
+	[InlineData(180f, RPG_Detect.Type.Inner, 4f, 0, "S0", "S0")] // out of range
+	[InlineData(180f, RPG_Detect.Type.Outer, 3f, 5, "S0", "T")]  // beyond 3 m, looked for after 5 frames
+	public void AWatcherSeesThePlayerInFrontWithinOrBeyondItsRange(float yaw, RPG_Detect.Type type, float dis, int delay, string first, string later) {
+		var player = Player();
+		player.transform.position = Vector3.zero;
+		var g = new GameObject("Watcher");
+		g.transform.position = new Vector3(0f, 0f, 5f);
+		g.transform.rotation = Quaternion.Euler(0f, yaw, 0f);
+		var seen = new FsmGameObject("seen");
+		var f = Run(g, new RPG_Detect { gameObject = Self(), targetObject = Go(player), detectType = type, detectDis = dis, angle = 60f, getEvent = FsmEvent.GetFsmEvent("T"), storeObject = seen, delay = delay });
+		Assert.Equal(first, f.ActiveStateName);
+		Engine.Run(6);
+		Assert.Equal(later, f.ActiveStateName);
+		Assert.Equal(later == "T" ? player : null, seen.Value);
+	}
+
+	[Fact]
+	public void ADartFiresOnlyTheTrapsOfItsKindWithinItsReach() {
+		var player = Player();
+		GameObject Trap(float x, ActionSP.Trap.ActiveType type) {
+			var t = new GameObject("Trap" + x) { tag = "Trap" };
+			t.SetActive(false);
+			t.transform.position = new Vector3(x, 0f, 10f);
+			t.AddComponent<PlayMakerFSM>().Fsm.AddState("Pull", new RPG_Drag { gameObject = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = Go(player) }, targetObject = Go(t), dragDis = 1f });
+			t.AddComponent<ActionSP.Trap>().m_ActiveType = type;
+			t.SetActive(true);
+			return t;
+		}
+		var fire = Trap(0.5f, ActionSP.Trap.ActiveType.引火激活); var douse = Trap(-0.5f, ActionSP.Trap.ActiveType.灭火激活); var far = Trap(5f, ActionSP.Trap.ActiveType.引火激活);
+		Engine.Run(2);
+		Assert.False(fire.GetComponent<PlayMakerFSM>().enabled);
+		var dart = new GameObject("Dart");
+		dart.transform.position = new Vector3(0f, 0f, 10f);
+		dart.AddComponent<SphereCollider>().radius = 1f;
+		Run(dart, new RPG_DartActiveTrap { collideTag = "Trap", activeType = ActionSP.Trap.ActiveType.引火激活 });
+		Assert.True(fire.GetComponent<PlayMakerFSM>().enabled);
+		Assert.False(douse.GetComponent<PlayMakerFSM>().enabled);
+		Assert.False(far.GetComponent<PlayMakerFSM>().enabled);
+		Assert.InRange(Flat(player.transform.position, fire.transform.position), 0.9f, 1.1f); // pulled in
+	}
+
+	[Fact]
+	public void AnApcTargetsTheWeakestMonsterWithinItsRadius() {
+		Player();
+		var hurt = new List<Monster>();
+		foreach(var (x, hp) in new[] { (3f, 80f), (-3f, 10f), (-30f, 1f) }) {
+			var m = Spawn("AI/YeGou", new Vector3(x, 0f, 0f)).GetComponent<Monster>();
+			Engine.Run(1);
+			Run(null, new RPG_AIStop { targetObject = Go(m.gameObject) });
+			m.m_curHp = hp;
+			hurt.Add(m);
+		}
+		var g = new GameObject("Apc");
+		g.SetActive(false);
+		var fsm = g.AddComponent<PlayMakerFSM>();
+		fsm.FsmName = "MonsterAI";
+		var target = new FsmGameObject("v_target");
+		fsm.Fsm.AddState("Seek", new RPG_GetSmartTarget { gameObject = Self(), radius = 6f, targetType = TarType.smart, storeObject = target, getEvent = FsmEvent.GetFsmEvent("T"), everyFrame = true });
+		fsm.Fsm.AddState("T"); fsm.Fsm.AddGlobalTransition("T", "T");
+		var apc = g.AddComponent<Apc>();
+		apc.m_Data = Resources.Load<MonsterData>("AI/YeGouData"); apc.m_Level = 1;
+		g.AddComponent<CharacterController>(); g.AddComponent<Walker>();
+		g.SetActive(true);
+		Engine.Run(3);
+		Assert.Equal("T", fsm.ActiveStateName);
+		Assert.Equal(hurt[1].gameObject, target.Value);
+	}
 }

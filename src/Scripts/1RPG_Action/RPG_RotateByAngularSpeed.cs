@@ -69,7 +69,7 @@ namespace HutongGames.PlayMaker.Actions
 			float deltaY = eularYSpeed.Value * Time.deltaTime;
 			
 
-			while(Mathf.Abs(qY - oY) >deltaY)
+			while(Mathf.Abs(qY - BaseFun.To360(oY)) >deltaY)
 			{
 				Vector3 v = target.transform.position-tr.transform.position;
 				v.y = 0.0f;

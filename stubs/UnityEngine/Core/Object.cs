@@ -50,7 +50,9 @@ namespace UnityEngine {
 				foreach(var c in go._components)
 					if(type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) list.Add(c);
 			}
-			return list.ToArray();
+			var found = (Object[])Array.CreateInstance(type, list.Count); // typed as asked, as Unity's (`as GameObject[]` works)
+			list.CopyTo(found);
+			return found;
 		}
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null, null); }
