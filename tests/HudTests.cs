@@ -113,6 +113,22 @@ public class HudTests {
 		Assert.Equal(JoyHelper.Key.None, JoyHelper.onlyKey);
 	}
 
+	// The roll ends through its skill FSM (RPG_DoAction, then RPG_SkillFinish); the attack key does nothing during it.
+	[Fact]
+	public void RollEndsAndTheAttackKeyCastsAgain() {
+		Start();
+		Run(new RPG_GetControl());
+		Key(KeyCode.K);
+		Engine.Run(30);
+		Key(KeyCode.J);
+		Assert.Equal("LS_Roll", Cast());
+		Engine.Run(40);
+		Assert.Null(Cast());
+		Assert.True(Team.Get.player.ani.GetCurrentAnimatorStateInfo(0).IsName("idle"));
+		Key(KeyCode.J);
+		Assert.Equal("LS_PuGong1", Cast());
+	}
+
 	[Fact]
 	public void AnyKeySwallowsThePressThatGoesOn() {
 		Start();

@@ -108,21 +108,27 @@ public class TalentTests {
 		Assert.EndsWith("[无效]</color></size>", Text("TalentTree/NodeInfo/Name"));
 	}
 
-	// The roles of the team switch the page; the tree of a skill opens after a role with fewer skills was shown,
-	// and the list shows the common skills the player has learned.
+	// The roles of the team switch the page, a friend's pages follow the skills she has; the tree of a skill opens
+	// after a role with fewer skills was shown, and the list shows the common skills the player has learned.
 	[Fact]
 	public void ThePageFollowsTheChosenRole() {
 		Start();
 		var xh = Object.Instantiate(ResMgr.QueryPlayerShow(2));
 		Run(new RPG_PlayerJoin { gameObject = xh, m_Attr = new Role.CurAttr(), storeObject = new FsmGameObject("g_XiaoHui"), bShowTip = false },
 			Learn(player.gameObject, "Talent/LS_TiYun"));
+		Run(Learn(Team.Get.friend.gameObject, "Skills/XH_ZhuanHuiSheng"));   // her 协战, with no 技能1/技能2 before it
 		OpenSkillPage();
 		Assert.Equal("梯云纵", Text("SkillList/Viewport/Content/Item (0)/Button/Name"));
 		Assert.Equal("梯云纵\n轻身之法，可越过矮墙。", Text("SkillInfo"));
 		Key("UI切换角色");
 		Assert.Equal("花针|XH_PuGongView(Clone)", Preview());
-		Assert.False(On("SkillPreView/PageBtns/Page2"));
+		Assert.Equal("转回生", Text("SkillPreView/PageBtns/Page2/Text"));
+		Assert.False(On("SkillPreView/PageBtns/Page3"));
 		Assert.Equal("无", Text("SkillList/Viewport/Content/Item (0)/Button/Name"));
+		Key("UI后一页");   // the second page is her 协战
+		Assert.Equal("转回生|XH_SkillExtView(Clone)", Preview());
+		Key("Submit");
+		Assert.True(On("TalentTree/Panel4"));
 		Key("UI切换角色");
 		Key("UI后一页");
 		Key("Submit");

@@ -74,7 +74,8 @@ public class RoleSkillPreView : PageView {
         SendMessageUpwards ("OnHideTalentNode");
         _bindPoint.DestroyAllChild ();
         _curSel = p.GetIndex ();
-        switch (_curSel) {
+        var slots = new List<SkillNode> { _role.skill.pugong, _role.skill.skill1, _role.skill.skill2, _role is Friend ? (_role as Friend).Skill.xzSkill : null };
+        switch (slots.IndexOf (slots.FindAll (s => s)[_curSel])) {
             case 0:
                 Instantiate (_role.data.uiPuGong, _bindPoint, false);
                 _name.text = _role.skill.pugong.Name;
