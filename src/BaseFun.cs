@@ -949,7 +949,7 @@ public static class BaseFun
     }
 
     //用UI三角形平滑移动，然后移动列表
-    public static void ScrollPanelBySelect(Transform panel, Transform select, Transform refTop, Transform refBottom)
+    public static void ScrollPanelBySelect(Transform panel, Transform select, Transform refTop, Transform refBottom, float time = 0.618f)
     {
         //上下4格
         Vector3 selectPos = select.position;
@@ -975,7 +975,7 @@ public static class BaseFun
 
         var ul = new Hashtable();
         ul.Add("position", nv);
-        ul.Add("time", 0.618f);
+        ul.Add("time", time);
         ul.Add("ignoretimescale", true);
         iTween.MoveTo(panel.gameObject, ul);
     }

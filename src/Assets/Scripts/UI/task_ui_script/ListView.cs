@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -149,27 +148,6 @@ public class ListView : UIBehaviour
         {
             return;
         }
-        Transform panel = _sr.content.transform;
-        Vector3 selectPos = _nodes[_sel].button.transform.position;
-        Vector3 offset;
-        if (_refTop.position.y < selectPos.y)
-        {
-            offset = _refTop.position - selectPos;
-        }
-        else if (_refBottom.position.y > selectPos.y)
-        {
-            offset = _refBottom.position - selectPos;
-        }
-        else
-        {
-            return;
-        }
-        offset.x = 0; offset.z = 0;
-
-        var hash = new Hashtable();
-        hash.Add("position", panel.position + offset);
-        hash.Add("time", m_MoveDuration);
-        hash.Add("ignoretimescale", true);
-        iTween.MoveTo(panel.gameObject, hash);
+        BaseFun.ScrollPanelBySelect(_sr.content.transform, _nodes[_sel].button.transform, _refTop, _refBottom, m_MoveDuration);
     }
 }
