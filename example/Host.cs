@@ -15,6 +15,8 @@ public static class Host {
 	public static readonly List<string> Scenes = new List<string> { "Login", "QingYinZhen", "JinDanMen" };
 	/// The show id of the player 李朔 in PlayerMgr.
 	public const int PlayerShowID = 1;
+	/// The name that each game scene's FSM shows (RPG_SceneName), by build index.
+	public static readonly string[] SceneNames = { null, "青隐镇", "金丹门" };
 
 	/// Sets the paths and the scene list, and loads the Login scene.
 	public static void Boot(string persistentDataPath) {
@@ -83,7 +85,9 @@ public static class Host {
 			m_Attr = new Role.CurAttr(),
 			storeObject = new FsmGameObject("g_LiShuo"),
 			bShowTip = false
-		});
+		}).AddTransition("FINISHED", "Name");
+		fsm.Fsm.AddState("Name", new RPG_SceneName { name = SceneNames[scene.buildIndex], location = "" }).AddTransition("FINISHED", "Control");
+		fsm.Fsm.AddState("Control", new RPG_GetControl());
 	}
 
 	/// New Game on the login panel, then the difficulty button (Easy, Normal, Hard, Inferno), until scene 1 runs.
@@ -107,13 +111,13 @@ public static class Host {
 	/// Finds an active panel under the UI root by its script.
 	public static T Panel<T>() where T : Component { return ResMgr.UIRoot.GetComponentInChildren<T>(); }
 
-	/// The active panels under the UI root and their texts.
+	/// The active panels under the UI root (those with texts, and the HUD's) and their texts.
 	public static string Screen() {
 		var sb = new StringBuilder();
 		foreach(Transform p in ResMgr.UIRoot) {
 			if(!p.gameObject.activeInHierarchy) continue;
 			var texts = p.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t)).ToList();
-			if(texts.Count == 0) continue;
+			if(texts.Count == 0 && !p.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name.StartsWith("UIF_"))) continue;
 			sb.AppendLine("  [" + p.name + "] " + string.Join(" | ", texts));
 		}
 		return sb.ToString();
@@ -123,7 +127,7 @@ public static class Host {
 	public static string TeamState() {
 		var team = Team.Get;
 		var sb = new StringBuilder();
-		sb.AppendLine("  difficulty: " + ResMgr.difficulty);
+		sb.AppendLine("  difficulty: " + ResMgr.difficulty + ", the player in control: " + (ResMgr.manulCtrl ? "yes" : "no"));
 		if(team.player) sb.AppendLine("  player: " + team.player.data.Name + " HP " + team.player.m_CurAttr.curHp + "/" + team.player.m_CurAttr.maxHp);
 		if(team.friend) sb.AppendLine("  friend: " + team.friend.data.Name + " HP " + team.friend.m_CurAttr.curHp + "/" + team.friend.m_CurAttr.maxHp);
 		return sb.ToString();

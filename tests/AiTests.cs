@@ -141,7 +141,6 @@ public class AiTests {
 	[Fact]
 	public void SpawnPointsWakeTheirMonstersNearThePlayersCameraAndPutThemToSleepFarAway() {
 		var player = Player();
-		Run(null, new RPG_GetControl());
 		var holder = new GameObject("MonsterSpawnMgr");
 		holder.SetActive(false);
 		holder.AddComponent<MonsterSpawnMgr>().m_forwardRadius = 20f;

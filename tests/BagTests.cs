@@ -15,7 +15,6 @@ public class BagTests {
 	static Player Start() {
 		Host.Boot(Path.Combine(Path.GetTempPath(), "mujian-test-bag"));
 		Host.NewGame("Normal");
-		Run(new RPG_GetControl());
 		return Team.Get.player;
 	}
 

@@ -48,7 +48,6 @@ public class BuffTests {
 	[Fact]
 	public void ATrapStunsThePlayerForItsDuration() {
 		var p = Start();
-		Trap(p.gameObject, new RPG_GetControl());
 		var trap = Trap(p.gameObject, Add("BuffData/ZhenShen", 1f), Add("XuanYun", 1f), HasState(DBuffState.眩晕));
 		Engine.Run(1);
 		var icons = Host.Panel<UIF_Role>().transform.Find("Buffs");

@@ -47,7 +47,7 @@ public class CameraTests {
 	[Fact]
 	public void StoryFsmTakesTheCameraAndGivesItBack() {
 		Start();
-		Assert.Null(free.Follow);
+		Assert.Same(player.myTr, free.Follow);   // the scene hands the camera to the player
 		var far = new GameObject("FarCam").AddComponent<Camera>();
 		var owner = new GameObject("StoryFsm");
 		owner.AddComponent<SP_CamParam>().m_FarPlane = 80;
@@ -229,13 +229,12 @@ public class CameraTests {
 		fx.AddComponent<SP_FixedUpward>();
 		trail.AddComponent<Billboard2>();
 		fx.transform.position = new Vector3(0, 1, 0);
-		free.transform.rotation = Quaternion.Euler(0, 90, 0);
 		Engine.Run(1);
 		fx.SetActive(true);
 		Assert.Null(trail.transform.parent);
 		Engine.Run(1);
 		Assert.Equal(26.57f, fx.transform.eulerAngles.x, 0.01f);
-		Assert.True(Quaternion.Angle(Quaternion.Euler(0, 90, 0), trail.transform.rotation) < 0.01f);
+		Assert.True(Quaternion.Angle(main.transform.rotation, trail.transform.rotation) < 0.01f);
 		Object.Destroy(fx);
 		Engine.Run(1);
 		Assert.False(trail);

@@ -164,7 +164,6 @@ public class DebugTests {
 	[Fact]
 	public void F4SavesSlotZero() {
 		Start("Hard");
-		Run(new RPG_GetControl());
 		Unlock();
 		Key(KeyCode.Alpha6);
 		Key(KeyCode.F4);
@@ -176,7 +175,6 @@ public class DebugTests {
 	[Fact]
 	public void MenuKeyAndEscapeWalkTheEscStack() {
 		Start();
-		Run(new RPG_GetControl()); // the scene hands the player control
 		Input.Press("UI菜单"); Engine.Run(10);
 		Assert.Contains("[MainPanel(Clone)]", Host.Screen());
 		Assert.Equal(0f, Time.timeScale);

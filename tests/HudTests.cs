@@ -102,7 +102,6 @@ public class HudTests {
 	[InlineData(JoyHelper.Key.物品2, KeyCode.Alpha2, null)] // an empty drug slot
 	public void WaitKeyLetsOnlyItsKeyThrough(JoyHelper.Key key, KeyCode code, string cast) {
 		Start();
-		Run(new RPG_GetControl());
 		var fsm = Run(new RPG_WaitKey { key = key, finishEvent = E("OK") });
 		Key(KeyCode.J);
 		Assert.Equal("S0", fsm.ActiveStateName);
@@ -117,7 +116,6 @@ public class HudTests {
 	[Fact]
 	public void RollEndsAndTheAttackKeyCastsAgain() {
 		Start();
-		Run(new RPG_GetControl());
 		Key(KeyCode.K);
 		Engine.Run(30);
 		Key(KeyCode.J);
@@ -132,7 +130,6 @@ public class HudTests {
 	[Fact]
 	public void AnyKeySwallowsThePressThatGoesOn() {
 		Start();
-		Run(new RPG_GetControl());
 		var fsm = Run(new RPG_AnyKey { sendEvent = E("OK") });
 		Key(KeyCode.J);
 		Assert.Equal("OK", fsm.ActiveStateName);
@@ -169,7 +166,7 @@ public class HudTests {
 	[Fact]
 	public void SetContrlShowsThePanelButKeepsTheKeysAway() {
 		var role = Start();
-		Run(new RPG_GetControl(), new RPG_LeaveControl());
+		Run(new RPG_LeaveControl());
 		Engine.Run(40);
 		Assert.False(role.gameObject.activeSelf);
 		Run(new SetContrl { joyContrl = false, showPannel = true, duration = 0.2f });
@@ -242,7 +239,7 @@ public class HudTests {
 	public void MeditationKeyAndPadTriggerSitAndStandWhileSittingRestoresHp() {
 		Start();
 		var p = Team.Get.player;
-		Run(new RPG_GetControl(), new RPG_AddBuffEx { gameObject = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = new FsmGameObject { Value = p.gameObject } },
+		Run(new RPG_AddBuffEx { gameObject = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = new FsmGameObject { Value = p.gameObject } },
 			m_BuffType = BuffType.永久buff, buff = Resources.Load<Buffs.IBuffData>("Buffs/DaZuo") });
 		p.m_CurAttr.curHp = p.m_CurAttr.maxHp / 2;
 		Engine.Run(30);
@@ -264,7 +261,6 @@ public class HudTests {
 	[InlineData(false, "Wait", "LS_PuGong1")] // nothing to interact with: the attack key goes on to the player
 	public void InteractionButtonReachesTheObjectBeforeTheAttackKey(bool registered, string state, string cast) {
 		Start();
-		Run(new RPG_GetControl());
 		var chest = new GameObject("Chest").AddComponent<PlayMakerFSM>();
 		if(registered) chest.Fsm.AddState("Reg", new RPG_InteractionObjectReg { gameObject = new FsmOwnerDefault() }).AddTransition("FINISHED", "Wait");
 		chest.Fsm.AddState("Wait");
@@ -280,7 +276,6 @@ public class HudTests {
 	[Fact]
 	public void CompassShowsOnceItsEventIsSetAndTurnsWithTheCamera() {
 		var role = Start();
-		Run(new RPG_GetControl());
 		Assert.False(Shown(role, "SiXiangYi"));
 		ResMgr.angleLuoPan = 15f;
 		Run(new RPG_EventSet { eventID = TaskEvent.EventID.小罗盘显示 });
@@ -298,10 +293,10 @@ public class HudTests {
 	[Theory]
 	[InlineData(true, true)]
 	[InlineData(false, true)]  // the pad's left trigger
-	[InlineData(true, false)]  // before the scene hands over control the key does nothing
+	[InlineData(true, false)]  // with the control taken away the key does nothing
 	public void MapKeyOpensTheMap(bool key, bool control) {
 		Start();
-		if(control) Run(new RPG_GetControl());
+		if(!control) Run(new RPG_LeaveControl());
 		if(key) Key(KeyCode.M);
 		else { Input.SetAxis("手柄扳机", 1f); Engine.Tick(); Input.SetAxis("手柄扳机", 0f); }
 		Engine.Run(2);

@@ -36,8 +36,7 @@ public class MapTests {
 		Start();
 		var fire = new GameObject("BonFire");
 		Object.DontDestroyOnLoad(fire);  // kept, so only the transport's own reset can forget it
-		var f = Run(null, new RPG_GetControl(), new RPG_SceneName { name = "青隐镇", location = "江南", duration = 5f },
-			new RPG_RegBonFire { plaPos = new FsmGameObject { Value = fire }, friPos = new FsmGameObject { Value = fire } },
+		var f = Run(null, new RPG_RegBonFire { plaPos = new FsmGameObject { Value = fire }, friPos = new FsmGameObject { Value = fire } },
 			new RPG_CheckBonFire { succEvent = Ev("T"), failEvent = Ev("F") });
 		Assert.Equal("T", f.ActiveStateName);
 		var door = new GameObject("Door");
@@ -50,7 +49,7 @@ public class MapTests {
 		var vm = Singleton<CamBinder>.Get.vircam;
 		Assert.Equal(p.transform, vm.Follow);
 		Assert.Equal(45f, vm.m_XAxis.Value);
-		Assert.Equal("青隐镇", Text("Name"));
+		Assert.Equal("青隐镇", Text("NameOnly"));
 		f = Run(null, new RPG_CheckBonFire { succEvent = Ev("T"), failEvent = Ev("F") });
 		Assert.Equal("F", f.ActiveStateName);
 	}
@@ -61,7 +60,7 @@ public class MapTests {
 	public void TheMapShowsTheScenesMapAndTheCompassTurns(bool hasMap) {
 		Start();
 		if(!hasMap) Object.DestroyImmediate(GameObject.Find("DbgRoot").GetComponentInChildren<MapCfg>().gameObject);
-		Run(null, new RPG_GetControl(), new RPG_LuoPanAngle { angle = 30f });
+		Run(null, new RPG_LuoPanAngle { angle = 30f });
 		var dir = ResMgr.UI_Role.transform.Find("SiXiangYi/Dir");
 		Assert.Equal((Camera.main.transform.eulerAngles.y + 30f) % 360f, dir.eulerAngles.z, 3);
 		ResMgr.UI_Map.Show();
@@ -101,7 +100,7 @@ public class MapTests {
 	[InlineData(true)]   // out of it again, the player rolls
 	public void NoMovesInASafeArea(bool leave) {
 		Start();
-		var actions = new List<FsmStateAction> { new RPG_GetControl(), new RPG_EnterSafeArea() };
+		var actions = new List<FsmStateAction> { new RPG_EnterSafeArea() };
 		if(leave) actions.Add(new RPG_LeaveSafeArea());
 		Run(null, actions.ToArray());
 		Assert.Equal(!leave, Team.Get.insafearea);
@@ -119,11 +118,11 @@ public class MapTests {
 		var go = new GameObject("SceneNameSP");
 		if(spName != null) { var sp = go.AddComponent<ActionSP.SP_SceneName>(); sp.m_SceneName = spName; sp.m_Location = ""; }
 		ResMgr.scnName = null;
-		Run(go, new RPG_SceneName { gameObject = new FsmOwnerDefault(), name = name, location = loc, duration = 6f });
+		Run(go, new RPG_SceneNameHide(), new RPG_SceneName { gameObject = new FsmOwnerDefault(), name = name, location = loc, duration = 6f });
 		Assert.Equal(scnName, ResMgr.scnName);
 		var panel = ResMgr.UI_SceneName.transform;
 		foreach(var t in new[] { "Name", "Local", "NameOnly" })
-			Assert.Equal(t == shown || (shown == "Name" && t == "Local"), panel.Find(t).gameObject.activeSelf && Text(t) != "");
+			Assert.Equal(t == shown || (shown == "Name" && t == "Local"), panel.Find(t).gameObject.activeInHierarchy && Text(t) != "");
 		Run(null, new RPG_SceneNameHide());
 		Assert.False(panel.gameObject.activeSelf);
 	}

@@ -18,8 +18,6 @@ public class MenuTests {
 		Host.NewGame("Normal");
 		Team.Get.bag.Insert(JinChuangYao, 2);
 		Team.Get.quest.AddQuest(QuestType.主线, 1, "青隐镇", "寻找师父", "师父下落不明");
-		var fsm = new GameObject("SceneFsm").AddComponent<PlayMakerFSM>();
-		fsm.Fsm.AddState("Ctrl", new RPG_GetControl());
 		Engine.Run(3);
 
 		Input.Press("UI菜单"); Engine.Run(2);

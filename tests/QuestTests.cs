@@ -38,9 +38,6 @@ public class QuestTests : IDisposable {
 	}
 	static string Run(params FsmStateAction[] actions) { return Run(new GameObject("SceneFsm"), actions, "T", "F").ActiveStateName; }
 
-	// the scene FSM hands the control to the player, as after a scene's opening
-	static void GetControl() { Assert.Equal("Done", Run(new RPG_GetControl())); Engine.Run(60); }
-
 	static string Texts(Component panel) { return string.Join("|", panel.GetComponentsInChildren<Text>().Select(t => t.text)); }
 
 	[Fact]
@@ -50,7 +47,6 @@ public class QuestTests : IDisposable {
 			new RPG_AddQuest { type = QuestType.支线, id = 3, dir = "", title = "买馒头", content = "去买馒头" });
 		Run(new RPG_AddHistory { type = QuestType.主线, id = 1, content = "找到了师父" });
 
-		GetControl();
 		Input.Press("UI菜单");
 		Engine.Run(2);
 		Host.Click(Host.Panel<UIF_MainPanel>().transform.Find("Menu/任务").gameObject);
@@ -71,8 +67,6 @@ public class QuestTests : IDisposable {
 
 	[Fact]
 	public void SavedEventsCountersAndQuestsComeBackOnLoad() {
-		Run(new RPG_SceneName { name = "青隐镇", location = "" });
-		GetControl();
 		Run(new RPG_EventSet { eventID = 1001 }, new RPG_SetCounter { counterID = "Counter2", intValue = 7 },
 			new RPG_AddQuest { type = QuestType.支线, id = 5, dir = "", title = "买馒头", content = "去买馒头" }, new RPG_InteractionObjectReg());
 		Run(new RPG_AutoSave { showTip = false });
@@ -229,7 +223,6 @@ public class QuestTests : IDisposable {
 		fsm.Fsm.AddGlobalTransition("PLAYER_JIAOHU", "Open");
 		Engine.Run(1);
 		Assert.Equal(new[] { chest }, ResMgr.jiaohu);
-		GetControl();
 		Input.Press("交互");
 		Engine.Run(1);
 		Assert.Equal("Open", fsm.ActiveStateName);

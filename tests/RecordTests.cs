@@ -8,13 +8,12 @@ using Xunit;
 
 // Records: the system menu's 进度 page saves to and loads from slots, autosave, death and reload, the ending, New Game+.
 public class RecordTests {
-	// The start, then the scene's FSM names the scene and hands the control to the player.
+	// The start: the scene's FSM names the scene and hands the control to the player.
 	// A loaded record already holds the team: the scene's opening (joining a fresh 李朔) is left out then.
 	static void Start() {
 		Host.Boot(Path.Combine(Path.GetTempPath(), "mujian-test-record"));
 		if(Directory.Exists(Record.RecordDir)) Directory.Delete(Record.RecordDir, true);
 		Host.NewGame("Normal");
-		Run(new RPG_SceneName { name = "青隐镇", location = "", duration = 1f }, new RPG_GetControl());
 		Engine.Run(60);
 	}
 

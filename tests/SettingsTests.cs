@@ -20,9 +20,6 @@ public class SettingsTests {
 	static Transform OpenInGame(bool fresh = true) {
 		Boot(fresh);
 		Host.NewGame("Normal");
-		var fsm = new GameObject("SceneFsm").AddComponent<PlayMakerFSM>();
-		fsm.Fsm.AddState("S", new RPG_GetControl()).AddTransition("FINISHED", "Done");
-		fsm.Fsm.AddState("Done");
 		Engine.Run(3);
 		Button("UI菜单");
 		for(int i = 0; i < 5; i++) Axis("Vertical", -1);

@@ -2,12 +2,30 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The start as the example runs it: login, New Game, a difficulty, the first scene with the player in the team.
+// The start as the example runs it: login, New Game, a difficulty, the first scene with the player in the team,
+// named by its scene FSM and in the player's control.
 public class StartTests {
+	static void Start() {
+		Host.Boot(Path.Combine(Path.GetTempPath(), "mujian-test-start"));
+		if(Directory.Exists(Record.RecordDir)) Directory.Delete(Record.RecordDir, true);
+		Host.NewGame("Normal");
+	}
+	static void Press(string button, int frames = 2) { Input.Press(button); Engine.Run(frames); }
+	static void Down(int times) { for(int i = 0; i < times; i++) { Input.SetAxis("UI纵向选择", -1); Engine.Run(1); Input.SetAxis("UI纵向选择", 0); Engine.Run(1); } }
+	// menu key, 系统, the 进度 page's line (0 读取进度, 1 保存进度), then slot 1
+	static void RecordSlot1(int line, int frames) {
+		Press("UI菜单");
+		Host.Click(Host.Panel<UIF_MainPanel>().transform.Find("Menu/系统").gameObject);
+		Engine.Run(2);
+		Down(line);
+		Press("Submit");
+		Down(1);
+		Press("Submit", frames);
+	}
+
 	[Fact]
 	public void NewGameOnNormalPutsThePlayerInTheTeam() {
-		Host.Boot(Path.Combine(Path.GetTempPath(), "mujian-test-start"));
-		Host.NewGame("Normal");
+		Start();
 		Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
 		Assert.Equal(DC.Normal, ResMgr.difficulty);
 		var p = Team.Get.player;
@@ -15,5 +33,26 @@ public class StartTests {
 		Assert.Equal("李朔", p.data.Name);
 		Assert.True(p.m_CurAttr.maxHp > 0);
 		Assert.Equal(p.m_CurAttr.maxHp, p.m_CurAttr.curHp);
+		Assert.Equal("青隐镇", ResMgr.scnName);
+		Assert.Contains("[SceneName(Clone)] 青隐镇", Host.Screen());
+		Assert.True(ResMgr.manulCtrl);
+		Assert.Same(p.myTr, Singleton<CamBinder>.Get.vircam.Follow);
+	}
+
+	// saved at once after New Game, then loaded from the same menu: the record's scene name is shown again
+	[Fact]
+	public void ARecordSavedAtOnceLoadsWithItsSceneName() {
+		Start();
+		Team.Get.bag.money = 30;
+		RecordSlot1(1, 2);
+		Press("UI返回");
+		Press("UI返回");
+		Engine.Run(400);
+		Assert.DoesNotContain("青隐镇", Host.Screen());
+		Team.Get.bag.money = 5;
+		RecordSlot1(0, 120);
+		Assert.Equal(30, Team.Get.bag.money);
+		Assert.Contains("[SceneName(Clone)] 青隐镇", Host.Screen());
+		Assert.True(ResMgr.manulCtrl);
 	}
 }

@@ -18,7 +18,6 @@ public class TalentTests {
 		Host.Boot(save);
 		Host.NewGame("Normal");
 		player = Team.Get.player;
-		Run(new RPG_GetControl());
 	}
 
 	// A scene FSM running the actions one after another.

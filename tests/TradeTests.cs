@@ -14,7 +14,6 @@ public class TradeTests {
 	static void Start(int money) {
 		Host.Boot(Path.Combine(Path.GetTempPath(), "mujian-test-trade"));
 		Host.NewGame("Normal");
-		Run(new RPG_GetControl());
 		Team.Get.bag.money = money;
 	}
 
