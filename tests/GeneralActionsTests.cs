@@ -185,12 +185,14 @@ public class GeneralActionsTests {
 	public void TriggerEventFiresForTheCurrentPlayerOrARegisteredObject(string tag, bool isPlayer, bool registered, string state) {
 		Start();
 		var other = Go("Other"); other.tag = tag;
-		Collider who = isPlayer ? Team.Get.player.cc : other.AddComponent<BoxCollider>();
 		if(registered) ResMgr.triggerTransportObj.Add(other);
 		var area = Go("Area"); area.AddComponent<BoxCollider>().isTrigger = true;
+		// the player stands in the area; else a body lies in it, far from him
+		Collider who = isPlayer ? Team.Get.player.cc : other.AddComponent<BoxCollider>();
+		if(!isPlayer) other.AddComponent<Rigidbody>().isKinematic = true;
+		area.transform.position = other.transform.position = isPlayer ? Team.Get.player.transform.position : new Vector3(50f, 0f, 50f);
 		var v = Run(area, new[] { new FsmGameObject("who") }, new RPG_TriggerEvent { trigger = TriggerType.TRIGGER_ENTER, collideTag = "Player",
 			isMustCurPlayer = true, sendEvent = Ev("T"), storeCollider = new FsmGameObject("who") });
-		area.SendMessage("OnTriggerEnter", who);   // Unity's physics: the collider enters the trigger
 		ResMgr.triggerTransportObj.Remove(other);
 		Assert.Equal(state, State(area));
 		Assert.Equal(state == "T" ? who.gameObject : null, v.GetFsmGameObject("who").Value);

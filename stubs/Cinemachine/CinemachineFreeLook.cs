@@ -1,4 +1,5 @@
 // Stand-in for Cinemachine.CinemachineFreeLook (Cinemachine package): orbits Follow by two input axes (X: heading, Y: rig height).
+// The heading is the world's (as the default binding, simple follow with world up): the camera does not turn with its target.
 using System;
 using UnityEngine;
 
@@ -32,7 +33,7 @@ namespace Cinemachine
 			float t = y >= 0.5f ? (y - 0.5f) * 2f : y * 2f;
 			float height = Mathf.Lerp(a.m_Height, b.m_Height, t);
 			float radius = Mathf.Lerp(a.m_Radius, b.m_Radius, t);
-			Quaternion heading = Quaternion.Euler(0f, m_Follow.eulerAngles.y + m_XAxis.Value, 0f);
+			Quaternion heading = Quaternion.Euler(0f, m_XAxis.Value, 0f);
 			transform.position = m_Follow.position + heading * new Vector3(0f, height, -radius);
 			if (m_LookAt != null)
 				transform.LookAt(m_LookAt.position);

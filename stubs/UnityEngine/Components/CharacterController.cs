@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.CharacterController, ControllerColliderHit and CollisionFlags (Unity engine): Move moves the transform;
-// a downward move stops on the first collider below, which is reported to OnControllerColliderHit.
+// a downward move stops on the first collider below, which is reported to OnControllerColliderHit; moving, it enters and
+// leaves trigger colliders as a kinematic body does (OnTriggerEnter/Stay/Exit, those of Rigidbody colliders left to their body).
 namespace UnityEngine {
 	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
@@ -14,6 +15,8 @@ namespace UnityEngine {
 		public float height = 2f;
 		public float stepOffset = 0.3f;
 		public Vector3 velocity { get; private set; }
+		int _frame = -1;
+		System.Collections.Generic.HashSet<(Collider, Collider)> _contacts = new System.Collections.Generic.HashSet<(Collider, Collider)>();
 
 		public override Bounds bounds { get { return CapsuleBounds(center, radius, height); } }
 
@@ -33,6 +36,10 @@ namespace UnityEngine {
 			}
 			transform.position += motion;
 			velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
+			if(_frame != Time.frameCount) {   // a trigger pass once a frame, with the colliders that no Rigidbody moves
+				_frame = Time.frameCount;
+				_contacts = Rigidbody.Triggers(new Collider[] { this }, c => c == this || c.GetComponentInParent<Rigidbody>() != null, _contacts);
+			}
 			return flags;
 		}
 	}

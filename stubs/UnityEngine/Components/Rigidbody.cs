@@ -27,7 +27,10 @@ namespace UnityEngine {
 		HashSet<(Collider, Collider)> _contacts = new HashSet<(Collider, Collider)>();
 
 		void FixedUpdate() {
-			Triggers();
+			_contacts = Triggers(GetComponentsInChildren<Collider>(), c => {
+				var body = c.GetComponentInParent<Rigidbody>();
+				return body == this || (body != null && body.GetInstanceID() < GetInstanceID());
+			}, _contacts);
 			if(isKinematic) return;
 			float dt = Time.deltaTime;
 			if(useGravity) velocity += Physics.gravity * dt;
@@ -44,21 +47,21 @@ namespace UnityEngine {
 			transform.position += step;
 		}
 
-		// overlapping world bounds (touching counts, as Bounds.Intersects); a pair with another body is that one's if its id is lower
-		void Triggers() {
+		// a trigger pass of a mover's colliders against the others but those that skip leaves to another pass (its own, a
+		// pair with another body that one's if its id is lower): overlapping world bounds (touching counts, as Bounds.Intersects)
+		// send OnTriggerEnter/Stay, the contacts that ended OnTriggerExit; returns the contacts now
+		internal static HashSet<(Collider, Collider)> Triggers(Collider[] movers, System.Func<Collider, bool> skip, HashSet<(Collider, Collider)> before) {
 			var now = new HashSet<(Collider, Collider)>();
-			foreach(var own in GetComponentsInChildren<Collider>())
+			foreach(var own in movers)
 				foreach(var c in Object.FindObjectsOfType<Collider>()) {
-					var body = c.GetComponentInParent<Rigidbody>();
-					if(!own.enabled || !c.enabled || body == this || !(own.isTrigger || c.isTrigger) || Physics.Ignored(own, c)) continue;
-					if(body != null && body.GetInstanceID() < GetInstanceID()) continue;
+					if(!own.enabled || !c.enabled || skip(c) || !(own.isTrigger || c.isTrigger) || Physics.Ignored(own, c)) continue;
 					Bounds a = own.bounds, b = c.bounds;
 					if(Mathf.Abs(a.center.x - b.center.x) <= a.extents.x + b.extents.x && Mathf.Abs(a.center.y - b.center.y) <= a.extents.y + b.extents.y
 						&& Mathf.Abs(a.center.z - b.center.z) <= a.extents.z + b.extents.z) now.Add((own, c));
 				}
-			foreach(var p in now) Send(p, _contacts.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
-			foreach(var p in _contacts) if(!now.Contains(p)) Send(p, "OnTriggerExit");
-			_contacts = now;
+			foreach(var p in now) Send(p, before.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+			foreach(var p in before) if(!now.Contains(p)) Send(p, "OnTriggerExit");
+			return now;
 		}
 
 		// none to or from a destroyed collider

@@ -152,9 +152,18 @@ public static class JoyHelper
     //摄像机输入(CinemachineCore.GetInputAxis)
     public static float GetAxis(string axisName)
     {
-        if (!ResMgr.camCtrl)
-            return 0f;
+        return ResMgr.camCtrl ? AxisWithKeys(axisName) : 0f;
+    }
 
+    //移动输入(摇杆面板): 手柄的"Horizontal"/"Vertical"轴与当前方案的移动键, 在[-1,1]内
+    public static float GetMoveAxis(string axisName)
+    {
+        return Mathf.Clamp(AxisWithKeys(axisName), -1f, 1f);
+    }
+
+    //输入轴的值, 加上当前方案里映射到这个轴的按键
+    static float AxisWithKeys(string axisName)
+    {
         float v = Input.GetAxis(axisName);
         for (int i = 1; i < Default.Length; i++)
         {
