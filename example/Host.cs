@@ -71,6 +71,12 @@ public static class Host {
 		var map = new GameObject("Map").AddComponent<MapCfg>();
 		map.transform.SetParent(dbg.transform);
 		map.m_Sprite = Resources.Load<Sprite>("Map/" + scene.name);
+		map.m_Origin = new GameObject("Origin").transform;      // 坐标定位: the corners the map image spans
+		map.m_TopRight = new GameObject("TopRight").transform;
+		map.m_Origin.SetParent(map.transform);
+		map.m_TopRight.SetParent(map.transform);
+		map.m_Origin.position = new Vector3(-100f, 0f, -100f);
+		map.m_TopRight.position = new Vector3(100f, 0f, 100f);
 		if(scene.buildIndex == 2) {
 			var entry = new GameObject("FromQYZ").transform;
 			entry.SetParent(new GameObject("Points").transform);

@@ -75,6 +75,24 @@ public class MapTests {
 		Assert.True(ResMgr.manulCtrl);
 	}
 
+	// the mark stands where the player does between the MapCfg's corners (-100..100), on the map image (100×100 at the centre)
+	[Fact]
+	public void TheMapMarksWhereThePlayerStands() {
+		Start();
+		Vector3 Mark() {
+			Input.Press(KeyCode.M); Engine.Run(2);
+			var at = Host.Panel<UIF_Map>().transform.Find("MyPos").localPosition;
+			Input.Press("UI返回"); Engine.Run(30);
+			return at;
+		}
+		var p = Team.Get.player.transform.position;
+		Assert.Equal(new Vector3(p.x / 2f, p.z / 2f, 0f), Mark());
+		var point = new GameObject("Here").transform;
+		point.position = new Vector3(40f, 0f, -25f);
+		Run(null, new RPG_TransPort { bSameScene = true, rolePoint = new FsmGameObject { Value = point.gameObject } });
+		Assert.Equal(new Vector3(20f, -12.5f, 0f), Mark());
+	}
+
 	[Theory]
 	[InlineData(true, true, "T")]    // both points: the player and the battle friend go back to the fire
 	[InlineData(true, false, "T")]   // no friend in battle: the player alone goes back

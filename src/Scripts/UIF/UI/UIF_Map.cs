@@ -6,6 +6,7 @@ public class UIF_Map : EscCloseBase
     Image _map;
     Image _myPos;
     UIF_Fade _fade;
+    MapCfg _cfg;
 
     void Awake()
     {
@@ -36,13 +37,16 @@ public class UIF_Map : EscCloseBase
     void InitByMap(MapCfg mCfg)
     {
         _map.sprite = mCfg.m_Sprite;
-        _myPos.rectTransform.localPosition = new Vector3(-24f, 151f);
+        _cfg = mCfg;
+        _myPos.rectTransform.localPosition = World2Map(Team.Get.player.transform.position);
     }
 
     Vector3 World2Map(Vector3 v)
     {
         float ratio = 1.1111112f;
 
-        return Vector3.zero;
+        Vector3 o = _cfg.m_Origin.position, span = _cfg.m_TopRight.position - o;
+        Rect r = _map.rectTransform.rect;   // the corners are the map image's bottom-left and top-right
+        return _map.rectTransform.localPosition + new Vector3(r.x + r.width * (v.x - o.x) / span.x, r.y + r.height * (v.z - o.z) / span.z);
     }
 }
