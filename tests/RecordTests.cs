@@ -70,6 +70,19 @@ public class RecordTests {
 		Assert.True(ResMgr.manulCtrl);
 	}
 
+	// a record without music stops what plays and its id too: a save made after it keeps no music
+	[Fact]
+	public void ALoadedRecordWithoutMusicLeavesNoMusicToTheNextSave() {
+		Start();
+		RecordPage(1); Down(); Press("Submit"); Press("UI返回");   // slot 1: no music
+		Run(new RPG_BGMPlay { id = BGMData.ID.青隐镇狗叫, volume = 1f }, new RPG_SEPlay { id = BGMData.ID.BGS_BuXuDao, volume = 1f, loop = true });
+		RecordPage(0); Down(); Press("Submit", 120);
+		RecordPage(1); Down(2); Press("Submit"); Press("UI返回");
+		RecordPage(0); Down(2); Press("Submit", 120);
+		var sm = ResMgr.soundMgr;
+		Assert.Equal((false, false, BGMData.ID.无, BGMData.ID.无), (sm.bgm.isPlaying, sm.sound.isPlaying, ResMgr.bgmID, ResMgr.seID));
+	}
+
 	[Fact]
 	public void SavingIsRefusedWhileGameEventOneIsSet() {
 		Start();

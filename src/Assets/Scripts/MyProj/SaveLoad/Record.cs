@@ -546,6 +546,7 @@ public class Record
         else
         {
             ResMgr.soundMgr.bgm.Stop();
+            ResMgr.bgmID = si.bgmID;
         }
         if (si.seID != BGMData.ID.无)
         {
@@ -557,6 +558,7 @@ public class Record
         else
         {
             ResMgr.soundMgr.sound.Stop();
+            ResMgr.seID = si.seID;
         }
 
         ResMgr.angleLuoPan = si.angleLuoPan;
