@@ -82,6 +82,26 @@ public class SettingsTests {
 		Screen.SetResolution(1920, 1080, true);
 	}
 
+	[Fact]
+	public void DisplaySettingsAreAppliedAtTheNextStartBeforeThePageOpens() {
+		Boot(true);
+		Engine.Run(60);
+		Host.Click(Host.Panel<UIF_Login>().transform.Find("Menu/Setting").gameObject);
+		Engine.Run(2);
+		Axis("Horizontal", -1, 3);                // 极高画质 -> 低画质 (960x540)
+		Axis("Vertical", -1);                     // 分辨率
+		Axis("Horizontal", 1, 2);                 // 1600x900
+		Button("UI返回");
+		Screen.SetResolution(1920, 1080, true);   // a new run of the program: the engine's own settings
+		QualitySettings.shadowDistance = 150f;
+		QualitySettings.pixelLightCount = 4;
+		Boot(false);
+		Host.NewGame("Normal");
+		Assert.Equal((1600, 900, false), (Screen.width, Screen.height, Screen.fullScreen));
+		Assert.Equal((15f, 0, 0.3f), (QualitySettings.shadowDistance, QualitySettings.pixelLightCount, QualitySettings.lodBias));
+		Screen.SetResolution(1920, 1080, true);
+	}
+
 	[Theory]
 	[InlineData(5, 1f)]       // clamped at full
 	[InlineData(-17, 0f)]     // clamped at silence

@@ -159,6 +159,7 @@ public class Team : Singleton<Team>
 
         Singleton<CoroutineMgr>.Get.Invoke(()=>{
             BaseFun.UpdateSoundSet();
+            DisplayView.RefrashSetting();
         }, 0.01f);
     }
     public void OnNewGame()//Different from Init(), as inheritance relation no longer needed after load/quit
