@@ -28,6 +28,8 @@ public class DialogueTests {
 
 	static void Press(string button) { Input.Press(button); Engine.Run(2); }
 
+	static void Down() { Input.SetAxis("Vertical", -1); Engine.Run(1); Input.SetAxis("Vertical", 0); Engine.Run(1); }
+
 	static FsmEvent[] Events(params string[] names) { return names.Select(FsmEvent.GetFsmEvent).ToArray(); }
 
 	static FsmString[] Strings(params string[] s) { return s.Select(x => new FsmString { Value = x }).ToArray(); }
@@ -112,15 +114,19 @@ public class DialogueTests {
 		Assert.Equal("", s.Value);
 	}
 
+	// ↓ moves the selection along the choices' navigation; 交互 is the menu's own key, Submit (the pad's A) reaches the selected choice.
 	[Theory]
-	[InlineData("OK", null, "A")]
-	[InlineData(null, "Menu2", "B")]
-	public void TalkMenuShowsTheChoicesAndTheChosenOneFiresItsEvent(string key, string click, string fired) {
+	[InlineData(0, "OK", null, "A")]
+	[InlineData(0, null, "Menu2", "B")]
+	[InlineData(1, "交互", null, "B")]
+	[InlineData(1, "Submit", null, "B")]
+	public void TalkMenuShowsTheChoicesAndTheChosenOneFiresItsEvent(int down, string key, string click, string fired) {
 		Start();
 		var fsm = Run(new RPG_TalkMenu { menu = Strings("1003", "9999", "走吧"), menuEvent = Events("A", "B", "C"), headImage = new FsmObject() }, "A", "B", "C");
 		var menu = ResMgr.UIRoot.GetComponentInChildren<UIF_TalkMenu>();
 		Assert.Equal("李朔", Text(menu, "Name"));
 		Assert.Equal(new[] { "是啊，等我回来，给你带山下的糖人。", "9999", "走吧" }, new[] { "Menu1", "Menu2", "Menu3" }.Select(m => Text(menu, m)));
+		for (int i = 0; i < down; i++) Down();
 		if (key != null) Press(key); else { Host.Click(menu.transform.Find(click).gameObject); Engine.Run(1); }
 		Assert.Equal(fired, fsm.ActiveStateName);
 		Assert.False(menu);
@@ -154,14 +160,16 @@ public class DialogueTests {
 	}
 
 	[Theory]
-	[InlineData(null, "Menu 0(Clone)", "B")]
-	[InlineData("Cancel", null, "C")]
-	public void MenuBoxChoiceByButtonOrEscapeFiresItsEvent(string key, string click, string fired) {
+	[InlineData(0, null, "Menu 0(Clone)", "B")]
+	[InlineData(0, "Cancel", null, "C")]
+	[InlineData(2, "Submit", null, "C")]
+	public void MenuBoxChoiceByButtonEscapeOrKeysFiresItsEvent(int down, string key, string click, string fired) {
 		Start();
 		var fsm = Run(new RPG_MenuBox { menu = Strings("1004", "问路", "离开"), menuEvent = Events("A", "B", "C") }, "A", "B", "C");
 		var box = ResMgr.UIRoot.GetComponentInChildren<UIF_MenuBox>();
 		var items = box.transform.Find("Frame").Cast<Transform>().ToArray();
 		Assert.Equal(new[] { "后山最近不太平，年轻人小心些。", "问路", "离开" }, items.Select(t => Text(t, "Text")));
+		for (int i = 0; i < down; i++) Down();
 		if (key != null) Press(key); else { Host.Click(items.First(t => t.name == click).gameObject); Engine.Run(1); }
 		Assert.Equal(fired, fsm.ActiveStateName);
 		Assert.False(box);
