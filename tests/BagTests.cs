@@ -165,26 +165,29 @@ public class BagTests {
 		Assert.False(Host.Panel<UIF_MainBagPanel>());
 	}
 
+	// 飞镖 set on a shortcut slot: its key throws one at the 山魈 ahead; past its 12 m it falls away, within them it hurts and poisons
 	[Fact]
-	public void ADartFromTheBagHitsAMonsterAndPoisonsIt() {
+	public void ADartThrownByItsKeyHitsTheMonsterInRange() {
 		var p = Start();
 		Team.Get.bag.Insert(FeiBiao, 2);
-		var mon = Object.Instantiate(Resources.Load<GameObject>("Team/ZhenShenMonster")).GetComponent<Monster>();
-		var col = mon.gameObject.AddComponent<CapsuleCollider>();
-		Engine.Run(2);
-		int hp = mon.curHP;
-		Click(OpenBag(UIF_MainBagPanel.PageIdx.投掷), "飞镖");
-		var dart = p.dartFsm;
-		Assert.Equal("throw", dart.FsmVariables.GetFsmString("v_ani").Value);
-		Assert.Equal(12f, dart.FsmVariables.GetFsmFloat("v_dis").Value);
-		Assert.Equal(1, Team.Get.bag.ItemCount(FeiBiao));
-		dart.gameObject.SendMessage("OnTriggerEnter", p.GetComponent<Collider>() ?? p.gameObject.AddComponent<CapsuleCollider>());
-		Assert.Equal("Throw", dart.ActiveStateName);   // the player is not a Monster
-		dart.gameObject.SendMessage("OnTriggerEnter", col);
-		Engine.Run(2);
-		Assert.Equal("Hit", dart.ActiveStateName);
-		Assert.Equal(hp - 20, mon.curHP);
+		var bag = OpenBag(UIF_MainBagPanel.PageIdx.投掷);
+		Input.Press("OK");
+		Engine.Run(5);
+		Input.Press(KeyCode.Alpha1);
+		Engine.Run(5);
+		Host.Click(bag.transform.Find("CloseButton").gameObject);
+		var mon = Object.Instantiate(Resources.Load<GameObject>("Monsters/ShanXiao")).GetComponent<Monster>();
+		mon.transform.position = p.transform.position + p.transform.forward * 15;
+		Input.Press(KeyCode.Alpha1);
+		Engine.Run(60);
+		Assert.False(p.dartFsm.gameObject.activeSelf);
+		Assert.Equal(80, mon.curHP);
+		mon.transform.position = p.transform.position + p.transform.forward * 12;
+		Input.Press(KeyCode.Alpha1);
+		Assert.True(Engine.RunUntil(() => mon.curHP < 80, 60));
+		Assert.Equal(80 - 10 - 3, mon.curHP);   // 20 肉体伤害 half resisted, then the poison's first 3
 		Assert.True(mon.m_Buffer.ContainSState(DBuffState.赤毒));
+		Assert.Equal(0, Team.Get.bag.ItemCount(FeiBiao));
 	}
 
 	static PlayMakerFSM Plant(int eventId) {
@@ -217,6 +220,43 @@ public class BagTests {
 		Assert.True(Shown(tip));
 		var again = Run(new RPG_CheckBox { gameObject = On(go), storeResult = new FsmBool(), trueEvent = Ev("T"), falseEvent = Ev("F") });
 		Assert.Equal("T", again.ActiveStateName);
+	}
+
+	// a chest as a scene holds it: its FSM finds it opened, or registers it for 交互, which opens it by a Call Method
+	static PlayMakerFSM Chest() {
+		var go = new GameObject("BaoXiang");
+		go.transform.position = Team.Get.player.transform.position + Vector3.forward;
+		var box = go.AddComponent<ActionSP.Box>();
+		box.m_EventID = 7002;
+		box.m_Items = new[] { new ActionSP.Box.Node { idata = Item(JinChuangYao), num = 2 }, new ActionSP.Box.Node { idata = Item(Money), num = 50 } };
+		var fsm = go.AddComponent<PlayMakerFSM>();
+		fsm.Fsm.AddState("Check", new RPG_CheckBox { storeResult = new FsmBool(), trueEvent = Ev("OPENED"), falseEvent = Ev("CLOSED") })
+			.AddTransition("OPENED", "Opened").AddTransition("CLOSED", "Closed");
+		fsm.Fsm.AddState("Closed", new RPG_InteractionObjectReg()).AddTransition("PLAYER_JIAOHU", "Open");
+		fsm.Fsm.AddState("Open", new CallMethod { behaviour = Obj(box), methodName = "OnOpen",
+			parameters = new[] { new FsmVar(new FsmInt { Value = -1 }), new FsmVar(new FsmFloat { Value = 1 }), new FsmVar(new FsmBool()) } },
+			new RPG_InteractionObjectRemove()).AddTransition("FINISHED", "Opened");
+		fsm.Fsm.AddState("Opened");
+		Engine.Run(2);
+		return fsm;
+	}
+
+	// 交互 opens the chest once, its items come as a chest's (the centre tip); a second 交互 or the chest met again finds it open
+	[Fact]
+	public void AChestOpensOnceOnInteract() {
+		Start();
+		int money = Team.Get.bag.money;
+		var chest = Chest();
+		Input.Press("交互");
+		Engine.Run(30);
+		Assert.Equal(2, Team.Get.bag.ItemCount(JinChuangYao, Bag.BagType.新品));
+		Assert.Equal(money + 50, Team.Get.bag.money);
+		Assert.True(Shown("获得『<color=red>金创药</color>』x2"));
+		Input.Press("交互");
+		Engine.Run(30);
+		Assert.Equal(2, Team.Get.bag.ItemCount(JinChuangYao));
+		Object.Destroy(chest.gameObject);
+		Assert.Equal("Opened", Chest().ActiveStateName);
 	}
 
 	[Fact]
