@@ -275,6 +275,39 @@ public class BagTests {
 		Assert.False(drop);
 	}
 
+	// the pad's stick pushed toward a spot, as the player sees the way through the camera; none for zero
+	static void Stick(Vector3 to) {
+		var right = Camera.main.transform.right;
+		to = to.normalized;
+		Input.SetAxis("Horizontal", Vector3.Dot(to, right));
+		Input.SetAxis("Vertical", Vector3.Dot(to, Vector3.Cross(right, Vector3.up)));
+	}
+
+	// the attack key kills a 山魈, whose data drops 铜钱: they burst onto the ground, and he picks them up by walking onto them
+	[Fact]
+	public void AKilledMonstersDropIsPickedUpByWalkingOntoIt() {
+		var p = Start();
+		var mon = Object.Instantiate(Resources.Load<GameObject>("Monsters/ShanXiao")).GetComponent<Monster>();
+		mon.transform.position = p.transform.position + p.transform.forward * 1.5f;
+		Engine.Run(2);
+		for(int i = 0; i < 40 && !mon.IsDead(); i++) {   // he steps up when a blow pushes it out of reach
+			var to = mon.transform.position - p.transform.position;
+			Stick(to.magnitude > 1.6f ? to : Vector3.zero);
+			Engine.Run(5);
+			Stick(Vector3.zero);
+			Input.Press(KeyCode.J);
+			Engine.Run(20);
+		}
+		var drop = Object.FindObjectOfType<MapItem>();
+		Assert.True(Engine.RunUntil(() => drop.isGrounded, 200));
+		int num = drop.num;
+		Assert.Equal((Money, 0), (drop.id, Team.Get.bag.money));
+		Stick(drop.transform.position - p.transform.position);
+		Assert.True(Engine.RunUntil(() => !drop, 200));
+		Stick(Vector3.zero);
+		Assert.Equal(num, Team.Get.bag.money);
+	}
+
 	// a weapon grows by its own count, a 法宝 by the team's; full growth adds the node's attribute
 	[Fact]
 	public void EquipmentGrowsUntilFullAndThenAddsItsNode() {
