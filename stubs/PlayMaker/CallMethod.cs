@@ -7,17 +7,11 @@ using UnityEngine;
 namespace HutongGames.PlayMaker.Actions
 {
 	[ActionCategory("ScriptControl")]
-	[Tooltip("Call a method in a behaviour.")]
 	public class CallMethod : FsmStateAction
 	{
-		[ObjectType(typeof(MonoBehaviour))]
-		[Tooltip("The behaviour that has the method.")]
+		// the component whose method is called, the method's name, and its arguments in order (their types pick the overload)
 		public FsmObject behaviour;
-
-		[Tooltip("Name of the method to call on the component")]
 		public FsmString methodName;
-
-		[Tooltip("Method parameters. NOTE: these must match the method's signature!")]
 		public FsmVar[] parameters;
 
 		public override void OnEnter()
@@ -39,7 +33,7 @@ namespace HutongGames.PlayMaker.Actions
 			MethodInfo method = behaviour.Value.GetType().GetMethod(methodName.Value, types);
 			if (method == null)
 			{
-				LogError("Invalid Method Name or Parameters: " + methodName.Value);
+				LogError("No method " + methodName.Value + " with these parameters");
 				return;
 			}
 			method.Invoke(behaviour.Value, values);
