@@ -85,7 +85,7 @@ public static class Host {
 			m_Attr = new Role.CurAttr(),
 			storeObject = new FsmGameObject("g_LiShuo"),
 			bShowTip = false
-		}).AddTransition("FINISHED", "Name");
+		}, new RPG_RefrashVar()).AddTransition("FINISHED", "Name");   // the scene's globals: g_CurPlayer
 		fsm.Fsm.AddState("Name", new RPG_SceneName { name = SceneNames[scene.buildIndex], location = "" }).AddTransition("FINISHED", "Control");
 		fsm.Fsm.AddState("Control", new RPG_GetControl());
 	}

@@ -34,8 +34,9 @@ public class AiTests {
 	static float Flat(Vector3 a, Vector3 b) { a.y = b.y = 0; return Vector3.Distance(a, b); }
 
 	[Fact]
-	public void AMonsterNoticesThePlayerPursuesHimAndArrivesToAttack() {
+	public void AMonsterNoticesThePlayerPursuesBitesHimAndPursuesAgainWhenHeRunsAway() {
 		var player = Player();
+		var p = player.GetComponent<Player>();
 		var near = Spawn("AI/YeGou", new Vector3(0f, 0f, 5f)).GetComponent<Monster>();
 		var far = Spawn("AI/YeGou", new Vector3(0f, 0f, 30f)).GetComponent<Monster>();
 		Engine.Run(2);
@@ -45,12 +46,16 @@ public class AiTests {
 		var z = near.transform.position.z;
 		Engine.Run(10);
 		Assert.InRange(z - near.transform.position.z, 0.6f, 0.7f); // 4 m/s for 10 frames
-		Engine.Run(60);
+		Assert.True(Engine.RunUntil(() => p.curHP < 100, 60));
 		Assert.Equal("Attack", near.aiFsm.ActiveStateName);
 		Assert.True(Flat(near.transform.position, player.transform.position) < 2f * 0.707f);
+		Assert.Equal(100 - 2, p.curHP); // (12 + 1) strength - (10 + 1) defence, x1 on Normal
+		Assert.True(Engine.RunUntil(() => p.curHP < 98, 90)); // the bite ends and the next follows
 		Assert.Equal(new Vector3(0f, 0f, 30f), far.transform.position);
-		player.transform.position = new Vector3(0f, 0f, -3f);
-		near.aiFsm.SendEvent("PLAYER_SETTARGET");
+		player.transform.position = new Vector3(0f, 0f, -6f);
+		Assert.True(Engine.RunUntil(() => near.aiFsm.ActiveStateName == "Pursue", 90));
+		Assert.True(Engine.RunUntil(() => p.curHP < 96, 150));
+		Assert.True(near.transform.position.z < 0f);
 		Run(null, new RPG_KillActor { targetObject = near.gameObject, playDeath = true });
 		var at = near.transform.position;
 		Engine.Run(30);
@@ -62,8 +67,14 @@ public class AiTests {
 	public void ABossHitOnItsPartsLosesHpAndABrokenHornTellsItsAi() {
 		var player = Player().GetComponent<Player>();
 		player.m_CurAttr.rateCritical = 0;
-		var boss = Spawn("AI/ShanJun", new Vector3(0f, 0f, 20f)).GetComponent<Boss>();
-		Engine.Run(2);
+		var errors = new List<string>();
+		Debug.logMessageReceived = (t, s) => { if(t == LogType.Error) errors.Add(s); };
+		Boss boss;
+		try {
+			boss = Spawn("AI/ShanJun", new Vector3(0f, 0f, 20f)).GetComponent<Boss>();
+			Engine.Run(2);
+		} finally { Debug.logMessageReceived = null; }
+		Assert.Empty(errors); // its AI has every variable its data writes
 		Assert.Equal(1440, boss.maxHP); // 1200 x 1.2 on Normal
 		RPG_SkillDamage Hit(string part) { return new RPG_SkillDamage { caster = player.gameObject, skill = player.skill.pugong, hurtObject = boss.transform.Find(part).gameObject, rangType = RPG_SkillDamage.Type.全修正, dFactor = 1 }; }
 		Run(null, Hit("Body"));
@@ -95,7 +106,8 @@ public class AiTests {
 	}
 
 	[Theory]
-	[InlineData(ActorData.MonType.普通, DC.Normal, 1f, 80)]      // no difficulty factor for the common ones
+	[InlineData(ActorData.MonType.普通, DC.Easy, 1f, 80)]        // 80 x1 on Easy
+	[InlineData(ActorData.MonType.小怪, DC.Hard, 1f, 160)]       // the same type by its other name: 80 x2 on Hard
 	[InlineData(ActorData.MonType.精英, DC.Normal, 1f, 360)]     // 240 x 1.5
 	[InlineData(ActorData.MonType.Boss, DC.Normal, 2f, 2880)]    // 1200 x 1.2 x the scene's factor 2
 	[InlineData(ActorData.MonType.精英, DC.Easy, 1f, 240)]
@@ -203,6 +215,20 @@ Run(null, new RPG_AIStart { tag = "Monster" });
 		Engine.Run(120);
 		Assert.Equal("Done", f.ActiveStateName);
 		Assert.InRange(Flat(xh.transform.position, player.transform.position), 0f, 1f);
+	}
+
+	// 小慧 joins; the player goes 10 m off and she follows him, and a monster near him she pursues and strikes
+	[Fact]
+	public void AFriendFollowsThePlayerAndStrikesAMonsterNearHim() {
+		var player = Player();
+		var xh = Object.Instantiate(ResMgr.QueryPlayerShow(2));
+		Run(null, new RPG_PlayerJoin { gameObject = Go(xh), m_Attr = new Role.CurAttr(), storeObject = new FsmGameObject("g_XiaoHui"), bShowTip = false });
+		player.transform.position = new Vector3(6f, 0f, 8f);
+		Engine.Run(150);
+		Assert.InRange(Flat(xh.transform.position, player.transform.position), 0f, 1f);
+		var m = Spawn("Monsters/ShanXiao", player.transform.position + new Vector3(2f, 0f, 2f)).GetComponent<Monster>();
+		Assert.True(Engine.RunUntil(() => m.curHP < m.maxHP, 120));
+		Assert.Equal(120 - 12, m.curHP); // (18 + 1) strength - (6 + 1) defence
 	}
 
 	[Theory]

@@ -20,7 +20,7 @@ public class CombatTests {
 		player.transform.rotation = Quaternion.identity;
 	}
 
-	// a 山魈 (level 1: 80 HP, defence 6) facing away from the player
+	// a 山魈 (level 1: 80 HP x1.5 on Normal, defence 6) facing away from the player
 	static Monster Spawn(float x, float z) {
 		var m = Object.Instantiate(Resources.Load<GameObject>("Monsters/ShanXiao")).GetComponent<Monster>();
 		m.transform.position = new Vector3(x, 0, z);
@@ -48,7 +48,7 @@ public class CombatTests {
 		Key(KeyCode.J, 3);   // pressed during the first stroke: the second follows it
 		Assert.True(Engine.RunUntil(() => player.curSkill && player.curSkill.m_SkillName == "剑式·承", 200));
 		Assert.True(Engine.RunUntil(() => !player.curSkill, 200));
-		Assert.Equal(80 - 14 - 16, m.curHP);   // (20 strength - 6 defence) x1, then x1.2
+		Assert.Equal(120 - 14 - 16, m.curHP);   // (20 strength - 6 defence) x1, then x1.2
 		Assert.Equal(10, player.m_JYTalent.SP);   // 5 剑意 for each stroke's first hit
 		Assert.Equal(2, Team.Get.combo.hit);
 		Assert.Equal("2", ResMgr.UI_Combo.transform.Find("Num").GetComponent<UnityEngine.UI.Text>().text);
@@ -56,14 +56,14 @@ public class CombatTests {
 		Key(KeyCode.U, 3);   // 纵横 costs 20
 		Assert.Contains("剑意不足", Host.Screen());
 		Assert.Null(player.curSkill);
-		Assert.Equal(50, m.curHP);
+		Assert.Equal(90, m.curHP);
 
 		player.m_JYTalent.AddSP(20);
 		Key(KeyCode.U, 3);
 		Assert.Equal("纵横", player.curSkill.m_SkillName);
 		Assert.Equal(10, player.m_JYTalent.SP);
 		Assert.True(Engine.RunUntil(() => !player.curSkill, 200));
-		Assert.Equal(50 - 28, m.curHP);
+		Assert.Equal(90 - 28, m.curHP);
 		Assert.True(player.skill.skill1.GetCD() < 1);   // cooling down for 3 s
 	}
 
@@ -94,7 +94,7 @@ public class CombatTests {
 		player.data.m_Bits = back ? ActorData.BitFlags.拥有背击能力 : ActorData.BitFlags.无;
 		Run(new RPG_SkillDamage { caster = player.gameObject, skill = player.skill.pugong, hurtObject = m.gameObject, rangType = RPG_SkillDamage.Type.全修正, dFactor = factor });
 		player.data.m_Bits = ActorData.BitFlags.无;
-		Assert.Equal(80 - damage, m.curHP);
+		Assert.Equal(120 - damage, m.curHP);
 	}
 
 	// the killing blow gives the team fighting experience and 炁; a dead monster takes no more damage
@@ -123,9 +123,9 @@ public class CombatTests {
 		Start();
 		var m = Spawn(0, 1.5f);
 		Run(new RPG_DotDamage { caster = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = player.gameObject }, target = m.gameObject, dot = 0.5f, ddType = type, fxHurt = new BPNode() });
-		Assert.Equal(80 - tick, m.curHP);
+		Assert.Equal(120 - tick, m.curHP);
 		Engine.Run(31);
-		Assert.Equal(80 - 2 * tick, m.curHP);
+		Assert.Equal(120 - 2 * tick, m.curHP);
 	}
 
 	// a scene FSM teaches 骤雨 and the 法宝 skill 镇妖 (cast with the 法宝 key for 2 灵力), then takes 镇妖 away
@@ -150,14 +150,14 @@ public class CombatTests {
 
 		Key(KeyCode.O, 3);   // 1 灵力 of 2
 		Assert.Contains("灵力不足", Host.Screen());
-		Assert.Equal(80, m.curHP);
+		Assert.Equal(120, m.curHP);
 		player.m_CurAttr.maxSpirituality = 3;
 		player.m_CurAttr.curSpirituality = 3;
 		Engine.Run(1);
 		Key(KeyCode.O, 3);
 		Assert.InRange(player.m_CurAttr.curSpirituality, 1f, 1.1f);   // 2 spent (it flows back slowly)
 		Assert.True(Engine.RunUntil(() => !player.curSkill, 200));
-		Assert.Equal(80 - 42, m.curHP);   // 14 x3
+		Assert.Equal(120 - 42, m.curHP);   // 14 x3
 
 		Run(new RPG_LostSkill { gameObject = player.gameObject, skill = zhenyao });
 		Engine.Run(1);

@@ -92,7 +92,8 @@ public class MapTests {
 		var p = Team.Get.player.transform.position;
 		Assert.Equal(state, Run(null, actions.ToArray()).ActiveStateName);
 		Assert.Equal(registered ? pla.transform.position : p, Team.Get.player.transform.position);
-		Assert.Equal(registered && friend ? fri.transform.position : new Vector3(-3f, 0f, 0f), xh.transform.position);
+		if(registered && friend) Assert.Equal(fri.transform.position, xh.transform.position);
+		else Assert.InRange(Vector3.Distance(new Vector3(-3f, 0f, 0f), xh.transform.position), 0f, 0.5f); // left behind (her AI may step after the player)
 	}
 
 	[Theory]

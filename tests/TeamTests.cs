@@ -152,7 +152,7 @@ public class TeamTests {
 
 	[Theory]
 	[InlineData(true, "Dead")]   // the death is followed: the friend's AI hears PLAYER_ONDEAD
-	[InlineData(false, "Idle")]  // the waiting FSM keeps the death to itself
+	[InlineData(false, "Attack")]  // the waiting FSM keeps the death to itself: her AI goes on striking the monster beside her
 	public void AKilledFriendIsWaitedForAndRelivedAtTheSpot(bool followDeath, string aiState) {
 		Start();
 		var xh = Member(2, "XiaoHui");
@@ -170,7 +170,7 @@ public class TeamTests {
 		var g = Run(new RPG_GetPlayer { gameObject = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = mon }, detectDis = 10f, storeObject = new FsmGameObject("near") });
 		Assert.Equal(Team.Get.player.gameObject, g.FsmVariables.GetFsmGameObject("near").Value);
 		RunAt(new Vector3(20f, 0f, 0f), new RPG_Relive { showEffect = true });
-		Assert.Equal(new Vector3(20f, 0f, 0f), xh.transform.position);
+		Assert.InRange(Vector3.Distance(new Vector3(20f, 0f, 0f), xh.transform.position), 0f, 0.5f); // at the spot (a living AI then steps after the player)
 		var r = Run(new RPG_WaitRelive { gameObject = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = xh } });
 		Assert.Equal("Done", r.ActiveStateName);
 		Assert.False(f.IsDead());

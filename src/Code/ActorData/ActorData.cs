@@ -6,8 +6,8 @@ public class ActorData : ScriptableObject
 		public enum MonType
 		{
 				普通,
+				小怪 = 普通,
 				精英,
-				小怪,
 				Boss
 		}
 
