@@ -33,29 +33,35 @@ public class AiTests {
 	static FsmOwnerDefault Self() { return new FsmOwnerDefault(); }
 	static float Flat(Vector3 a, Vector3 b) { a.y = b.y = 0; return Vector3.Distance(a, b); }
 
+	// the way the camera looks, along the ground: the move key W runs the player this way
+	static Vector3 Ahead() { return Vector3.Cross(Camera.main.transform.right, Vector3.up); }
+	static void Hold(KeyCode key, int frames) { Input.SetKey(key, true); Engine.Run(frames); Input.SetKey(key, false); Engine.Run(1); }
+
 	[Fact]
 	public void AMonsterNoticesThePlayerPursuesBitesHimAndPursuesAgainWhenHeRunsAway() {
 		var player = Player();
 		var p = player.GetComponent<Player>();
-		var near = Spawn("AI/YeGou", new Vector3(0f, 0f, 5f)).GetComponent<Monster>();
-		var far = Spawn("AI/YeGou", new Vector3(0f, 0f, 30f)).GetComponent<Monster>();
+		var near = Spawn("AI/YeGou", player.transform.position + Ahead() * 5f).GetComponent<Monster>();
+		var far = Spawn("AI/YeGou", player.transform.position + Ahead() * 30f).GetComponent<Monster>();
+		var farAt = far.transform.position;
 		Engine.Run(2);
 		Assert.Equal("Pursue", near.aiFsm.ActiveStateName);
 		Assert.Equal("Patrol", far.aiFsm.ActiveStateName);
 		Assert.Equal(player, near.aiFsm.FsmVariables.GetFsmGameObject("v_target").Value);
-		var z = near.transform.position.z;
+		var d = Flat(near.transform.position, player.transform.position);
 		Engine.Run(10);
-		Assert.InRange(z - near.transform.position.z, 0.6f, 0.7f); // 4 m/s for 10 frames
+		Assert.InRange(d - Flat(near.transform.position, player.transform.position), 0.6f, 0.7f); // 4 m/s for 10 frames
 		Assert.True(Engine.RunUntil(() => p.curHP < 100, 60));
 		Assert.Equal("Attack", near.aiFsm.ActiveStateName);
 		Assert.True(Flat(near.transform.position, player.transform.position) < 2f * 0.707f);
 		Assert.Equal(100 - 2, p.curHP); // (12 + 1) strength - (10 + 1) defence, x1 on Normal
 		Assert.True(Engine.RunUntil(() => p.curHP < 98, 90)); // the bite ends and the next follows
-		Assert.Equal(new Vector3(0f, 0f, 30f), far.transform.position);
-		player.transform.position = new Vector3(0f, 0f, -6f);
-		Assert.True(Engine.RunUntil(() => near.aiFsm.ActiveStateName == "Pursue", 90));
+		Assert.Equal(farAt, far.transform.position);
+		Hold(KeyCode.S, 90); // he runs away, faster than the dog
+		Assert.Equal("Pursue", near.aiFsm.ActiveStateName);
+		Assert.True(Flat(near.transform.position, player.transform.position) > 3f);
+		Assert.Equal(96, p.curHP);
 		Assert.True(Engine.RunUntil(() => p.curHP < 96, 150));
-		Assert.True(near.transform.position.z < 0f);
 		Run(null, new RPG_KillActor { targetObject = near.gameObject, playDeath = true });
 		var at = near.transform.position;
 		Engine.Run(30);
@@ -205,7 +211,7 @@ Run(null, new RPG_AIStart { tag = "Monster" });
 	public void CloseToEndsAtOnceWhenTheWalkerIsOffAndWalksToTheTargetWhenOn() {
 		var player = Player();
 		var xh = Object.Instantiate(ResMgr.QueryPlayerShow(2));
-		Run(null, new RPG_PlayerJoin { gameObject = Go(xh), m_Attr = new Role.CurAttr(), storeObject = new FsmGameObject("g_XiaoHui"), bShowTip = false });
+		Run(null, new RPG_PlayerJoin { gameObject = Go(xh), m_Attr = new Role.CurAttr(), storeObject = new FsmGameObject("g_XiaoHui"), bShowTip = false }, new RPG_AIStop { targetObject = Go(xh) }); // her own AI off: only the FSM below moves her
 		xh.transform.position = new Vector3(8f, 0f, 0f);
 		var f = Run(xh, new RPG_AgentDisable { gameObject = Go(xh) }, new RPG_CloseTo { gameObject = Self(), targetObject = Go(player), closeSpeed = 5f, everyFrame = false });
 		Assert.Equal("Done", f.ActiveStateName);
@@ -223,9 +229,10 @@ Run(null, new RPG_AIStart { tag = "Monster" });
 		var player = Player();
 		var xh = Object.Instantiate(ResMgr.QueryPlayerShow(2));
 		Run(null, new RPG_PlayerJoin { gameObject = Go(xh), m_Attr = new Role.CurAttr(), storeObject = new FsmGameObject("g_XiaoHui"), bShowTip = false });
-		player.transform.position = new Vector3(6f, 0f, 8f);
-		Engine.Run(150);
-		Assert.InRange(Flat(xh.transform.position, player.transform.position), 0f, 1f);
+		xh.GetComponent<Friend>().m_CurAttr.rateCritical = 0;
+		Hold(KeyCode.W, 120); // 10 m at 5 m/s
+		Assert.True(Flat(xh.transform.position, player.transform.position) > 4f);
+		Assert.True(Engine.RunUntil(() => Flat(xh.transform.position, player.transform.position) < 1.5f, 120)); // she stops beside him
 		var m = Spawn("Monsters/ShanXiao", player.transform.position + new Vector3(2f, 0f, 2f)).GetComponent<Monster>();
 		Assert.True(Engine.RunUntil(() => m.curHP < m.maxHP, 120));
 		Assert.Equal(120 - 12, m.curHP); // (18 + 1) strength - (6 + 1) defence
