@@ -33,24 +33,35 @@ public class AiTests {
 	static FsmOwnerDefault Self() { return new FsmOwnerDefault(); }
 	static float Flat(Vector3 a, Vector3 b) { a.y = b.y = 0; return Vector3.Distance(a, b); }
 
+	// the way the camera looks, along the ground: the move key W runs the player this way
+	static Vector3 Ahead() { return Vector3.Cross(Camera.main.transform.right, Vector3.up); }
+	static void Hold(KeyCode key, int frames) { Input.SetKey(key, true); Engine.Run(frames); Input.SetKey(key, false); Engine.Run(1); }
+
 	[Fact]
-	public void AMonsterNoticesThePlayerPursuesHimAndArrivesToAttack() {
+	public void AMonsterNoticesThePlayerPursuesBitesHimAndPursuesAgainWhenHeRunsAway() {
 		var player = Player();
-		var near = Spawn("AI/YeGou", new Vector3(0f, 0f, 5f)).GetComponent<Monster>();
-		var far = Spawn("AI/YeGou", new Vector3(0f, 0f, 30f)).GetComponent<Monster>();
+		var p = player.GetComponent<Player>();
+		var near = Spawn("AI/YeGou", player.transform.position + Ahead() * 5f).GetComponent<Monster>();
+		var far = Spawn("AI/YeGou", player.transform.position + Ahead() * 30f).GetComponent<Monster>();
+		var farAt = far.transform.position;
 		Engine.Run(2);
 		Assert.Equal("Pursue", near.aiFsm.ActiveStateName);
 		Assert.Equal("Patrol", far.aiFsm.ActiveStateName);
 		Assert.Equal(player, near.aiFsm.FsmVariables.GetFsmGameObject("v_target").Value);
-		var z = near.transform.position.z;
+		var d = Flat(near.transform.position, player.transform.position);
 		Engine.Run(10);
-		Assert.InRange(z - near.transform.position.z, 0.6f, 0.7f); // 4 m/s for 10 frames
-		Engine.Run(60);
+		Assert.InRange(d - Flat(near.transform.position, player.transform.position), 0.6f, 0.7f); // 4 m/s for 10 frames
+		Assert.True(Engine.RunUntil(() => p.curHP < 100, 60));
 		Assert.Equal("Attack", near.aiFsm.ActiveStateName);
 		Assert.True(Flat(near.transform.position, player.transform.position) < 2f * 0.707f);
-		Assert.Equal(new Vector3(0f, 0f, 30f), far.transform.position);
-		player.transform.position = new Vector3(0f, 0f, -3f);
-		near.aiFsm.SendEvent("PLAYER_SETTARGET");
+		Assert.Equal(100 - 2, p.curHP); // (12 + 1) strength - (10 + 1) defence, x1 on Normal
+		Assert.True(Engine.RunUntil(() => p.curHP < 98, 90)); // the bite ends and the next follows
+		Assert.Equal(farAt, far.transform.position);
+		Hold(KeyCode.S, 90); // he runs away, faster than the dog
+		Assert.Equal("Pursue", near.aiFsm.ActiveStateName);
+		Assert.True(Flat(near.transform.position, player.transform.position) > 3f);
+		Assert.Equal(96, p.curHP);
+		Assert.True(Engine.RunUntil(() => p.curHP < 96, 150));
 		Run(null, new RPG_KillActor { targetObject = near.gameObject, playDeath = true });
 		var at = near.transform.position;
 		Engine.Run(30);
@@ -62,8 +73,14 @@ public class AiTests {
 	public void ABossHitOnItsPartsLosesHpAndABrokenHornTellsItsAi() {
 		var player = Player().GetComponent<Player>();
 		player.m_CurAttr.rateCritical = 0;
-		var boss = Spawn("AI/ShanJun", new Vector3(0f, 0f, 20f)).GetComponent<Boss>();
-		Engine.Run(2);
+		var errors = new List<string>();
+		Debug.logMessageReceived = (t, s) => { if(t == LogType.Error) errors.Add(s); };
+		Boss boss;
+		try {
+			boss = Spawn("AI/ShanJun", new Vector3(0f, 0f, 20f)).GetComponent<Boss>();
+			Engine.Run(2);
+		} finally { Debug.logMessageReceived = null; }
+		Assert.Empty(errors); // its AI has every variable its data writes
 		Assert.Equal(1440, boss.maxHP); // 1200 x 1.2 on Normal
 		RPG_SkillDamage Hit(string part) { return new RPG_SkillDamage { caster = player.gameObject, skill = player.skill.pugong, hurtObject = boss.transform.Find(part).gameObject, rangType = RPG_SkillDamage.Type.全修正, dFactor = 1 }; }
 		Run(null, Hit("Body"));
@@ -95,7 +112,8 @@ public class AiTests {
 	}
 
 	[Theory]
-	[InlineData(ActorData.MonType.普通, DC.Normal, 1f, 80)]      // no difficulty factor for the common ones
+	[InlineData(ActorData.MonType.普通, DC.Easy, 1f, 80)]        // 80 x1 on Easy
+	[InlineData(ActorData.MonType.小怪, DC.Hard, 1f, 160)]       // the same type by its other name: 80 x2 on Hard
 	[InlineData(ActorData.MonType.精英, DC.Normal, 1f, 360)]     // 240 x 1.5
 	[InlineData(ActorData.MonType.Boss, DC.Normal, 2f, 2880)]    // 1200 x 1.2 x the scene's factor 2
 	[InlineData(ActorData.MonType.精英, DC.Easy, 1f, 240)]
@@ -193,7 +211,7 @@ Run(null, new RPG_AIStart { tag = "Monster" });
 	public void CloseToEndsAtOnceWhenTheWalkerIsOffAndWalksToTheTargetWhenOn() {
 		var player = Player();
 		var xh = Object.Instantiate(ResMgr.QueryPlayerShow(2));
-		Run(null, new RPG_PlayerJoin { gameObject = Go(xh), m_Attr = new Role.CurAttr(), storeObject = new FsmGameObject("g_XiaoHui"), bShowTip = false });
+		Run(null, new RPG_PlayerJoin { gameObject = Go(xh), m_Attr = new Role.CurAttr(), storeObject = new FsmGameObject("g_XiaoHui"), bShowTip = false }, new RPG_AIStop { targetObject = Go(xh) }); // her own AI off: only the FSM below moves her
 		xh.transform.position = new Vector3(8f, 0f, 0f);
 		var f = Run(xh, new RPG_AgentDisable { gameObject = Go(xh) }, new RPG_CloseTo { gameObject = Self(), targetObject = Go(player), closeSpeed = 5f, everyFrame = false });
 		Assert.Equal("Done", f.ActiveStateName);
@@ -203,6 +221,21 @@ Run(null, new RPG_AIStart { tag = "Monster" });
 		Engine.Run(120);
 		Assert.Equal("Done", f.ActiveStateName);
 		Assert.InRange(Flat(xh.transform.position, player.transform.position), 0f, 1f);
+	}
+
+	// 小慧 joins; the player goes 10 m off and she follows him, and a monster near him she pursues and strikes
+	[Fact]
+	public void AFriendFollowsThePlayerAndStrikesAMonsterNearHim() {
+		var player = Player();
+		var xh = Object.Instantiate(ResMgr.QueryPlayerShow(2));
+		Run(null, new RPG_PlayerJoin { gameObject = Go(xh), m_Attr = new Role.CurAttr(), storeObject = new FsmGameObject("g_XiaoHui"), bShowTip = false });
+		xh.GetComponent<Friend>().m_CurAttr.rateCritical = 0;
+		Hold(KeyCode.W, 120); // 10 m at 5 m/s
+		Assert.True(Flat(xh.transform.position, player.transform.position) > 4f);
+		Assert.True(Engine.RunUntil(() => Flat(xh.transform.position, player.transform.position) < 1.5f, 120)); // she stops beside him
+		var m = Spawn("Monsters/ShanXiao", player.transform.position + new Vector3(2f, 0f, 2f)).GetComponent<Monster>();
+		Assert.True(Engine.RunUntil(() => m.curHP < m.maxHP, 120));
+		Assert.Equal(120 - 12, m.curHP); // (18 + 1) strength - (6 + 1) defence
 	}
 
 	[Theory]
