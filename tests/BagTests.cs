@@ -181,11 +181,11 @@ public class BagTests {
 		Input.Press(KeyCode.Alpha1);
 		Engine.Run(60);
 		Assert.False(p.dartFsm.gameObject.activeSelf);
-		Assert.Equal(80, mon.curHP);
+		Assert.Equal(mon.maxHP, mon.curHP);
 		mon.transform.position = p.transform.position + p.transform.forward * 12;
 		Input.Press(KeyCode.Alpha1);
-		Assert.True(Engine.RunUntil(() => mon.curHP < 80, 60));
-		Assert.Equal(80 - 10 - 3, mon.curHP);   // 20 肉体伤害 half resisted, then the poison's first 3
+		Assert.True(Engine.RunUntil(() => mon.curHP < mon.maxHP, 60));
+		Assert.Equal(mon.maxHP - 10 - 3, mon.curHP);   // 20 肉体伤害 half resisted, then the poison's first 3
 		Assert.True(mon.m_Buffer.ContainSState(DBuffState.赤毒));
 		Assert.Equal(0, Team.Get.bag.ItemCount(FeiBiao));
 	}
