@@ -57,11 +57,14 @@ public class AiTests {
 		Assert.Equal(100 - 2, p.curHP); // (12 + 1) strength - (10 + 1) defence, x1 on Normal
 		Assert.True(Engine.RunUntil(() => p.curHP < 98, 90)); // the bite ends and the next follows
 		Assert.Equal(farAt, far.transform.position);
-		Hold(KeyCode.S, 90); // he runs away, faster than the dog
+		// mid-bite, not reeling from it, he runs away, faster than the dog
+		Assert.True(Engine.RunUntil(() => p.astate == AState.Idle && near.astate == AState.Cast && near.ani.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.1f, 600));
+		int hp = p.curHP;
+		Hold(KeyCode.S, 90);
 		Assert.Equal("Pursue", near.aiFsm.ActiveStateName);
 		Assert.True(Flat(near.transform.position, player.transform.position) > 3f);
-		Assert.Equal(96, p.curHP);
-		Assert.True(Engine.RunUntil(() => p.curHP < 96, 150));
+		Assert.Equal(hp, p.curHP);
+		Assert.True(Engine.RunUntil(() => p.curHP < hp, 150));
 		Run(null, new RPG_KillActor { targetObject = near.gameObject, playDeath = true });
 		var at = near.transform.position;
 		Engine.Run(30);

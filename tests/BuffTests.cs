@@ -21,6 +21,13 @@ public class BuffTests {
 	}
 	static RPG_AddBuffEx Add(string buff, float duration) { return new RPG_AddBuffEx { gameObject = Target(), buff = B(buff), duration = duration }; }
 	static RPG_CheckBuff HasBuff(string buff) { return new RPG_CheckBuff { gameObject = Target(), m_Buff = B(buff), trueEvent = E("YES"), falseEvent = E("NO") }; }
+	static string Cast(Player p) { return p.curSkill ? p.curSkill.name : null; }
+	// a 野狗 by the player, facing him: it bites at once
+	static Monster Dog(Player p) {
+		var dog = Object.Instantiate(Resources.Load<GameObject>("AI/YeGou")).GetComponent<Monster>();
+		dog.transform.position = p.transform.position + p.transform.forward * 1.2f;
+		return dog;
+	}
 	static RPG_CheckBuffState HasState(params DBuffState[] states) {
 		return new RPG_CheckBuffState { gameObject = Target(), states = states, trueEvent = E("YES"), falseEvent = E("NO") };
 	}
@@ -56,10 +63,15 @@ public class BuffTests {
 		Assert.True(p.ani.GetBool("stun"));
 		Assert.Equal("XuanYun", icons.Find("Buff1").GetComponent<UnityEngine.UI.Image>().sprite.name);
 		Assert.False(icons.Find("Buff2").gameObject.activeSelf);
+		Input.Press(KeyCode.K); Engine.Run(2);
+		Assert.Null(Cast(p)); // no roll while stunned
 		Engine.Run(70);
 		Assert.Empty(p.m_Buffer.GetRTData());
 		Assert.False(p.ani.GetBool("stun"));
 		Assert.False(icons.Find("Buff1").gameObject.activeSelf);
+		Assert.Equal(AState.Idle, p.astate);
+		Input.Press(KeyCode.K); Engine.Run(2);
+		Assert.Equal("LS_Roll", Cast(p));
 	}
 
 	// The amulet 清心佩 is immune to 昏睡: putting it on wakes the player, sleep does not land while it is worn, and does after.
@@ -92,31 +104,50 @@ public class BuffTests {
 		Assert.Empty(p.m_Buffer.GetRTData());
 	}
 
+	// A dog bites the sleeping player at once and every 1.1 s: the bites in his first 1.6 s of sleep do not wake
+	// him, the next one does; with the dog gone he is back in Idle and rolls.
 	[Fact]
 	public void SleepBreaksOnlyOnAHitAfterFallingAsleep() {
 		var p = Start();
 		Trap(p.gameObject, Add("HunShui", 10f));
 		Assert.Equal(AState.Sleep, p.astate);
-		p.funOnHitMe(p, null, null);
+		var dog = Dog(p);
+		float asleep = Time.time;
+		Assert.True(Engine.RunUntil(() => p.curHP < 100, 30));
+		Assert.True(Engine.RunUntil(() => p.curHP < 98, 90));
+		Assert.Equal(AState.Sleep, p.astate);
 		Assert.True(p.m_Buffer.ContainSState(DBuffState.昏睡));
-		Engine.Run(100);
-		p.funOnHitMe(p, null, null);
-		Assert.False(p.m_Buffer.ContainSState(DBuffState.昏睡));
+		Assert.True(Engine.RunUntil(() => !p.m_Buffer.ContainSState(DBuffState.昏睡), 120));
+		Assert.InRange(Time.time - asleep, 1.6f, 3f);
+		Assert.Equal(94, p.curHP); // woken by the third bite
+		Trap(dog.gameObject, new RPG_KillActor { targetObject = dog.gameObject });
+		Assert.True(Engine.RunUntil(() => p.astate == AState.Idle, 150)); // after any hit reaction
+		Input.Press(KeyCode.K); Engine.Run(2);
+		Assert.Equal("LS_Roll", Cast(p));
 	}
 
-	// 麻痹 stuns at once and again every 3.6 s; a trap waiting for the stun sees it.
+	// 麻痹 stuns at once and again every 3.6 s (the stun action starts over); its clock starts at the first 3.6 s, so
+	// 10 s of it last 6.4; when it leaves he is back in Idle and rolls.
 	[Fact]
 	public void ParalysisStunsAgainEvery3Point6Seconds() {
 		var p = Start();
 		var trap = Trap(p.gameObject, Add("MaBi", 10f), new RPG_CheckRState { gameObject = Target(), m_State = AState.Stun, trueEvent = E("YES"), falseEvent = E("NO") });
 		Assert.Equal("YES", trap.ActiveStateName);
-		Trap(p.gameObject, new RPG_SetRState { gameObject = Target(), m_State = AState.Idle });
-		var wait = Trap(p.gameObject, new RPG_WaitRState { gameObject = Target(), m_IsState = AState.Stun });
 		Engine.Run(200);
-		Assert.Equal("Act", wait.ActiveStateName);
-		Engine.Run(20);
-		Assert.Equal("Done", wait.ActiveStateName);
-		Assert.Equal("EQUAL", Trap(p.gameObject, new RPG_CompareRState { gameObject = Target(), m_State = AState.Stun, greaterEvent = E("MORE"), equilEvent = E("EQUAL"), lessEvent = E("LESS") }).ActiveStateName);
+		Assert.True(p.ani.GetCurrentAnimatorStateInfo(0).normalizedTime > 3f);
+		Input.Press(KeyCode.K); Engine.Run(20);
+		Assert.Null(Cast(p));
+		Assert.True(p.ani.GetCurrentAnimatorStateInfo(0).IsName("stun"));
+		Assert.True(p.ani.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.5f);
+		Assert.Equal(AState.Stun, p.astate);
+		Engine.Run(150);
+		Assert.True(p.m_Buffer.ContainSState(DBuffState.麻痹));
+		Assert.Equal(AState.Stun, p.astate);
+		Engine.Run(30);
+		Assert.False(p.m_Buffer.ContainSState(DBuffState.麻痹));
+		Assert.Equal(AState.Idle, p.astate);
+		Input.Press(KeyCode.K); Engine.Run(2);
+		Assert.Equal("LS_Roll", Cast(p));
 	}
 
 	// Defence +50%, speed x0.5, damage +20% while they last; 大增伤 shares 增伤's ID and replaces it.

@@ -67,6 +67,26 @@ public class CombatTests {
 		Assert.True(player.skill.skill1.GetCD() < 1);   // cooling down for 3 s
 	}
 
+	// 李朔 strikes a biting 野狗 (AI/YeGou, ten times its HP to outlast the strokes) until a stroke staggers it mid-bite
+	// (剑式's m_HurtState Hit: its 30% or the luck roll): the hurt FSM breaks the bite, its AI hears PLAYER_ONHIT and
+	// waits, then it is back in Idle and bites again.
+	[Fact]
+	public void AHitBreaksAMonstersBiteAndItBitesAgainAfter() {
+		Start();
+		var dog = Object.Instantiate(Resources.Load<GameObject>("AI/YeGou")).GetComponent<Monster>();
+		dog.m_OverData.m_HpFactor = 10f;
+		dog.transform.position = new Vector3(0, 0, 1.2f);
+		Assert.True(Engine.RunUntil(() => dog.astate == AState.Cast, 30));
+		bool broken() { return dog.astate == AState.Hit && dog.skillFsm.ActiveStateName == "Broken"; } // staggered mid-bite
+		for(int i = 0; i < 400 && !broken(); i++) Key(KeyCode.J, 5);
+		Assert.True(broken());
+		Assert.Null(dog.curSkill);
+		Assert.Equal("Hurt", dog.aiFsm.ActiveStateName);
+		Assert.True(Engine.RunUntil(() => dog.astate == AState.Idle, 150));
+		Assert.True(Engine.RunUntil(() => dog.astate == AState.Cast, 30));
+		Assert.Equal("Attack", dog.aiFsm.ActiveStateName);
+	}
+
 	// 纵横 hurts one target, 骤雨 up to three; a monster out of the hit box is not hurt
 	[Theory]
 	[InlineData(KeyCode.U, 1)]

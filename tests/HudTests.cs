@@ -112,19 +112,55 @@ public class HudTests {
 		Assert.Equal(JoyHelper.Key.None, JoyHelper.onlyKey);
 	}
 
-	// The roll ends through its skill FSM (RPG_DoAction, then RPG_SkillFinish); the attack key does nothing during it.
+	// The roll (K) keeps 李朔 in Roll while it lasts: a dog's bite then reaches him but does not hurt, and the attack
+	// key does nothing; at its end he is back in Idle, J casts again and the next bite hurts.
 	[Fact]
 	public void RollEndsAndTheAttackKeyCastsAgain() {
 		Start();
+		var p = Team.Get.player;
+		var dog = Object.Instantiate(Resources.Load<GameObject>("AI/YeGou")).GetComponent<Monster>();
+		dog.transform.position = p.transform.position + p.transform.forward * 1.2f;
 		Key(KeyCode.K);
-		Engine.Run(30);
+		Engine.Tick();
+		Assert.Equal("LS_Roll", Cast());
+		Assert.Equal(AState.Roll, p.astate);
+		Assert.True(Engine.RunUntil(() => dog.astate == AState.Cast, 30));
+		Engine.Run(2);
+		Assert.True(dog.pugong1.ExistHurtObj(p.gameObject)); // the bite reached him
+		Assert.Equal(100, p.curHP);
 		Key(KeyCode.J);
 		Assert.Equal("LS_Roll", Cast());
-		Engine.Run(40);
-		Assert.Null(Cast());
-		Assert.True(Team.Get.player.ani.GetCurrentAnimatorStateInfo(0).IsName("idle"));
+		Assert.True(Engine.RunUntil(() => Cast() == null, 80));
+		Assert.Equal(AState.Idle, p.astate);
+		Assert.True(p.ani.GetCurrentAnimatorStateInfo(0).IsName("idle"));
 		Key(KeyCode.J);
 		Assert.Equal("LS_PuGong1", Cast());
+		Assert.True(Engine.RunUntil(() => p.curHP < 100, 90));
+	}
+
+	// A spike trap takes 李朔 to 20 of his 100 HP: the low-HP warning plays and the frames go on; 金创药 on key 1
+	// takes him above a quarter again and the warning stops.
+	[Fact]
+	public void LowHpWarningPlaysBelowAQuarterAndStopsAboveIt() {
+		Start();
+		var p = Team.Get.player;
+		var warn = ResMgr.UIRoot.Find("HpLow(Clone)").GetComponent<Animator>();
+		var trap = new GameObject("Spikes");
+		trap.transform.position = p.transform.position + p.transform.forward * 0.5f;
+		trap.AddComponent<BoxCollider>().isTrigger = true;
+		trap.AddComponent<Rigidbody>().isKinematic = true;
+		trap.AddComponent<PlayMakerFSM>().Fsm.AddState("Armed", new RPG_TrapDamage { trigger = TriggerType.TRIGGER_ENTER, collideTag = "Player", hurtType = RPG_TrapDamage.Type.HitBack,
+			hitDistance = 2, damageHp = 80f, storeCollider = new FsmGameObject() });
+		Engine.Run(60);
+		Assert.Equal(20, p.curHP);
+		Assert.True(warn.GetCurrentAnimatorStateInfo(0).IsName("Highlighted"));
+		var jcy = ResMgr.QueryItem(10310001);
+		Team.Get.bag.Add(jcy, 1, Bag.Resean.返包);
+		Team.Get.drug.SetShortCut(0, jcy);
+		Key(KeyCode.Alpha1);
+		Engine.Run(2);
+		Assert.True(p.curHP > 25);
+		Assert.True(warn.GetCurrentAnimatorStateInfo(0).IsName("Disabled"));
 	}
 
 	[Fact]

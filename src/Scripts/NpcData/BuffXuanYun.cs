@@ -46,6 +46,7 @@ namespace Buffs
             }
 
             a.ani.CrossFade("idle", m_FadeOut);
+            if (a.astate == AState.Stun) a.astate = AState.Idle;
         }
     }
 }

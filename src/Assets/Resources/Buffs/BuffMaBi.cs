@@ -40,6 +40,12 @@ namespace Buffs
             }
         }
 
+        public override void OnLeave(Actor a, BufferBase.BuffRTData rtd)
+        {
+            base.OnLeave(a, rtd);
+            if (a.astate == AState.Stun) a.astate = AState.Idle;
+        }
+
         bool CheckAState(Actor a)
         {
             return a.m_Buffer.ContainLockState()

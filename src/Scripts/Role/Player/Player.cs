@@ -29,7 +29,7 @@ public class Player : Role
             yield return new WaitUntil(() => curHP < (int)(maxHP * 0.25f));
             ani.Play("Highlighted", -1, 0.0f);
             while (true) {
-                if (curHP > (int)(maxHP * 0.1f)) {
+                if (curHP > (int)(maxHP * 0.25f)) {
                     ani.Play("Disabled", -1, 0.0f);
                     break;
                 } else if (IsDead()) {
