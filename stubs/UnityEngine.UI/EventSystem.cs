@@ -12,14 +12,9 @@ namespace UnityEngine.EventSystems {
 		GameObject m_CurrentSelected;
 		bool m_SelectionGuard;
 
-		// Unity's StandaloneInputModule with its default settings: the input names it reads, ten moves a second,
-		// a held axis repeating after half a second.
-		const string k_HorizontalAxis = "Horizontal", k_VerticalAxis = "Vertical", k_SubmitButton = "Submit", k_CancelButton = "Cancel";
-		const float k_InputActionsPerSecond = 10f, k_RepeatDelay = 0.5f;
-		float m_PrevActionTime;
-		Vector2 m_LastMoveVector;
-		int m_ConsecutiveMoveCount;
-		bool m_MoveReleased = true;
+		// the input module's state: an axis held since the last move, and when a held axis moves the selection again
+		bool m_AxisHeld;
+		float m_NextMoveTime;
 
 		// The driver may add one; otherwise the first use makes one (a scene load destroys it, the next use makes another).
 		public static EventSystem current {
@@ -49,48 +44,20 @@ namespace UnityEngine.EventSystems {
 
 		void OnEnable() { s_Current = this; }
 
-		// Each frame: the axes move the selection along its navigation, then Submit and Cancel go to the selected object.
+		// The input module's work each frame, by Unity's default input names: a press of Horizontal or Vertical moves the
+		// selection (held, it moves again after half a second, then ten times a second); Submit and Cancel go to the selected object.
 		void Update() {
 			if(s_Current != this) return;
-			SendMoveEventToSelectedObject();
-			SendSubmitEventToSelectedObject();
-		}
-
-		void SendSubmitEventToSelectedObject() {
-			if(m_CurrentSelected == null) return;
-			var data = new BaseEventData(this);
-			if(Input.GetButtonDown(k_SubmitButton)) ExecuteEvents.Execute(m_CurrentSelected, data, ExecuteEvents.submitHandler);
-			if(Input.GetButtonDown(k_CancelButton)) ExecuteEvents.Execute(m_CurrentSelected, data, ExecuteEvents.cancelHandler);
-		}
-
-		void SendMoveEventToSelectedObject() {
-			float time = Time.unscaledTime;
-			var movement = new Vector2(Input.GetAxisRaw(k_HorizontalAxis), Input.GetAxisRaw(k_VerticalAxis));
-			if(movement == Vector2.zero) {
-				m_ConsecutiveMoveCount = 0;
-				m_MoveReleased = true;
-				return;
+			var axes = new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical"));
+			if(axes == Vector2.zero) m_AxisHeld = false;
+			else if(!m_AxisHeld || Time.unscaledTime >= m_NextMoveTime) {
+				m_NextMoveTime = Time.unscaledTime + (m_AxisHeld ? 0.1f : 0.5f);
+				m_AxisHeld = true;
+				var dir = Mathf.Abs(axes.x) > Mathf.Abs(axes.y) ? (axes.x > 0 ? MoveDirection.Right : MoveDirection.Left) : (axes.y > 0 ? MoveDirection.Up : MoveDirection.Down);
+				ExecuteEvents.Execute(m_CurrentSelected, new AxisEventData(this) { moveDir = dir }, ExecuteEvents.moveHandler);
 			}
-			// a fresh press always moves; a held axis waits out the delay, then repeats at the rate
-			bool allow = m_MoveReleased;
-			m_MoveReleased = false;
-			bool similarDir = movement.x * m_LastMoveVector.x + movement.y * m_LastMoveVector.y > 0;
-			if(!allow) {
-				if(similarDir && m_ConsecutiveMoveCount == 1) allow = time > m_PrevActionTime + k_RepeatDelay;
-				else allow = time > m_PrevActionTime + 1f / k_InputActionsPerSecond;
-			}
-			if(!allow) return;
-			var data = new AxisEventData(this) { moveDir = DetermineMoveDirection(movement) };
-			ExecuteEvents.Execute(m_CurrentSelected, data, ExecuteEvents.moveHandler);
-			if(!similarDir) m_ConsecutiveMoveCount = 0;
-			m_ConsecutiveMoveCount++;
-			m_PrevActionTime = time;
-			m_LastMoveVector = movement;
-		}
-
-		static MoveDirection DetermineMoveDirection(Vector2 v) {
-			if(Mathf.Abs(v.x) > Mathf.Abs(v.y)) return v.x > 0 ? MoveDirection.Right : MoveDirection.Left;
-			return v.y > 0 ? MoveDirection.Up : MoveDirection.Down;
+			if(Input.GetButtonDown("Submit")) ExecuteEvents.Execute(m_CurrentSelected, new BaseEventData(this), ExecuteEvents.submitHandler);
+			if(Input.GetButtonDown("Cancel")) ExecuteEvents.Execute(m_CurrentSelected, new BaseEventData(this), ExecuteEvents.cancelHandler);
 		}
 	}
 

@@ -44,58 +44,36 @@ namespace UnityEngine.UI {
 			if(m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>();
 		}
 
-		// The input module's move: the selection goes to the neighbour that navigation names, if that one is active.
+		// The input module's move: the selection goes to the active neighbour in that direction.
 		public virtual void OnMove(AxisEventData eventData) {
-			Selectable sel = null;
+			Selectable next;
 			switch(eventData.moveDir) {
-				case MoveDirection.Right: sel = FindSelectableOnRight(); break;
-				case MoveDirection.Up: sel = FindSelectableOnUp(); break;
-				case MoveDirection.Left: sel = FindSelectableOnLeft(); break;
-				case MoveDirection.Down: sel = FindSelectableOnDown(); break;
+				case MoveDirection.Left: next = Neighbour(m_Navigation.selectOnLeft, Navigation.Mode.Horizontal, Vector3.left); break;
+				case MoveDirection.Right: next = Neighbour(m_Navigation.selectOnRight, Navigation.Mode.Horizontal, Vector3.right); break;
+				case MoveDirection.Up: next = Neighbour(m_Navigation.selectOnUp, Navigation.Mode.Vertical, Vector3.up); break;
+				case MoveDirection.Down: next = Neighbour(m_Navigation.selectOnDown, Navigation.Mode.Vertical, Vector3.down); break;
+				default: return;
 			}
-			if(sel != null && sel.IsActive()) eventData.selectedObject = sel.gameObject;
+			if(next != null && next.IsActive()) eventData.selectedObject = next.gameObject;
 		}
 
-		public virtual Selectable FindSelectableOnLeft() { return Find(m_Navigation.selectOnLeft, Navigation.Mode.Horizontal, Vector3.left); }
-		public virtual Selectable FindSelectableOnRight() { return Find(m_Navigation.selectOnRight, Navigation.Mode.Horizontal, Vector3.right); }
-		public virtual Selectable FindSelectableOnUp() { return Find(m_Navigation.selectOnUp, Navigation.Mode.Vertical, Vector3.up); }
-		public virtual Selectable FindSelectableOnDown() { return Find(m_Navigation.selectOnDown, Navigation.Mode.Vertical, Vector3.down); }
-
-		// Explicit: the linked one; Automatic (or the mode of that axis): the nearest by position in that direction.
-		Selectable Find(Selectable link, Navigation.Mode axis, Vector3 dir) {
+		// Explicit: the linked one. A mode that allows this axis: of the other interactable ones ahead in that direction,
+		// the nearest, each step sideways counting against it.
+		Selectable Neighbour(Selectable link, Navigation.Mode axis, Vector3 dir) {
 			if(m_Navigation.mode == Navigation.Mode.Explicit) return link;
-			if((m_Navigation.mode & axis) != 0) return FindSelectable(transform.rotation * dir);
-			return null;
-		}
-
-		// As Unity scores them: from this rect's edge towards dir, the active interactable Selectable whose centre lies
-		// most along dir for its squared distance.
-		public Selectable FindSelectable(Vector3 dir) {
-			dir = dir.normalized;
-			Vector3 localDir = Quaternion.Inverse(transform.rotation) * dir;
-			Vector3 pos = transform.TransformPoint(PointOnRectEdge(transform as RectTransform, localDir));
-			float maxScore = float.NegativeInfinity;
-			Selectable bestPick = null;
-			foreach(var sel in FindObjectsOfType<Selectable>()) {
-				if(sel == this || !sel.interactable || sel.navigation.mode == Navigation.Mode.None) continue;
-				var selRect = sel.transform as RectTransform;
-				Vector3 myVector = sel.transform.TransformPoint(selRect != null ? Center(selRect.rect) : Vector3.zero) - pos;
-				float dot = Vector3.Dot(dir, myVector);
-				if(dot <= 0) continue;
-				float score = dot / myVector.sqrMagnitude;
-				if(score > maxScore) { maxScore = score; bestPick = sel; }
+			if((m_Navigation.mode & axis) == 0) return null;
+			dir = transform.rotation * dir;
+			Selectable nearest = null;
+			float least = float.MaxValue;
+			foreach(var other in FindObjectsOfType<Selectable>()) {
+				if(other == this || !other.IsActive() || !other.interactable || other.navigation.mode == Navigation.Mode.None) continue;
+				Vector3 offset = other.transform.position - transform.position;
+				float ahead = Vector3.Dot(offset, dir);
+				if(ahead <= 0f) continue;
+				float cost = offset.sqrMagnitude / ahead;
+				if(cost < least) { least = cost; nearest = other; }
 			}
-			return bestPick;
-		}
-
-		static Vector3 Center(Rect r) { return new Vector3(r.x + r.width / 2, r.y + r.height / 2); }
-
-		static Vector3 PointOnRectEdge(RectTransform rect, Vector3 dir) {
-			if(rect == null) return Vector3.zero;
-			dir.z = 0;
-			if(dir != Vector3.zero) dir /= Mathf.Max(Mathf.Abs(dir.x), Mathf.Abs(dir.y));
-			var r = rect.rect;
-			return Center(r) + new Vector3(r.width * dir.x * 0.5f, r.height * dir.y * 0.5f);
+			return nearest;
 		}
 	}
 
