@@ -82,17 +82,20 @@ public static class Host {
 			entry.SetParent(new GameObject("Points").transform);
 			entry.SetPositionAndRotation(new Vector3(30f, 0f, 40f), Quaternion.Euler(0f, 90f, 0f));
 		}
+		var fsm = new GameObject("SceneFsm").AddComponent<PlayMakerFSM>();
+		fsm.Fsm.AddState("Curtain", new RPG_CloseCurtain()).AddTransition("FINISHED", "Name");
+		var name = fsm.Fsm.AddState("Name", new RPG_SceneName { name = SceneNames[scene.buildIndex], location = "" });
 		if(Team.Get.player) return;   // a loaded record or a transport brings the team along
 		var player = UnityEngine.Object.Instantiate(ResMgr.QueryPlayerShow(PlayerShowID));
 		player.name = "Player";
-		var fsm = new GameObject("SceneFsm").AddComponent<PlayMakerFSM>();
 		fsm.Fsm.AddState("Join", new RPG_PlayerJoin {
 			gameObject = new FsmGameObject { Value = player },
 			m_Attr = new Role.CurAttr(),
 			storeObject = new FsmGameObject("g_LiShuo"),
 			bShowTip = false
-		}, new RPG_RefrashVar()).AddTransition("FINISHED", "Name");   // the scene's globals: g_CurPlayer
-		fsm.Fsm.AddState("Name", new RPG_SceneName { name = SceneNames[scene.buildIndex], location = "" }).AddTransition("FINISHED", "Control");
+		}, new RPG_RefrashVar()).AddTransition("FINISHED", "Curtain");   // the scene's globals: g_CurPlayer
+		fsm.Fsm.StartState = "Join";
+		name.AddTransition("FINISHED", "Control");
 		fsm.Fsm.AddState("Control", new RPG_GetControl());
 	}
 

@@ -39,20 +39,36 @@ public class StartTests {
 		Assert.Same(p.myTr, Singleton<CamBinder>.Get.vircam.Follow);
 	}
 
-	// saved at once after New Game, then loaded from the same menu: the record's scene name is shown again
+	static float Heading(Transform t) { return (float)System.Math.Round(t.eulerAngles.y) % 360f; }
+
+	// saved after New Game with 李朔 turned right by D, then loaded from the same menu: the record's scene name is shown
+	// again, the curtain is gone, and the camera still looks north across his right side
 	[Fact]
 	public void ARecordSavedAtOnceLoadsWithItsSceneName() {
 		Start();
 		Team.Get.bag.money = 30;
+		Input.SetKey(KeyCode.D, true); Engine.Run(10);
+		Input.SetKey(KeyCode.D, false); Engine.Run(10);
+		var cam = Singleton<CamBinder>.Get.camBrain.transform;
+		Assert.Equal(90f, Heading(Team.Get.player.transform));
+		Assert.Equal(0f, Heading(cam));
 		RecordSlot1(1, 2);
 		Press("UI返回");
 		Press("UI返回");
 		Engine.Run(400);
 		Assert.DoesNotContain("青隐镇", Host.Screen());
 		Team.Get.bag.money = 5;
-		RecordSlot1(0, 120);
+		RecordSlot1(0, 240);
 		Assert.Equal(30, Team.Get.bag.money);
 		Assert.Contains("[SceneName(Clone)] 青隐镇", Host.Screen());
 		Assert.True(ResMgr.manulCtrl);
+		Assert.False(ResMgr.UI_Cartain.gameObject.activeSelf);
+		cam = Singleton<CamBinder>.Get.camBrain.transform;
+		Assert.Equal(90f, Heading(Team.Get.player.transform));
+		Assert.Equal(0f, Heading(cam));
+		var at = Team.Get.player.transform.position;
+		Input.SetKey(KeyCode.D, true); Engine.Run(30);
+		Input.SetKey(KeyCode.D, false);
+		Assert.True(Team.Get.player.transform.position.x > at.x + 1f);
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for Cinemachine.CinemachineFreeLook (Cinemachine package): orbits Follow by two input axes (X: heading, Y: rig height).
-// The heading is the world's (as the default binding, simple follow with world up): the camera does not turn with its target.
+// The heading (m_XAxis) is taken relative to Follow's heading at the moment Follow is assigned (the binding that locks to the
+// target on assign): 0 is behind the target as it faced then. That frame is kept afterwards: the camera does not turn with its target.
 using System;
 using UnityEngine;
 
@@ -21,6 +22,15 @@ namespace Cinemachine
 		// top, middle, bottom rig
 		public Orbit[] m_Orbits = new Orbit[] { new Orbit(4.5f, 1.75f), new Orbit(2.5f, 3f), new Orbit(0.4f, 1.3f) };
 
+		// Follow's heading when it was assigned
+		float m_BindingHeading;
+
+		public override Transform Follow
+		{
+			get { return m_Follow; }
+			set { m_Follow = value; m_BindingHeading = value != null ? value.eulerAngles.y : 0f; }
+		}
+
 		internal override void UpdateCameraState(float deltaTime)
 		{
 			m_XAxis.Update(deltaTime);
@@ -33,7 +43,7 @@ namespace Cinemachine
 			float t = y >= 0.5f ? (y - 0.5f) * 2f : y * 2f;
 			float height = Mathf.Lerp(a.m_Height, b.m_Height, t);
 			float radius = Mathf.Lerp(a.m_Radius, b.m_Radius, t);
-			Quaternion heading = Quaternion.Euler(0f, m_XAxis.Value, 0f);
+			Quaternion heading = Quaternion.Euler(0f, m_BindingHeading + m_XAxis.Value, 0f);
 			transform.position = m_Follow.position + heading * new Vector3(0f, height, -radius);
 			if (m_LookAt != null)
 				transform.LookAt(m_LookAt.position);

@@ -13,7 +13,7 @@ namespace Cinemachine
 		public Transform m_LookAt;
 
 		public int Priority { get { return m_Priority; } set { m_Priority = value; } }
-		public Transform Follow { get { return m_Follow; } set { m_Follow = value; } }
+		public virtual Transform Follow { get { return m_Follow; } set { m_Follow = value; } }
 		public Transform LookAt { get { return m_LookAt; } set { m_LookAt = value; } }
 
 		void OnEnable()
