@@ -72,28 +72,42 @@ public class AiTests {
 		Assert.Equal(at, near.transform.position);
 	}
 
+	// 李朔 strikes the 山君 with J: its horn takes the first stroke, breaks and is hidden, and the next strokes meet its body
 	[Fact]
-	public void ABossHitOnItsPartsLosesHpAndABrokenHornTellsItsAi() {
-		var player = Player().GetComponent<Player>();
-		player.m_CurAttr.rateCritical = 0;
+	public void JStrokesBreakTheBosssHornWhichIsHiddenAndThenHurtItsBody() {
+		var p = Player().GetComponent<Player>();
+		p.m_CurAttr.rateCritical = 0;
 		var errors = new List<string>();
 		Debug.logMessageReceived = (t, s) => { if(t == LogType.Error) errors.Add(s); };
 		Boss boss;
 		try {
-			boss = Spawn("AI/ShanJun", new Vector3(0f, 0f, 20f)).GetComponent<Boss>();
+			boss = Spawn("AI/ShanJun", p.transform.position + Ahead() * 1.92f).GetComponent<Boss>();
 			Engine.Run(2);
 		} finally { Debug.logMessageReceived = null; }
 		Assert.Empty(errors); // its AI has every variable its data writes
 		Assert.Equal(1440, boss.maxHP); // 1200 x 1.2 on Normal
-		RPG_SkillDamage Hit(string part) { return new RPG_SkillDamage { caster = player.gameObject, skill = player.skill.pugong, hurtObject = boss.transform.Find(part).gameObject, rangType = RPG_SkillDamage.Type.全修正, dFactor = 1 }; }
-		Run(null, Hit("Body"));
-		Assert.Equal(1440 - 3, boss.curHP); // the pugong's 1 against the boss's defence, x3 on the body
-		Assert.Equal("Idle", boss.aiFsm.ActiveStateName);
-		player.skill.pugong.OnFinish(); // the swing ends; the next one may hurt again
-		Run(null, Hit("Horn"));
-		Assert.Equal("PartBroken", boss.aiFsm.ActiveStateName);
-		Assert.Equal(boss.transform.Find("Horn").gameObject, boss.aiFsm.FsmVariables.GetFsmGameObject("v_DestroyPart").Value);
-		Assert.Equal(1440 - 3 - 2, boss.curHP); // 1 x5 on the horn, but no more than its 2 hp
+		var horn = boss.transform.Find("Horn").gameObject;
+		for(int i = 0; i < 20 && boss.curHP == 1440; i++) { Input.Press(KeyCode.J); Engine.Run(10); }
+		Assert.Equal(1440 - 2, boss.curHP); // the pugong's 1 x5 on the horn, but no more than its 2 hp
+		Assert.False(horn.activeSelf);
+		Assert.False(horn.transform.Find("Mesh").gameObject.activeSelf);
+		Assert.Contains(boss.aiFsm.ActiveStateName, new[] { "Pursue", "AttackL", "AttackR" }); // back to the fight
+		for(int i = 0; i < 40 && boss.curHP == 1438; i++) { Input.Press(KeyCode.J); Engine.Run(10); }
+		Assert.Equal(1438 - 3, boss.curHP); // x3 on the body
+	}
+
+	// the 山君 notices the player, comes to him and strikes with its left paw, then its right
+	[Fact]
+	public void TheBossComesToThePlayerAndStrikesHimWithItsLeftPawThenItsRight() {
+		var p = Player().GetComponent<Player>();
+		var boss = Spawn("AI/ShanJun", p.transform.position + Ahead() * 6f).GetComponent<Boss>();
+		Engine.Run(2);
+		Assert.Equal("Pursue", boss.aiFsm.ActiveStateName);
+		Assert.True(Engine.RunUntil(() => p.curHP < 100, 120));
+		Assert.Equal("左爪", boss.curSkill.m_SkillName);
+		Assert.Equal(100 - 20, p.curHP); // (30 + 1) strength - (10 + 1) defence
+		Assert.True(Engine.RunUntil(() => p.curHP < 80, 120));
+		Assert.Equal("右爪", boss.curSkill.m_SkillName);
 	}
 
 	[Fact]
