@@ -110,6 +110,22 @@ public class AiTests {
 		Assert.Equal("右爪", boss.curSkill.m_SkillName);
 	}
 
+	// the 野狗 pursues the player, who runs away faster; beyond its lost distance it gives up and stands on patrol
+	[Fact]
+	public void AMonsterOutrunBeyondItsLostDistanceGoesBackToPatrol() {
+		var player = Player();
+		var dog = Spawn("AI/YeGou", player.transform.position + Ahead() * 5f).GetComponent<Monster>();
+		Engine.Run(2);
+		Assert.Equal("Pursue", dog.aiFsm.ActiveStateName);
+		Input.SetKey(KeyCode.S, true);
+		Assert.True(Engine.RunUntil(() => dog.aiFsm.ActiveStateName == "Patrol", 600));
+		Input.SetKey(KeyCode.S, false);
+		Assert.InRange(Flat(dog.transform.position, player.transform.position), 10f, 10.2f); // v_LostDis
+		var at = dog.transform.position;
+		Engine.Run(30);
+		Assert.Equal(at, dog.transform.position);
+	}
+
 	[Fact]
 	public void AVillagerNearThePlayerGivesWayToHisSide() {
 		var player = Player();
@@ -206,7 +222,7 @@ public class AiTests {
 		var a = Spawn("AI/YeGou", new Vector3(0f, 0f, 4f)).GetComponent<Monster>();
 		Run(null, new RPG_AIStop { tag = "Monster", charactorControllerSet = true });
 		var b = Spawn("AI/YeGou", new Vector3(0f, 0f, -4f)).GetComponent<Monster>();
-		var c = Spawn("AI/YeGou", new Vector3(20f, 0f, 0f)).GetComponent<Monster>();
+		var c = Spawn("AI/YeGou", new Vector3(8f, 0f, 0f)).GetComponent<Monster>(); // within its lost distance
 		Engine.Run(30);
 		Assert.False(ResMgr.monAI);
 		Assert.False(a.aiFsm.enabled);
@@ -217,7 +233,7 @@ public class AiTests {
 		Assert.False(ResMgr.monAI);
 		Assert.Equal("Pursue", c.aiFsm.ActiveStateName);
 		Assert.Equal(player, c.aiFsm.FsmVariables.GetFsmGameObject("v_target").Value);
-		Assert.True(c.transform.position.x < 20f);
+		Assert.True(c.transform.position.x < 8f);
 Run(null, new RPG_AIStart { tag = "Monster" });
 		Engine.Run(2);
 		Assert.True(ResMgr.monAI);
