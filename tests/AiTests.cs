@@ -86,6 +86,7 @@ public class AiTests {
 		} finally { Debug.logMessageReceived = null; }
 		Assert.Empty(errors); // its AI has every variable its data writes
 		Assert.Equal(1440, boss.maxHP); // 1200 x 1.2 on Normal
+		Run(null, new RPG_AIStart { targetObject = Go(boss.gameObject) }); // as a scene starts it: its walker is off the navmesh, its controller stays off
 		var horn = boss.transform.Find("Horn").gameObject;
 		for(int i = 0; i < 20 && boss.curHP == 1440; i++) { Input.Press(KeyCode.J); Engine.Run(10); }
 		Assert.Equal(1440 - 2, boss.curHP); // the pugong's 1 x5 on the horn, but no more than its 2 hp
