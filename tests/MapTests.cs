@@ -18,6 +18,7 @@ public class MapTests {
 		var save = Path.Combine(Path.GetTempPath(), "mujian-test-map");
 		if(Directory.Exists(save)) Directory.Delete(save, true);
 		Host.Boot(save);
+		if(Directory.Exists(Record.RecordDir)) Directory.Delete(Record.RecordDir, true);   // the first test's folder holds them all
 		Host.NewGame(difficulty);
 	}
 
