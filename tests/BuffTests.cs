@@ -150,6 +150,25 @@ public class BuffTests {
 		Assert.Equal("LS_Roll", Cast(p));
 	}
 
+	// Two control buffs at once: the one that leaves first (5 s of 麻痹 last 1.4) leaves the other's state; when both are gone
+	// he is back in Idle and rolls.
+	[Theory]
+	[InlineData("MaBi", 5f, "XuanYun", 4f, AState.Stun)]
+	[InlineData("HunShui", 6f, "XuanYun", 1f, AState.Sleep)]
+	public void WhenOneOfTwoControlBuffsLeavesTheOtherHoldsItsState(string first, float d1, string second, float d2, AState state) {
+		var p = Start();
+		Trap(p.gameObject, Add(first, d1), Add(second, d2));
+		Engine.Run(100);
+		Assert.Single(p.m_Buffer.GetRTData());
+		Assert.Equal(state, p.astate);
+		Input.Press(KeyCode.K); Engine.Run(2);
+		Assert.Null(Cast(p));
+		Assert.True(Engine.RunUntil(() => p.m_Buffer.GetRTData().Count == 0, 400));
+		Assert.Equal(AState.Idle, p.astate);
+		Input.Press(KeyCode.K); Engine.Run(2);
+		Assert.Equal("LS_Roll", Cast(p));
+	}
+
 	// Defence +50%, speed x0.5, damage +20% while they last; 大增伤 shares 增伤's ID and replaces it.
 	[Fact]
 	public void AttributeBuffsChangeTheActorWhileTheyLast() {
