@@ -70,6 +70,20 @@ public class RecordTests {
 		Assert.True(ResMgr.manulCtrl);
 	}
 
+	// the 法宝 skill 镇妖 that a scene taught is saved with the slot: loaded back, the 法宝 key casts it
+	[Fact]
+	public void TheFaBaoSkillIsSavedAndLoadedBack() {
+		Start();
+		var zhenyao = (SkillNode)ResMgr.QuerySkill(5001);
+		Run(new RPG_GetSkill { gameObject = Team.Get.player.gameObject, skill = zhenyao, bCenterTip = false });
+		RecordPage(1); Down(); Press("Submit"); Press("UI返回");
+		RecordPage(0); Down(); Press("Submit", 120);
+		var p = Team.Get.player;
+		p.m_CurAttr.maxSpirituality = 2; p.m_CurAttr.curSpirituality = 2;
+		Input.Press(KeyCode.O); Engine.Run(3);
+		Assert.Same(zhenyao, p.curSkill);
+	}
+
 	// a record without music stops what plays and its id too: a save made after it keeps no music
 	[Fact]
 	public void ALoadedRecordWithoutMusicLeavesNoMusicToTheNextSave() {

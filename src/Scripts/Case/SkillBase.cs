@@ -140,7 +140,7 @@ public abstract class SkillBase
         ls.Add(new DevelopAttr { ID = 0, nParam = _comSkills.Count + 2 });
         ls.Add(new DevelopAttr
         {
-            ID = 0,
+            ID = m_FabaoSkill ? m_FabaoSkill.ID : 0,
             nParam = 1
         });
         foreach (var i in _comSkills)
