@@ -132,6 +132,25 @@ public class DialogueTests {
 		Assert.False(menu);
 	}
 
+	// a second talk menu (the first made the selection's event system): its third choice, taken by Submit, opens a box;
+	// the box has the selection, ↓ Submit takes its second line
+	[Fact]
+	public void TalkMenuChoiceBySubmitThatOpensABoxLeavesTheBoxSelected() {
+		Start();
+		var fsm = new GameObject("StoryFsm").AddComponent<PlayMakerFSM>();
+		RPG_TalkMenu Talk() { return new RPG_TalkMenu { menu = Strings("1003", "9999", "走吧"), menuEvent = Events("A", "B", "C"), headImage = new FsmObject() }; }
+		fsm.Fsm.AddState("Ask", Talk()).AddTransition("A", "Again");
+		fsm.Fsm.AddState("Again", Talk()).AddTransition("C", "Box");
+		var box = fsm.Fsm.AddState("Box", new RPG_MenuBox { menu = Strings("1004", "问路", "离开"), menuEvent = Events("A", "B", "C") });
+		foreach (var e in new[] { "A", "B", "C" }) { box.AddTransition(e, e); fsm.Fsm.AddState(e); }
+		Engine.Run(2);
+		Press("交互");
+		Down(); Down(); Press("Submit");
+		Assert.True(ResMgr.UIRoot.GetComponentInChildren<UIF_MenuBox>());
+		Down(); Press("Submit");
+		Assert.Equal("B", fsm.ActiveStateName);
+	}
+
 	[Fact]
 	public void TalkMenuWithMoreThanThreeChoicesLogsAnError() {
 		Start();

@@ -70,6 +70,7 @@ public class UIF_TalkMenu : MonoBehaviour {
 			fun();
 		}
 
+		enabled = false;
 		Destroy(gameObject);
 	}
 }
