@@ -299,7 +299,10 @@ public class BagTests {
 			Engine.Run(20);
 		}
 		var drop = Object.FindObjectOfType<MapItem>();
-		Assert.True(Engine.RunUntil(() => drop.isGrounded, 200));
+		// he keeps away while it flies, wherever it falls; it lies there until he walks onto it
+		Assert.True(Engine.RunUntil(() => { var away = p.transform.position - drop.transform.position; away.y = 0; Stick(away); return drop.isGrounded; }, 200));
+		Stick(Vector3.zero);
+		Engine.Run(30);
 		int num = drop.num;
 		Assert.Equal((Money, 0), (drop.id, Team.Get.bag.money));
 		Stick(drop.transform.position - p.transform.position);

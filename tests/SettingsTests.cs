@@ -95,6 +95,7 @@ public class SettingsTests {
 		Screen.SetResolution(1920, 1080, true);   // a new run of the program: the engine's own settings
 		QualitySettings.shadowDistance = 150f;
 		QualitySettings.pixelLightCount = 4;
+		QualitySettings.lodBias = 2f;
 		Boot(false);
 		Host.NewGame("Normal");
 		Assert.Equal((1600, 900, false), (Screen.width, Screen.height, Screen.fullScreen));
