@@ -155,6 +155,11 @@ public class Buffer : BufferBase
     {
         return ContainSState(DBuffState.冰冻) || ContainSState(DBuffState.定身);
     }
+    // 身上仍有的控制状态: 昏睡为Sleep, 眩晕/麻痹为Stun, 否则Idle
+    public AState ControlState()
+    {
+        return ContainSState(DBuffState.昏睡) ? AState.Sleep : ContainSState(DBuffState.眩晕) || ContainSState(DBuffState.麻痹) ? AState.Stun : AState.Idle;
+    }
     ///<summary>
     /// 添加buff
     ///</summary>

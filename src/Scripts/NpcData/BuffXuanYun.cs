@@ -46,7 +46,7 @@ namespace Buffs
             }
 
             a.ani.CrossFade("idle", m_FadeOut);
-            if (a.astate == AState.Stun) a.astate = a.m_Buffer.ContainSState(DBuffState.昏睡) ? AState.Sleep : a.m_Buffer.ContainSState(DBuffState.麻痹) ? AState.Stun : AState.Idle;
+            if (a.astate == AState.Stun) a.astate = a.m_Buffer.ControlState();
         }
     }
 }

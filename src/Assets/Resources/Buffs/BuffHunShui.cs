@@ -38,7 +38,7 @@ namespace Buffs
             base.OnLeave(a, rtd);
             a.funOnHitMe -= OnHitMe;
             a.ani.CrossFade("idle", m_FadeOut, -1, 0);
-            if (a.astate == AState.Sleep) a.astate = a.m_Buffer.ContainSState(DBuffState.眩晕) || a.m_Buffer.ContainSState(DBuffState.麻痹) ? AState.Stun : AState.Idle;
+            if (a.astate == AState.Sleep) a.astate = a.m_Buffer.ControlState();
         }
 
         public override void OnPerFrame(Actor a, BufferBase.BuffRTData rtd)

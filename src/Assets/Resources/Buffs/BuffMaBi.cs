@@ -43,7 +43,7 @@ namespace Buffs
         public override void OnLeave(Actor a, BufferBase.BuffRTData rtd)
         {
             base.OnLeave(a, rtd);
-            if (a.astate == AState.Stun) a.astate = a.m_Buffer.ContainSState(DBuffState.昏睡) ? AState.Sleep : a.m_Buffer.ContainSState(DBuffState.眩晕) ? AState.Stun : AState.Idle;
+            if (a.astate == AState.Stun) a.astate = a.m_Buffer.ControlState();
         }
 
         bool CheckAState(Actor a)
