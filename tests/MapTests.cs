@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -32,8 +31,6 @@ public class MapTests {
 	}
 	static FsmEvent Ev(string name) { return FsmEvent.GetFsmEvent(name); }
 	static string Text(string path) { return ResMgr.UI_SceneName.transform.Find(path).GetComponent<Text>().text; }
-	static void Press(string button) { Input.Press(button); Engine.Run(2); }
-	static void Down() { Input.SetAxis("UI纵向选择", -1); Engine.Run(1); Input.SetAxis("UI纵向选择", 0); Engine.Run(1); }
 
 	[Fact]
 	public void ThePlayerIsTransportedToTheNextSceneWhereTheCameraFollowsHim() {
@@ -55,12 +52,10 @@ public class MapTests {
 		Assert.Equal(45f, vm.m_XAxis.Value);
 		Assert.Equal(135f, vm.transform.eulerAngles.y, 1f);   // 45 from the point's heading (90) as he was placed
 		Assert.Equal("金丹门", Text("NameOnly"));
-		Press("UI菜单");   // a save here records this scene's name: 系统, 保存进度, slot 1
-		Host.Click(Host.Panel<UIF_MainPanel>().transform.Find("Menu/系统").gameObject);
-		Engine.Run(2);
-		Down(); Press("Submit"); Down(); Press("Submit");
-		Assert.Contains("【金丹门】", string.Join("|", Host.Panel<UIF_Record>().transform.Find("Scroll View/Viewport/Content/Item1").GetComponentsInChildren<Text>().Select(t => t.text)));
-		Press("UI返回"); Press("UI返回");
+		RecordTests.RecordPage(1);   // a save here records this scene's name: 保存进度, slot 1
+		RecordTests.Down(); RecordTests.Press("Submit");
+		Assert.Contains("【金丹门】", RecordTests.Slot(1));
+		RecordTests.Press("UI返回"); RecordTests.Press("UI返回");
 		f = Run(null, new RPG_CheckBonFire { succEvent = Ev("T"), failEvent = Ev("F") });
 		Assert.Equal("F", f.ActiveStateName);
 	}

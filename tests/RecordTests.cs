@@ -24,17 +24,17 @@ public class RecordTests {
 		Engine.Run(3);
 		return fsm;
 	}
-	static void Press(string button, int frames = 2) { Input.Press(button); Engine.Run(frames); }
-	static void Down(int times = 1) { for(int i = 0; i < times; i++) { Input.SetAxis("UI纵向选择", -1); Engine.Run(1); Input.SetAxis("UI纵向选择", 0); Engine.Run(1); } }
+	internal static void Press(string button, int frames = 2) { Input.Press(button); Engine.Run(frames); }
+	internal static void Down(int times = 1) { for(int i = 0; i < times; i++) { Input.SetAxis("UI纵向选择", -1); Engine.Run(1); Input.SetAxis("UI纵向选择", 0); Engine.Run(1); } }
 	// menu key, 系统, then the 进度 page's line: 0 读取进度, 1 保存进度, 2 返回标题
-	static void RecordPage(int line) {
+	internal static void RecordPage(int line) {
 		Press("UI菜单");
 		Host.Click(Host.Panel<UIF_MainPanel>().transform.Find("Menu/系统").gameObject);
 		Engine.Run(2);
 		Down(line);
 		Press("Submit");
 	}
-	static string Slot(int i) { return string.Join("|", Host.Panel<UIF_Record>().transform.Find("Scroll View/Viewport/Content/Item" + i).GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text)); }
+	internal static string Slot(int i) { return string.Join("|", Host.Panel<UIF_Record>().transform.Find("Scroll View/Viewport/Content/Item" + i).GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text)); }
 	static string Scene() { return SceneManager.GetActiveScene().name; }
 
 	[Fact]

@@ -10,17 +10,11 @@ public class StartTests {
 		if(Directory.Exists(Record.RecordDir)) Directory.Delete(Record.RecordDir, true);
 		Host.NewGame("Normal");
 	}
-	static void Press(string button, int frames = 2) { Input.Press(button); Engine.Run(frames); }
-	static void Down(int times) { for(int i = 0; i < times; i++) { Input.SetAxis("UI纵向选择", -1); Engine.Run(1); Input.SetAxis("UI纵向选择", 0); Engine.Run(1); } }
 	// menu key, 系统, the 进度 page's line (0 读取进度, 1 保存进度), then slot 1
 	static void RecordSlot1(int line, int frames) {
-		Press("UI菜单");
-		Host.Click(Host.Panel<UIF_MainPanel>().transform.Find("Menu/系统").gameObject);
-		Engine.Run(2);
-		Down(line);
-		Press("Submit");
-		Down(1);
-		Press("Submit", frames);
+		RecordTests.RecordPage(line);
+		RecordTests.Down();
+		RecordTests.Press("Submit", frames);
 	}
 
 	[Fact]
@@ -53,8 +47,8 @@ public class StartTests {
 		Assert.Equal(90f, Heading(Team.Get.player.transform));
 		Assert.Equal(0f, Heading(cam));
 		RecordSlot1(1, 2);
-		Press("UI返回");
-		Press("UI返回");
+		RecordTests.Press("UI返回");
+		RecordTests.Press("UI返回");
 		Engine.Run(400);
 		Assert.DoesNotContain("青隐镇", Host.Screen());
 		Team.Get.bag.money = 5;
