@@ -135,6 +135,16 @@ public class CombatTests {
 		Assert.Equal(exp + 12, player.m_CurAttr.fightExp);
 	}
 
+	// a scene FSM kills the 山魈 without its death animation: it is gone and counts as dead
+	[Fact]
+	public void AMonsterKilledWithoutItsDeathAnimationIsDead() {
+		Start();
+		var m = Spawn(0, 1.5f);
+		Run(new RPG_KillActor { targetObject = m.gameObject });
+		Assert.False(m.gameObject.activeSelf);
+		Assert.True(m.IsDead());
+	}
+
 	// RPG_DotDamage: the 山魈 resists half of 肉体伤害 and none of 火焰伤害
 	[Theory]
 	[InlineData(DDType.肉体伤害, 7)]

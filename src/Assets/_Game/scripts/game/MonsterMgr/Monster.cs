@@ -229,6 +229,9 @@ public class Monster : Actor
         {
             if (base.OnDeath(this))
             {
+                m_curHp = -1;
+                myCollider.enabled = data.ccOnDeath;
+                funUnLockFrameAction -= OnDeath;
                 gameObject.SetActive(false);
             }
             else
