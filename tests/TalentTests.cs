@@ -167,6 +167,18 @@ public class TalentTests {
 		Assert.InRange(player.m_JYTalent.SP, 94.5f, 96f);
 	}
 
+	// A stored hidden-blade attack (藏器) comes out on the next stroke from idle, once; the stroke after it starts the combo.
+	[Fact]
+	public void AStoredHiddenBladeAttackComesOutOnce() {
+		Start();
+		player.m_JYTalent.m_CangQiAttack = player.m_JYTalent.m_PuGong.m_Next;
+		Input.Press(KeyCode.J); Engine.Run(3);
+		Assert.Equal("剑式·承", player.curSkill.Name);
+		Assert.True(Engine.RunUntil(() => !player.curSkill, 300));
+		Input.Press(KeyCode.J); Engine.Run(3);
+		Assert.Equal("剑式·起", player.curSkill.Name);
+	}
+
 	// A skill cast during a stroke breaks it: the stroke queued by a second press does not follow; the skill
 	// costs its 剑意 less what 直截 takes off.
 	[Theory]

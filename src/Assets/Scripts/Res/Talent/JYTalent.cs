@@ -152,7 +152,10 @@ public class JYTalent : Talent
             }
         }
         else if (m_CangQiAttack)
+        {
             Cast(m_CangQiAttack);
+            m_CangQiAttack = null;
+        }
         else if (m_PuGong)
         {
             _owner.curSkill = m_PuGong;
