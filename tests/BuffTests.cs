@@ -14,6 +14,8 @@ public class BuffTests {
 	}
 
 	static IBuffData B(string path) { return Resources.Load<IBuffData>(path.Contains("/") ? path : "Buffs/" + path); }
+	// a buff made as its asset would be (no effect nodes)
+	static T New<T>(int id) where T : IBuffData { var b = ScriptableObject.CreateInstance<T>(); b.ID = id; b.m_effNodes = b.m_effLeaveNodes = new BPNode[0]; return b; }
 	static SkillNode DianXue() { return Resources.Load<GameObject>("Buffs/DianXue").GetComponent<SkillNode>(); }
 	static FsmEvent E(string name) { return FsmEvent.GetFsmEvent(name); }
 	static FsmOwnerDefault Target() {
@@ -184,6 +186,28 @@ public class BuffTests {
 		Assert.Equal(def, p.def);
 		Assert.Equal(1f, p.m_TempAttr.bfSpeed);
 		Assert.Equal(0f, p.m_TempAttr.upDamage);
+	}
+
+	// 固步 in the 万仞 state slows the player to half and takes 30% off the hits, every frame it lasts.
+	[Fact]
+	public void GuBuInWanRenHoldsFromFrameToFrame() {
+		var p = Start();
+		var wanRen = New<BuffWanRen>(90001);
+		var guBu = New<BuffGuBu>(90002); guBu.m_IgnoreDamage = 30;
+		Trap(p.gameObject, new RPG_AddBuffEx { gameObject = Target(), buff = wanRen, duration = 5f }, new RPG_AddBuffEx { gameObject = Target(), buff = guBu, duration = 5f });
+		for(int i = 0; i < 3; i++) { Engine.Run(1); Assert.Equal((0.5f, 30f), (p.m_TempAttr.gbSpeed, p.m_TempAttr.ignoreHurt)); }
+	}
+
+	// A temporary stroke (厥阴 普攻) replaces 李朔's stroke while its buff lasts; when it leaves, his own is back.
+	[Fact]
+	public void ATemporaryStrokeLeavesWithItsBuff() {
+		var p = Start();
+		var temp = New<BuffTempSkill>(90003);
+		temp.m_Skill = Resources.Load<GameObject>("Skills/LS_PuGong2").GetComponent<SkillNode>();
+		Trap(p.gameObject, new RPG_AddBuffEx { gameObject = Target(), buff = temp, duration = 1f });
+		Assert.Equal("剑式·承", p.skill.pugong.Name);
+		Engine.Run(70);
+		Assert.Equal("剑式·起", p.skill.pugong.Name);
 	}
 
 	[Fact]

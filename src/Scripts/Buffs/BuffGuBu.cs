@@ -56,7 +56,7 @@ namespace Buffs
 						a.fstate = FState.无敌;
 					}
 				}
-			}else if(_bInSpeeding){
+			}else if(_bInSpeeding && !(a as Player).m_JYTalent.m_bWanRen){
 				_bInSpeeding = false;
 				a.m_TempAttr.ignoreHurt = 0;
 				a.fstate = FState.None;

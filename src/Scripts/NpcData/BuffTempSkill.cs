@@ -28,7 +28,7 @@ namespace Buffs
         {
             SkillNodeBase bak = null;
 
-            SkillNode sk = skb as SkillNode;
+            SkillNode sk = m_Skill as SkillNode;
             if (!sk)
             {
                 return bak;
@@ -49,7 +49,7 @@ namespace Buffs
                             if (p)
                             {
                                 bak = p.m_JYTalent.m_PuGongTemp;
-                                p.m_JYTalent.m_PuGongTemp = sk;
+                                p.m_JYTalent.m_PuGongTemp = skb as SkillNode;
                                 p.m_Skill.hasModified = true;
                             }
                             break;
@@ -57,7 +57,7 @@ namespace Buffs
                             if (p)
                             {
                                 bak = p.m_JYTalent.m_Skill2;
-                                p.m_JYTalent.m_Skill2 = sk;
+                                p.m_JYTalent.m_Skill2 = skb as SkillNode;
                                 p.m_Skill.hasModified = true;
                             }
                             break;
