@@ -65,6 +65,22 @@ public class TeamTests {
 		Assert.Equal(lws.GetComponent<Friend>(), Team.Get.friend);
 	}
 
+	// 小慧 sent to rest and back to battle on the team page: a trap's hit puts her in the fight, which she leaves 8 s later.
+	[Fact]
+	public void AFriendBackFromRestLeavesTheFightAfterAWhile() {
+		Start();
+		var xh = Member(2, "XiaoHui");
+		Run(Join(xh, "g_XiaoHui"), new RPG_GetControl());
+		Input.Press("UI菜单"); Engine.Run(2);
+		foreach(var b in new[] { "Submit", "UI切换角色", "Submit", "Submit", "UI返回", "Cancel" }) { Input.Press(b); Engine.Run(30); }
+		var f = xh.GetComponent<Friend>();
+		Assert.Equal(f, Team.Get.friend);
+		Run(new RPG_ApplyTrapDamage { gameObject = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = xh }, damageHp = 1 });
+		Assert.True(f.IsFighting);
+		Engine.Run(8 * 60 + 10);
+		Assert.False(f.IsFighting);
+	}
+
 	[Fact]
 	public void JoiningAnObjectWithoutPlayerOrFriendLogsAndJoinsNothing() {
 		Start();

@@ -146,6 +146,7 @@ public abstract class Role : Actor
     public void OnBattle()
     {
         gameObject.SetActive(true);
+        StartCoroutine(Drain());
         SetAI(true, true);
     }
 
