@@ -63,7 +63,7 @@ public class KStateMgr
 
         if (_nodes.ContainsKey(state))
         {
-            return UnityEngine.Random.Range(0, 100) <= _nodes[state].rate;
+            return UnityEngine.Random.Range(0, 100) < _nodes[state].rate;
         }
         return false;
     }
@@ -100,6 +100,7 @@ public class KBufferMgr
     }
     public void Clear()
     {
+        _immuneBuff.Clear();
         _nodes.Clear();
     }
     public void Add(KBuffer n)
@@ -130,7 +131,7 @@ public class KBufferMgr
 
         if (_nodes.ContainsKey(buff.m_SharedID))
         {
-            return UnityEngine.Random.Range(0, 100) <= _nodes[buff.m_SharedID].rate;
+            return UnityEngine.Random.Range(0, 100) < _nodes[buff.m_SharedID].rate;
         }
         return false;
     }
