@@ -1167,7 +1167,7 @@ public class ItemDrugData :ItemData
 
     public override PlayMakerFSM OnUse(Role r)
     {
-        PlayMakerFSM fsm = base.OnUse(r);
+        PlayMakerFSM fsm = base.OnUse(r ? r : Singleton<Team>.Get.player);
 
         Singleton<Team>.Get.bag.Dec(ID);
 
