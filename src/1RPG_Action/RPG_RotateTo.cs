@@ -82,6 +82,10 @@ namespace HutongGames.PlayMaker.Actions
 				}
 					
 			}
+			else if(null!=finishFun)
+			{
+				finishFun();
+			}
 			
 		}
 

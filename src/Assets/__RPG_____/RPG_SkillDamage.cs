@@ -77,7 +77,7 @@ namespace HutongGames.PlayMaker.Actions
 				_owner = Owner.GetComponentInParent<Actor>();
 			}
 			_skill = skill.Value as SkillNode;
-			if (activeSkill == ActiveSkill.next)
+			if (activeSkill == ActiveSkill.next && _skill)
 			{
 				_skill = _skill.m_Next;
 			}

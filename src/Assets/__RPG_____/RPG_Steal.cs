@@ -28,7 +28,7 @@ namespace HutongGames.PlayMaker.Actions
 			if (theft)
 			{
 				var actor = theft.GetComponent<Actor>();
-				var monster = targetObject.Value.GetComponent<Monster>();
+				var monster = targetObject.Value ? targetObject.Value.GetComponent<Monster>() : null;
 				
 				if (actor && monster)
 				{

@@ -87,6 +87,7 @@ namespace HutongGames.PlayMaker.Actions
 				
 				tr.localRotation =  Quaternion.Euler(0,oY,0);
 				yield return null;
+				deltaY = eularYSpeed.Value * Time.deltaTime;
 				
 				if(fixedRealtime.Value)
 				{

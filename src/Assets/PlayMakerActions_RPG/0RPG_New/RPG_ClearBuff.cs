@@ -24,8 +24,8 @@ namespace HutongGames.PlayMaker.Actions
 				{ 
 					actor.m_Buffer.RemoveBufferByState(m_State);
 				}
-				Finish();
 			}
+			Finish();
 		}
 	}
 }

@@ -62,8 +62,8 @@ namespace HutongGames.PlayMaker.Actions
 						}
 						break;
 				}
-				Finish();
 			}
+			Finish();
 		}
 	}
 }

@@ -120,6 +120,11 @@ namespace HutongGames.PlayMaker.Actions
                 Fsm.Event(finishEvent);
             }
         }
+
+        public override void OnExit()
+        {
+            JoyHelper.onlyKey = JoyHelper.Key.None;
+        }
     }
 
     [ActionCategory("0RPG_New")]

@@ -609,7 +609,7 @@ namespace HutongGames.PlayMaker.Actions
             _Actors = new List<Actor>();
             foreach (FsmGameObject fgo in targetObject)
             {
-                Actor actor = fgo.Value.GetComponent<Actor>();
+                Actor actor = fgo.Value ? fgo.Value.GetComponent<Actor>() : null;
                 if (actor && actor.gameObject.activeInHierarchy)
                 {
                     _Actors.Add(actor);

@@ -130,6 +130,10 @@ namespace HutongGames.PlayMaker.Actions
                         d.Key.material = d.Value;
                     }
                 }
+                foreach (Material m in _alphaMats)
+                {
+                    Object.Destroy(m);
+                }
                 this.Fsm.Event(this.finishEvent);
                 base.Finish();
             }

@@ -32,8 +32,8 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     Debug.LogError("对象不存在Actor", go);
                 }
-                Finish();
             }
+            Finish();
         }
     }
 
@@ -89,8 +89,8 @@ namespace HutongGames.PlayMaker.Actions
                         }
                         break;
                 }
-                Finish();
             }
+            Finish();
         }
     }
 }

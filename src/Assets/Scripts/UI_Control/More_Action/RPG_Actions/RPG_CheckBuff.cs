@@ -36,8 +36,8 @@ namespace HutongGames.PlayMaker.Actions
                     Fsm.Event(falseEvent);
                 }
 
-                Finish();
             }
+            Finish();
         }
     }
 }

@@ -30,8 +30,8 @@ namespace HutongGames.PlayMaker.Actions
                     role.m_Equip.PutOn(item.Value as ItemEquipData);
                 }
 
-                Finish();
             }
+            Finish();
         }
     }
 }

@@ -20,6 +20,7 @@ namespace HutongGames.PlayMaker.Actions
                 }
                 else
                 {
+                    Singleton<CoroutineMgr>.Get.FunStop(ResMgr.UIRoot.gameObject, "BGMFade");
                     audio.Stop();
                     ResMgr.bgmID = BGMData.ID.无;
                 }
@@ -38,6 +39,7 @@ namespace HutongGames.PlayMaker.Actions
                 audio.volume = Mathf.Lerp(vol, 0, counter * 2 / fadeOut.Value);
                 yield return null;
             }
+            audio.Stop();
             ResMgr.bgmID = BGMData.ID.无;
         }
     }

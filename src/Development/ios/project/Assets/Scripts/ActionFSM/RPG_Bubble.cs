@@ -59,20 +59,20 @@ namespace HutongGames.PlayMaker.Actions
             }
             else
             {
-                Singleton<CoroutineMgr>.Get.StartCoroutine(Wait(fb));
+                Singleton<CoroutineMgr>.Get.StartCoroutine(Wait(fb, strCon));
             }
             storeObject.Value = fb.gameObject;
             Finish();
         }
 
 
-        IEnumerator Wait(UIF_Bubble fb)
+        IEnumerator Wait(UIF_Bubble fb, string con)
         {
             yield return new WaitForSeconds(UnityEngine.Random.Range(0f, randWait.Value));
             if (fb)
             {
                 fb.gameObject.SetActive(true);
-                fb.Show(strCon, duration.Value, alwaysTop.Value);
+                fb.Show(con, duration.Value, alwaysTop.Value);
             }
         }
     }
