@@ -434,11 +434,11 @@ public class Foster
             }
             if (_devAttrs.ContainsKey(item.ID))
             {
-                _devAttrs[item.ID] = Mathf.Min(_devAttrs[item.ID] + v, 100.0f);
+                _devAttrs[item.ID] = Mathf.Min(_devAttrs[item.ID] + v, max);
             }
             else
             {
-                _devAttrs.Add(item.ID, v);
+                _devAttrs.Add(item.ID, Mathf.Min(v, max));
             }
         }
     }

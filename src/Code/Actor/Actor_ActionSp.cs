@@ -40,7 +40,7 @@ namespace ActionSP
 						}
 
 						public int getNum {
-								get { return randNum ? UnityEngine.Random.Range(1, num) : num; }
+								get { return randNum ? UnityEngine.Random.Range(1, num + 1) : num; }
 						}
 				}
 

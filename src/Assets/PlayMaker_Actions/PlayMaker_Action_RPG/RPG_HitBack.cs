@@ -58,14 +58,14 @@ namespace HutongGames.PlayMaker.Actions
                     else if (hbType == HitBackType.目标向量)
                     {
                         dir = item.transform.position - myTr.position;
-                        dir.Normalize();
                         dir.y = 0;
+                        dir.Normalize();
                     }
                     else if (hbType == HitBackType.反目标向量)
                     {
                         dir = myTr.position - item.transform.position;
-                        dir.Normalize();
                         dir.y = 0;
+                        dir.Normalize();
                     }
                     else if (hbType == HitBackType.冲击切向)
                     {

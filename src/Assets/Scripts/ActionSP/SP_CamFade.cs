@@ -78,6 +78,8 @@ namespace ActionSP
                 if (kv.Key) { kv.Key.layer = kv.Value; }
             }
             Destroy(m_keepCam.gameObject);
+            Destroy(m_rtt);
+            Destroy(m_mat);
             Destroy(this);
         }
 

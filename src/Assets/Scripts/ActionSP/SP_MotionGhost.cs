@@ -9,6 +9,7 @@ namespace ActionSP
         {
             public GameObject go;
             public Material mat;
+            public Mesh mesh;
             public float life;
         }
 
@@ -54,6 +55,8 @@ namespace ActionSP
                 if (g.life <= 0)
                 {
                     Destroy(g.go);
+                    Destroy(g.mat);
+                    Destroy(g.mesh);
                     _ghosts.RemoveAt(i);
                 }
             }
@@ -72,12 +75,12 @@ namespace ActionSP
             go.AddComponent<MeshFilter>().mesh = mesh;
             Material mat = new Material(_mat);
             go.AddComponent<MeshRenderer>().material = mat;
-            _ghosts.Add(new Ghost { go = go, mat = mat, life = _fadeTime });
+            _ghosts.Add(new Ghost { go = go, mat = mat, mesh = mesh, life = _fadeTime });
         }
 
         void OnDestroy()
         {
-            foreach (var g in _ghosts) { Destroy(g.go); }
+            foreach (var g in _ghosts) { Destroy(g.go); Destroy(g.mat); Destroy(g.mesh); }
         }
     }
 }

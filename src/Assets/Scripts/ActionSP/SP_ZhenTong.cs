@@ -12,6 +12,7 @@ namespace ActionSP
 
         public void FadeIn(Shader shader)
         {
+            if (m_mat) { Destroy(m_mat); }
             m_mat = new Material(shader);
             StopAllCoroutines();
             StartCoroutine(Fading(0, 1, false));
@@ -37,7 +38,7 @@ namespace ActionSP
             color.a = to;
             m_mat.SetColor("_TintColor", color);
 
-            if (destroy) { Destroy(this); }
+            if (destroy) { Destroy(m_mat); Destroy(this); }
         }
 
         private void OnRenderImage(RenderTexture source, RenderTexture destination)

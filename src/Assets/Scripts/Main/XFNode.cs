@@ -75,7 +75,7 @@ public class XFNode : SkillNodeBase
     public override void OnLevelUp(Role r)
     {
         int curLevel = r.skill.QueryLevel(m_ID);
-        if (curLevel > 0 && curLevel < m_ANodes.Length)
+        if (curLevel > 0 && curLevel <= m_ANodes.Length)
         {//修改上一级属性为初始属性
             m_ANodes[curLevel - 1].data.ModifyAttr(r, -1);
         }

@@ -874,13 +874,13 @@ public abstract class Actor : MonoBehaviour, IActor
                 break;
             case HitBackType.目标向量:
                 vector = myTr.position - killerTr.position;
-                vector.Normalize();
                 vector.y = 0;
+                vector.Normalize();
                 break;
             case HitBackType.反目标向量:
                 vector = killerTr.position - myTr.position;
-                vector.Normalize();
                 vector.y = 0;
+                vector.Normalize();
                 break;
             case HitBackType.冲击切向:
                 vector = myTr.position - killerTr.position;

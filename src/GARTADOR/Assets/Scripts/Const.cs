@@ -119,7 +119,7 @@ public class AttrModifier
     private static readonly string[] Tip = new string[]
     {
         "生命", "体力",  "攻击五行",  "武术", "防御",  "吉运", "灵力", "会心",  "会效", "剑意上限", 
-        "武术","体力回复","灵力回复" ,"剑意流失","生命回复速度","背袭" , "连击感悟","金钱掉落"
+        "厥阴攻击","体力回复","灵力回复" ,"剑意流失","生命回复速度","背袭" , "连击感悟","金钱掉落"
     };
     private static readonly string[] tailTip = new string[]
     {
@@ -686,7 +686,7 @@ public static class ExtMethed
     //判断字符串是否为Int
     public static bool IsInt(this string str)
     {
-        return System.Text.RegularExpressions.Regex.IsMatch(str, @"^[+-]?\d*$");
+        return System.Text.RegularExpressions.Regex.IsMatch(str, @"^[+-]?\d+$");
     }
 
     //Vct3向Ground包围盒投影

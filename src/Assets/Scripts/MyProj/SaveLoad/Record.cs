@@ -292,8 +292,7 @@ public class Record
             foreach(Record.MWData.Role role in _loadMWData.roles)
             {
                 Role cur = Singleton<Team>.Get.QueryRole(role.id);
-                if (cur) return role.attr.maxHp > 0 || role.attr.curStr > 0 || role.attr.curDef > 0 || role.attr.curLucky > 0 || role.attr.maxSpirituality > 0;
-                return false;
+                if (cur && (role.attr.maxHp > 0 || role.attr.curStr > 0 || role.attr.curDef > 0 || role.attr.curLucky > 0 || role.attr.maxSpirituality > 0)) return true;
             }
 
             return false;
