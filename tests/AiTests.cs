@@ -72,6 +72,23 @@ public class AiTests {
 		Assert.Equal(at, near.transform.position);
 	}
 
+	// a 野狗 off the navmesh, its AI off, pursued by a scene FSM: in reach of its bite it arrives where it stands; a skill in reach goes first
+	[Fact]
+	public void APursuerOffTheNavMeshArrivesWhereItStandsAndASkillInReachGoesFirst() {
+		var player = Player();
+		var dog = Spawn("AI/YeGou", player.transform.position + Ahead() * 1f).GetComponent<Monster>();
+		dog.m_OverData = new ActorData.OverData { m_OverAI = true, m_AIActive = false };
+		dog.agent.m_Mode = Walker.Mode.美术跑场景;
+		Engine.Run(2);
+		var at = dog.transform.position;
+		var f = Run(dog.gameObject, new RPG_Pursue { gameObject = Self(), targetObject = Go(player), pursueSpeed = 4f, attackDis = 2f, getEvent = FsmEvent.GetFsmEvent("T") });
+		Assert.Equal("T", f.ActiveStateName);
+		Assert.Equal(at, dog.transform.position);
+		f = Run(dog.gameObject, new RPG_Pursue { gameObject = Self(), targetObject = Go(player), pursueSpeed = 4f, attackDis = 2f, getEvent = FsmEvent.GetFsmEvent("T"),
+			skNodes = new[] { new RPG_Pursue.Node { skRate = 100f, skDis = 2f, skGetEvent = FsmEvent.GetFsmEvent("Done") } } });
+		Assert.Equal("Done", f.ActiveStateName);
+	}
+
 	// 李朔 strikes the 山君 with J: its horn takes the first stroke, breaks and is hidden, and the next strokes meet its body
 	[Fact]
 	public void JStrokesBreakTheBosssHornWhichIsHiddenAndThenHurtItsBody() {

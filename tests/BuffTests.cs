@@ -226,6 +226,14 @@ public class BuffTests {
 		Assert.Equal(stunned ? "YES" : "NO", trap.ActiveStateName);
 	}
 
+	// without a caster the trap puts none of the skill's buffs on and goes on
+	[Fact]
+	public void ASkillsBuffsWithoutACasterLeaveTheTrapGoingOn() {
+		var p = Start();
+		Assert.Equal("Done", Trap(p.gameObject, new RPG_ApplyBuffFromSkill { targetObject = p.gameObject, skill = DianXue() }).ActiveStateName);
+		Assert.Empty(p.m_Buffer.GetRTData());
+	}
+
 	[Fact]
 	public void GetBuffCfgReadsASkillsBuffForAddBuff() {
 		var p = Start();

@@ -154,6 +154,19 @@ public class CameraTests {
 		Assert.Equal(!destroySource, (bool)story);
 	}
 
+	// with no one to follow, the free look still comes back and the story camera is still destroyed
+	[Fact]
+	public void RestoreFreeVCamWithoutAFollowTargetStillEnds() {
+		Start();
+		story.gameObject.SetActive(true);
+		Engine.Run(2);
+		var fsm = Run(new RPG_RestoreFreeVCam { sourceVCam = story, destFreeVCam = free, follow = new FsmGameObject() });
+		Engine.Run(150);
+		Assert.Equal("Done", fsm.Fsm.ActiveStateName);
+		Assert.Null(free.Follow);
+		Assert.False(story);
+	}
+
 	[Theory]
 	[InlineData(RPG_MatReplace.FadeDir.淡入, false, 0f, 1f)]
 	[InlineData(RPG_MatReplace.FadeDir.淡出, false, 1f, 0f)]

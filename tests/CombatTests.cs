@@ -135,6 +135,37 @@ public class CombatTests {
 		Assert.Equal(exp + 12, player.m_CurAttr.fightExp);
 	}
 
+	// RPG_DetectDamage says HIT only when it hurts the monster before the player; a skill hits it again after
+	// RPG_SkillClearHurtSet, which, told not to, leaves the skill's first hit (and its 剑意) spent
+	[Fact]
+	public void DetectDamageSaysHitOnlyOnAHitAndAClearedHurtSetKeepsTheFirstHitSpent() {
+		Start();
+		var m = Spawn(0, 1.5f);
+		string Detect(SkillNode skill, params FsmStateAction[] first) {
+			var fsm = new GameObject("SceneFsm").AddComponent<PlayMakerFSM>();
+			fsm.Fsm.AddState("S", new System.Collections.Generic.List<FsmStateAction>(first) { new RPG_DetectDamage { caster = player.gameObject,
+				collideTag = "Monster", skill = skill, everyFrame = false, hitEvent = FsmEvent.GetFsmEvent("HIT") } }.ToArray()).AddTransition("FINISHED", "Done").AddTransition("HIT", "Hit");
+			fsm.Fsm.AddState("Done"); fsm.Fsm.AddState("Hit");
+			Engine.Run(1);
+			return fsm.ActiveStateName;
+		}
+		Assert.Equal("Done", Detect(null));   // 李朔 casts nothing: no hit
+		Assert.Equal(120, m.curHP);
+		Assert.Equal("Hit", Detect(player.skill.pugong));
+		int hp = m.curHP; float sp = player.m_JYTalent.SP;
+		Assert.True(hp < 120);
+		Assert.Equal("Hit", Detect(player.skill.pugong, new RPG_SkillClearHurtSet { skill = player.skill.pugong, resetFirstHit = false }));
+		Assert.True(m.curHP < hp);
+		Assert.Equal(sp, player.m_JYTalent.SP);
+	}
+
+	// a scene FSM breaking the skill of a target variable that holds nothing goes on
+	[Fact]
+	public void SkillBreakOnAnEmptyTargetGoesOn() {
+		Start();
+		Assert.Equal("Done", Run(new RPG_SkillBreak { targetObject = new FsmGameObject("v_none") }).ActiveStateName);
+	}
+
 	// RPG_DotDamage: the 山魈 resists half of 肉体伤害 and none of 火焰伤害
 	[Theory]
 	[InlineData(DDType.肉体伤害, 7)]

@@ -89,9 +89,28 @@ public class GeneralActionsTests {
 		Assert.Equal(b, v.GetFsmGameObject("c").Value);
 		Assert.Equal(root, v.GetFsmGameObject("me").Value);
 		Assert.Equal(0, b.transform.Find("Bag").childCount);
-		Assert.True(a.activeSelf && !b.activeSelf);
-		Assert.Equal("F", State(go));
-		Assert.False(v.GetFsmBool("vis").Value);
+		Assert.True(a.activeSelf != b.activeSelf);
+		Assert.Equal(b.activeSelf ? "T" : "F", State(go));
+		Assert.Equal(b.activeSelf, v.GetFsmBool("vis").Value);
+		for(int i = 0; i < 20 && !b.activeSelf; i++) Run(Go("F"), No, new RPG_ActiveOneChild { parent = Of(root) });
+		Assert.True(b.activeSelf); // the last child is picked too
+	}
+
+	// a crowd bows together: each child plays the action and goes back to idle, and the finish event comes once
+	[Fact]
+	public void AGroupActionPlaysOnEachChildAndFinishesOnce() {
+		Start();
+		var crowd = Go("Crowd"); var a = Go("A", crowd.transform).AddComponent<Animator>(); var b = Go("B", crowd.transform).AddComponent<Animator>();
+		var fsm = Go("F").AddComponent<PlayMakerFSM>();
+		fsm.Fsm.Variables.Add(new FsmInt("n") { Value = 1 });
+		fsm.Fsm.AddState("S", new RPG_DoAction { gameObject = Of(crowd), action = "bow", isGroup = true, finishEvent = Ev("T") });
+		fsm.Fsm.AddState("T", new RPG_IntMultiply { intVariable = new FsmInt("n"), multiplyBy = 2f });
+		fsm.Fsm.AddGlobalTransition("T", "T");
+		Engine.Run(2);
+		Assert.True(a.GetCurrentAnimatorStateInfo(0).IsName("bow") && b.GetCurrentAnimatorStateInfo(0).IsName("bow"));
+		Engine.Run(120);
+		Assert.True(a.GetCurrentAnimatorStateInfo(0).IsName("idle") && b.GetCurrentAnimatorStateInfo(0).IsName("idle"));
+		Assert.Equal(2, fsm.FsmVariables.GetFsmInt("n").Value);
 	}
 
 	[Theory]

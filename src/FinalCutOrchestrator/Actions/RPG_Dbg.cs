@@ -231,7 +231,7 @@ namespace HutongGames.PlayMaker.Actions
             {
                 Detect();
             }
-			if(!everyframe.Value) Finish();
+			if(!everyframe.Value && delay.Value == 0) Finish();
 		}
 		
 		public override void OnUpdate()
@@ -242,6 +242,7 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 			Detect();
+			if(!everyframe.Value) Finish();
 		}
 		
 		private void Detect()
@@ -425,7 +426,7 @@ namespace HutongGames.PlayMaker.Actions
                             }
                         }
 
-                        Fsm.Event(hitEvent);
+                        if (hit) Fsm.Event(hitEvent);
                     }
                 }
             }

@@ -23,7 +23,7 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			var to = targetObject.Value.GetComponent<Actor>();
-			var from = caster.Value.GetComponent<Actor>();
+			var from = caster.Value ? caster.Value.GetComponent<Actor>() : null;
 			var skillNode = skill.Value as SkillNode;
 			if (from && to && skillNode)
 			{

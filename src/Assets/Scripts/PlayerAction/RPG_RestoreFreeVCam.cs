@@ -51,7 +51,7 @@ namespace HutongGames.PlayMaker.Actions
 			if (destroySourceVCam.Value)
 			{
 				go = new GameObject("SourceVCamParent");
-				go.transform.position = destFreeVCam.Follow.position;
+				if (destFreeVCam.Follow) go.transform.position = destFreeVCam.Follow.position;
 				var sp = go.AddComponent<ActionSP.SP_BindPos>();
 				sp.m_target = destFreeVCam.Follow;
 				sourceVCam.transform.SetParent(go.transform, false);

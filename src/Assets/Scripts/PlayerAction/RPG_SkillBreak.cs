@@ -11,7 +11,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-			if (!targetObject.IsNone)
+			if (!targetObject.IsNone && targetObject.Value)
 			{
 				Actor actor = targetObject.Value.GetComponent<Actor>();
 				if (actor && !actor.IsDead())

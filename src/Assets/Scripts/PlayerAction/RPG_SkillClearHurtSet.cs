@@ -15,7 +15,7 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			SkillNode skillNode = skill.Value as SkillNode;
 			skillNode.ClearHurtSet();
-			if (!resetFirstHit.IsNone)
+			if (!resetFirstHit.IsNone && resetFirstHit.Value)
 				skillNode.ResetFirstHit();
 			Finish();
 		}

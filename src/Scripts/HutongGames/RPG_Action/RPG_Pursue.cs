@@ -91,7 +91,10 @@ namespace HutongGames.PlayMaker.Actions
                 float skdsq = node.skDis.Value*node.skDis.Value;
 
                 if (node.skGetEvent != null && dsq < skdsq && UnityEngine.Random.Range(0f, 100f) < node.skRate.Value)
+                {
                     Fsm.Event(node.skGetEvent);
+                    return;
+                }
             }
 
 
@@ -103,6 +106,7 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     Fsm.Event(getEvent);
                     Finish();
+                    return;
                 }
             }
 

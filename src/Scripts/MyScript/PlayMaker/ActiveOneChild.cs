@@ -20,7 +20,7 @@ namespace HutongGames.PlayMaker.Actions
                 int count = tfm.childCount;
                 for (int z = 0; z < count; ++z)
                 {
-                    if (Random.Range(0, count - 1) <= z)
+                    if (Random.Range(0, count - z) == 0)
                     {
                         tfm.GetChild(z).gameObject.SetActive(true);
                         break;

@@ -68,15 +68,15 @@ namespace HutongGames.PlayMaker.Actions
 			if (isLoop.Value)
 			{
 				AnimatorStateInfo stateInfo = _animator.GetCurrentAnimatorStateInfo(0);
-				Singleton<CoroutineMgr>.Get.FunStart(go, _croutineStr, Loop());
+				Singleton<CoroutineMgr>.Get.FunStart(go, _croutineStr, Loop(_animator));
 			}
 			else
 			{
-				Singleton<CoroutineMgr>.Get.FunStart(go, _croutineStr, Next());
+				Singleton<CoroutineMgr>.Get.FunStart(go, _croutineStr, Next(_animator));
 			}
 		}
 
-		private System.Collections.IEnumerator Loop()
+		private System.Collections.IEnumerator Loop(Animator _animator)
 		{
 			yield return new WaitForSeconds(0.05f);
 			while (_animator)
@@ -92,7 +92,7 @@ namespace HutongGames.PlayMaker.Actions
 			}
 		}
 
-		private System.Collections.IEnumerator Next()
+		private System.Collections.IEnumerator Next(Animator _animator)
 		{
 			yield return new WaitForSeconds(0.05f);
 			while (_animator && _animator.gameObject.activeInHierarchy)
@@ -120,7 +120,7 @@ namespace HutongGames.PlayMaker.Actions
 				}
 				yield return null;
 			}
-			if (isFinishImm.Value == false)
+			if (isFinishImm.Value == false && !Finished)
 			{
 				Fsm.Event(finishEvent);
 				Finish();
