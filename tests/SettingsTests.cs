@@ -82,6 +82,25 @@ public class SettingsTests {
 		Screen.SetResolution(1920, 1080, true);
 	}
 
+	// a row's own choice outlives going back to the plan row; 后期效果 is applied at once
+	[Fact]
+	public void ARowsChoiceOutlivesThePlanRowAndAfterEffectsApply() {
+		var sys = OpenInGame();
+		Button("UI后一页");
+		Axis("Vertical", -1);                     // 分辨率
+		Axis("Horizontal", -1);                   // 自动 -> 1920x1080
+		Axis("Vertical", -1, 6);                  // 后期效果
+		Axis("Horizontal", -1);
+		Assert.Equal(("关闭", false), (Value(sys, "Display/List/Viewport/Content/AE"), ResMgr.isAfterEffects));
+		Axis("Horizontal", 1);
+		Assert.True(ResMgr.isAfterEffects);
+		Axis("Vertical", 1, 7);                   // back to the plan
+		Button("UI前一页");
+		Button("UI后一页");
+		Assert.Equal("1920x1080", Value(sys, "Display/List/Viewport/Content/Resolution"));
+		Screen.SetResolution(1920, 1080, true);
+	}
+
 	[Fact]
 	public void DisplaySettingsAreAppliedAtTheNextStartBeforeThePageOpens() {
 		Boot(true);

@@ -193,11 +193,12 @@ public class DisplayView: SysPage
         RefrashAA();
         RefrashShadow();
         RefrashLOD();
+        RefrashAE();
     }
 
     public override void OnSelectPre()
     {
-        _resetAll = true;
+        _resetAll = _sel == 0;
         _choSel = Mathf.Clamp(_choSel - 1, 0, _choMax);
         PlayerPrefs.SetInt(_choPref, _choSel);
         Refrash(_sel == 0);
@@ -205,7 +206,7 @@ public class DisplayView: SysPage
 
     public override void OnSelectNext()
     {
-        _resetAll = true;
+        _resetAll = _sel == 0;
         _choSel = Mathf.Clamp(_choSel + 1, 0, _choMax);
         PlayerPrefs.SetInt(_choPref, _choSel);
         Refrash(_sel == 0);
@@ -547,6 +548,7 @@ public class DisplayView: SysPage
             ibtn.transform.Find("Value").GetComponentInChildren<Text>().text = "开启";
         break;
         }
+        RefrashAE();
     }
 
     static void RefrashAE()
