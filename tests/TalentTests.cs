@@ -128,10 +128,12 @@ public class TalentTests {
 		Assert.Equal("转回生|XH_SkillExtView(Clone)", Preview());
 		Key("Submit");
 		Assert.True(On("TalentTree/Panel4"));
+		Run(Learn(player.gameObject, "Talent/LS_JianQi"));   // at its last level, its node shown unknown for her
 		Key("UI切换角色");
 		Key("UI后一页");
 		Key("Submit");
 		Assert.True(On("TalentTree/Panel2"));
+		Assert.Equal("大成", Text("TalentTree/Panel1/JianQi/bgText/Text"));
 		Assert.Equal("纵横", Text("TalentTree/Panel2/label2/Text"));
 	}
 

@@ -131,7 +131,7 @@ public class TalentNode : MonoBehaviour
         {
             canView = true;
             _isMax = true;
-            m_Param.bgText.GetComponentInChildren<Text>().text = "大成";
+            m_Param.bgText.GetComponentInChildren<Text>(true).text = "大成";
             m_Param.bgMax.SetActive(true);
             m_Param.bgUnknown.SetActive(!canView);
 
