@@ -74,8 +74,7 @@ public class SlidPageGroup : MonoBehaviour {
             m_Pages[i].button.GetComponentInChildren<Text>().text = names[i];
         }
         //可能超出最大页数
-        _sel = Mathf.Clamp(_sel, 0, m_Pages.Length - 1);
-        SelPage(_sel);
+        SelPage(Mathf.Clamp(_sel, 0, names.Length - 1));
     }
     /// <summary>
     /// 选择当前页
@@ -116,7 +115,7 @@ public class SlidPageGroup : MonoBehaviour {
                 SlidPages(Mathf.Clamp(_sel - 1, 0, max));
                 break;
             case SlidType.首尾循环:
-                LoopPages((_sel - 1 + max) % max);
+                LoopPages((_sel + max) % (max + 1));
                 break;
         }
 
@@ -135,7 +134,7 @@ public class SlidPageGroup : MonoBehaviour {
                 SlidPages(Mathf.Clamp(_sel + 1, 0, max));
                 break;
             case SlidType.首尾循环:
-                LoopPages((_sel + 1) % max);
+                LoopPages((_sel + 1) % (max + 1));
                 break;
         }
 
@@ -174,6 +173,8 @@ public class SlidPageGroup : MonoBehaviour {
 
     private void LoopPages(int sel)
     {
+        m_Pages[_sel].page.OnDeselect(null, false);//取消掉之前的
+        m_Pages[sel].page.OnSelect();//选中新的
         for (int i = 0; i < _loopQ.Count; i++)
         {
             //移除掉原有偏移  刷新到队列位置
@@ -206,5 +207,6 @@ public class SlidPageGroup : MonoBehaviour {
             hash.Add("islocal", true);
             iTween.MoveTo(_loopQ[i].button.gameObject, hash);
         }
+        _sel = sel;
     }
 }
