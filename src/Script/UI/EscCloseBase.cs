@@ -47,9 +47,10 @@ public abstract class EscCloseBase : MonoBehaviour
 
     protected void RestoreEnv()
     {
-        Time.timeScale = 1f;
-        ResMgr.manulCtrl = true;
-        if (ResMgr.escStack.Count > 0)
+        bool outer = System.Array.Exists(ResMgr.escStack.ToArray(), g => g != null && g != gameObject && g.GetComponent<EscCloseBase>() != null);
+        if (!outer) Time.timeScale = 1f;
+        if (!outer) ResMgr.manulCtrl = true;
+        if (ResMgr.escStack.Count > 0 && ResMgr.escStack.Peek() == gameObject)
             ResMgr.escStack.Pop();
     }
 
