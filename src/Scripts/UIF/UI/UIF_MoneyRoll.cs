@@ -22,7 +22,6 @@ public class UIF_MoneyRoll : MonoBehaviour
 
     public void Roll(int oriValue,int delta)
     {
-        _aus.Play();
         transform.SetAsLastSibling();
 
         StopAllCoroutines();
@@ -35,6 +34,7 @@ public class UIF_MoneyRoll : MonoBehaviour
         }
 
         gameObject.SetActive(true);
+        _aus.Play();
         gameObject.AddComponent<UIF_Fade>().FadeIn(Const.WhiteHya, 0.12f);
 
         if (delta > 0)
