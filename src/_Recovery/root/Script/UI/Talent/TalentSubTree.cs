@@ -45,7 +45,7 @@ class TalentSubTree : UnityEngine.EventSystems.UIBehaviour, IView
                     case 0: skill = r.skill.pugong; break;
                     case 1: skill = r.skill.skill1; break;
                     case 2: skill = r.skill.skill2; break;
-            		case 3: skill = (r as Friend).Skill.xzSkill; break;
+            		case 3: skill = r is Friend ? (r as Friend).Skill.xzSkill : null; break;
                 }
                 if (skill)
                 {
