@@ -111,5 +111,10 @@ public class UIF_Fade : MonoBehaviour
                 onfinish();
             }
         }
+        else
+        {
+            foreach (var cr in GetComponentsInChildren<CanvasRenderer>()) { cr.SetColor(c); cr.SetAlpha(1); }
+            if (onfinish != null) onfinish();
+        }
     }
 }

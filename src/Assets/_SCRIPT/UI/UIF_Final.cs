@@ -23,6 +23,7 @@ public class UIF_Final : MonoBehaviour
             {
                 SceneManager.LoadScene("Login");
                 SceneManager.sceneLoaded += OnLoaded;
+                yield break;
             }
             yield return null;
         }

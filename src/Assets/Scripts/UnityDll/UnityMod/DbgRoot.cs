@@ -37,7 +37,8 @@ public class DbgRoot : MonoBehaviour {
 
         if(Input.GetButtonDown("UI菜单")) {
             if(ResMgr.escStack.Count > 0) {
-                ResMgr.escStack.Peek().SendMessage("OnEscKey", SendMessageOptions.DontRequireReceiver);
+                if(ResMgr.escStack.Peek()) ResMgr.escStack.Peek().SendMessage("OnEscKey", SendMessageOptions.DontRequireReceiver);
+                else ResMgr.escStack.Pop();
                 return;
             }
 
