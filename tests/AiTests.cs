@@ -255,6 +255,13 @@ Run(null, new RPG_AIStart { tag = "Monster" });
 		Engine.Run(120);
 		Assert.Equal("Done", f.ActiveStateName);
 		Assert.InRange(Flat(xh.transform.position, player.transform.position), 0f, 1f);
+		var g = new GameObject("Walker"); // no actor: its transform walks
+		g.transform.position = new Vector3(8f, 0f, 20f);
+		var mark = new GameObject("Mark");
+		mark.transform.position = new Vector3(0f, 0f, 20f);
+		Run(g, new RPG_CloseTo { gameObject = Self(), targetObject = Go(mark), closeSpeed = 5f, everyFrame = false });
+		Engine.Run(30);
+		Assert.InRange(g.transform.position.x, 0f, 6f);
 	}
 
 	// 小慧 joins; the player goes 10 m off and she follows him, and a monster near him she pursues and strikes
@@ -351,6 +358,13 @@ Run(null, new RPG_AIStart { tag = "Monster" });
 		Assert.InRange(Flat(a.transform.position, Vector3.zero), 3.9f, 6.1f);
 		Assert.Equal(0f, b.transform.position.x, 3);
 		Assert.InRange(b.transform.position.z, 5.9f, 8.1f); // 4 to 6 m on along its facing, away from the player
+		var c = Spawn("AI/YeGou", new Vector3(2f, 0f, 0f)); // facing away, it turns to the player and backs off
+		c.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		Run(null, new RPG_AIStop { targetObject = Go(c) });
+		var fc = Run(c, new RPG_FarAwayDirect { gameObject = Self(), targetObject = Go(player), moveSpeed = 5f, faceTargetObj = true, finishEvent = FsmEvent.GetFsmEvent("T") });
+		Engine.Run(90);
+		Assert.Equal("T", fc.ActiveStateName);
+		Assert.InRange(c.transform.position.x, 5.9f, 8.1f);
 	}
 
 	[Fact]
@@ -395,8 +409,9 @@ Run(null, new RPG_AIStart { tag = "Monster" });
 	[InlineData("Monster", "", false, 4f)]   // the dead one counts unless it must be alive
 	[InlineData("Monster", "", true, 8f)]
 	[InlineData("Untagged", "Mark", false, 3f)] // any active object by its name; the hidden nearer one is not seen
+	[InlineData("Untagged", "", true, 8f)]      // any living actor
 	public void TheClosestObjectOfATagOrNameIsFound(string tag, string name, bool alive, float dist) {
-		Player();
+		Player().transform.position = new Vector3(0f, 0f, 20f);
 		Run(null, new RPG_AIStop { tag = "Monster" });
 		var near = Spawn("AI/YeGou", new Vector3(0f, 0f, 4f)); Spawn("AI/YeGou", new Vector3(0f, 0f, 8f));
 		new GameObject("Mark").transform.position = new Vector3(3f, 0f, 0f);
@@ -450,6 +465,19 @@ Run(null, new RPG_AIStart { tag = "Monster" });
 		Assert.False(douse.GetComponent<PlayMakerFSM>().enabled);
 		Assert.False(far.GetComponent<PlayMakerFSM>().enabled);
 		Assert.InRange(Flat(player.transform.position, fire.transform.position), 0.9f, 1.1f); // pulled in
+	}
+
+	[Fact]
+	public void ASmartTargetSeekerWithoutAnActorWaitsWithoutErrors() {
+		Player();
+		var errors = new List<string>();
+		Debug.logMessageReceived = (t, s) => { if(t == LogType.Exception) errors.Add(s); };
+		PlayMakerFSM f;
+		try {
+			f = Run(new GameObject("Seeker"), new RPG_GetSmartTarget { gameObject = Self(), storeObject = new FsmGameObject("t"), getEvent = FsmEvent.GetFsmEvent("T") });
+		} finally { Debug.logMessageReceived = null; }
+		Assert.Empty(errors);
+		Assert.Equal("S0", f.ActiveStateName);
 	}
 
 	[Fact]

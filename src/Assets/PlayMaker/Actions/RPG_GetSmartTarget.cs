@@ -62,7 +62,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnUpdate()
 		{
-			fun.Invoke();
+			fun?.Invoke();
 		}
 
 		private void GetPlayerTarget()

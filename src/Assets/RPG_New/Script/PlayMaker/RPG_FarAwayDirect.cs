@@ -52,7 +52,7 @@ namespace HutongGames.PlayMaker.Actions
             Vector3 dir = _myActor.myTr.position - _targetTr.position;
             dir.y = 0f;
 
-            if (Vector3.Dot(_myActor.myTr.forward, dir) > 0f)
+            if (!faceTargetObj.Value && Vector3.Dot(_myActor.myTr.forward, dir) > 0f)
             {
                 _dir = Vector3.forward;
 

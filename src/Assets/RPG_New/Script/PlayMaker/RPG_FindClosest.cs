@@ -86,7 +86,7 @@ namespace HutongGames.PlayMaker.Actions
                 if (mustBeVisible.Value && !go.activeInHierarchy)
                     continue;
 
-                if (mustAlive.Value && go.GetComponent<Actor>().IsDead())
+                if (mustAlive.Value && (!go.GetComponent<Actor>() || go.GetComponent<Actor>().IsDead()))
                     continue;
 
                 if (targetName.Value.Length > 0 && go.name != targetName.Value)

@@ -53,7 +53,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnUpdate()
         {
-            if (everyFrame.Value)
+            if (everyFrame.Value || !_myActor)
             {
                 Do();
             }
