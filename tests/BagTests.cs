@@ -101,6 +101,16 @@ public class BagTests {
 		Assert.Equal(1, Team.Get.bag.ItemCount(ManTou));
 	}
 
+	// a random count is 1 to the count set, both ends included
+	[Fact]
+	public void ARandomCountReachesTheCountSet() {
+		Start();
+		Run(Enumerable.Range(0, 8).SelectMany(i => new FsmStateAction[] { new RPG_GetItem { item = Item(ManTou), num = 2, randNum = true, bCenterTip = false },
+			new RPG_GetItemEx { item = Obj(Item(JinChuangYao)), num = 2, randNum = true, bCenterTip = false } }).ToArray());
+		Assert.InRange(Team.Get.bag.ItemCount(ManTou), 9, 15);
+		Assert.InRange(Team.Get.bag.ItemCount(JinChuangYao), 9, 15);
+	}
+
 	// picked up and box items wait in the new list until tidied; money and returned items go straight in
 	[Theory]
 	[InlineData(JinChuangYao, Bag.Resean.拾取, 0, 3)]

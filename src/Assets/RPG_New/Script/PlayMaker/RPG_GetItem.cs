@@ -47,7 +47,7 @@ namespace HutongGames.PlayMaker.Actions
             if (clip.Value)
                 BaseFun.PlayClipAtPoint(clip.Value as AudioClip, Camera.main.transform.position, ResMgr.soundMgr.seMixer);
 
-            var tNum = randNum.Value ? Random.Range(1, num.Value) : num.Value;
+            var tNum = randNum.Value ? Random.Range(1, num.Value + 1) : num.Value;
             Team.Get.bag.Insert(item.ID, tNum);
 
             if (bCenterTip.Value)
@@ -110,7 +110,7 @@ namespace HutongGames.PlayMaker.Actions
             if (clip.Value)
                 BaseFun.PlayClipAtPoint(clip.Value as AudioClip, Camera.main.transform.position, ResMgr.soundMgr.seMixer);
 
-            var tNum = randNum.Value ? Random.Range(1, num.Value) : num.Value;
+            var tNum = randNum.Value ? Random.Range(1, num.Value + 1) : num.Value;
             Team.Get.bag.Insert((item.Value as ItemData).ID, tNum, resean);
 
             if (bCenterTip.Value)
