@@ -185,6 +185,13 @@ public class CombatTests {
 		Assert.False(ResMgr.UI_Role.transform.Find("FaBao").gameObject.activeSelf);
 	}
 
+	// without a skill to read, the state still goes on
+	[Fact]
+	public void GetFloatFromSkillFinishesWithoutASkill() {
+		Start();
+		Assert.Equal("Done", Run(new RPG_GetFloatFromSkill { targetObject = new FsmObject(), floatVar = new FsmFloat() }).ActiveStateName);
+	}
+
 	// a spike trap's trigger hurts what its tag names and throws it back; a player passing a monster trap is unhurt
 	[Theory]
 	[InlineData("Player", 15f, 0f, 85)]

@@ -35,8 +35,8 @@ namespace HutongGames.PlayMaker.Actions
 					default:
 						break;
 				}
-				Finish();
 			}
+			Finish();
 		}
 
 		public enum vType
