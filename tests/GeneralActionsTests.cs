@@ -199,6 +199,19 @@ public class GeneralActionsTests {
 	}
 
 	[Fact]
+	public void StayUntilHideSendsItsEventWhenAllItsObjectsAreHidden() {
+		Start();
+		GameObject a = Go("A"), b = Go("B"), owner = Go("Waiter");
+		Run(owner, No, new RPG_StayUntilHide { targetObject = new FsmGameObject[] { a, b }, finishEvent = Ev("T") });
+		a.SetActive(false);
+		Engine.Run(2);
+		Assert.Equal("S", State(owner));
+		b.SetActive(false);
+		Engine.Run(2);
+		Assert.Equal("T", State(owner));
+	}
+
+	[Fact]
 	public void PlayerAndSceneQueriesComeFromTheGame() {
 		var player = Start();
 		player.layer = 9;

@@ -23,6 +23,7 @@ namespace HutongGames.PlayMaker.Actions
 
 			if (num == targetObject.Length)
 			{
+				Fsm.Event(finishEvent);
 				Finish();
 			}
 
