@@ -289,6 +289,9 @@ public class DialogueTests {
 		Assert.Same(face, store.Value);
 		Assert.True(face.activeSelf);
 		Assert.StartsWith("Face_Can", face.GetComponentInChildren<Renderer>().material.name);
+		var sign = new GameObject("Sign"); // no actor: a face of its own over it, the match one
+		Run(new RPG_InteractFace { actorObject = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = sign }, matchMat = new FsmMaterial { Value = can }, unMatchMat = new FsmMaterial { Value = mat }, storeLimitJiaoHu = limit, storeObject = store });
+		Assert.StartsWith("Face_Can", store.Value.GetComponentInChildren<Renderer>().material.name);
 	}
 
 	[Fact]

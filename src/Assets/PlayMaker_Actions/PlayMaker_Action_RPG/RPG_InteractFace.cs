@@ -36,7 +36,7 @@ namespace HutongGames.PlayMaker.Actions
             {
                 Transform posTr = BaseFun.GetBP(myTr, "BP_Top", true);
                 ActorFace face = ResMgr.CreateObject<ActorFace>(posTr, ResPath.UI_FacePlane);
-                if (matchMat.Value == null)
+                if (matchMat.Value != null)
                 {
                     face.Init(matchMat.Value, duration.Value);
                 }
