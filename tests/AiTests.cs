@@ -292,6 +292,25 @@ Run(null, new RPG_AIStart { tag = "Monster" });
 		Engine.Run(150);
 		Assert.Equal("Done", f.ActiveStateName);
 		Assert.InRange(m.transform.position.z, arrives ? 9.4f : at.z, arrives ? 9.5f : at.z); // half a metre short of the mark
+		var end = m.transform.position;   // a walker standing still, paused by a stun, stays where it stands
+		m.agent.m_BreakMode = Walker.BMode.暂停走路;
+		m.astate = AState.Stun; Engine.Run(2);
+		m.astate = AState.Idle; Engine.Run(60);
+		Assert.Equal(end, m.transform.position);
+	}
+
+	// a walker that turns before it steps turns round to a mark behind it, then walks there
+	[Fact]
+	public void AWalkerTurningBeforeItStepsTurnsThenWalks() {
+		Player();
+		var m = Spawn("AI/YeGou", new Vector3(20f, 0f, 0f)).GetComponent<Monster>();
+		var mark = new GameObject("Mark");
+		mark.transform.position = new Vector3(20f, 0f, -10f);
+		m.agent.rotateInStep = false;
+		Run(m.gameObject, new RPG_CloseTo { gameObject = Self(), targetObject = Go(mark), closeSpeed = 5f, everyFrame = true });
+		Engine.Run(150);
+		Assert.Equal(180f, m.transform.eulerAngles.y, 1);
+		Assert.True(m.transform.position.z < -9f);
 	}
 
 	[Fact]

@@ -52,6 +52,7 @@ public class Walker : MonoBehaviour
 	bool _bWalking;
 	int _curCorner;
 	Coroutine _cRotate;
+	Coroutine _cWait;
 
 	public float speed
 	{
@@ -93,13 +94,14 @@ public class Walker : MonoBehaviour
 					ResetPath();
 					break;
 				case BMode.暂停走路:
+					if (!_bWalking) break;   // 没在走路则无须暂停恢复
 					Stop();
-					StartCoroutine(_WaitResume());
+					if (_cWait == null) _cWait = StartCoroutine(_WaitResume());
 					break;
 				case BMode.无视:
 				// 默认是等待状态解除之后再跑
 				default:
-					StartCoroutine(_WaitToRun());
+					if (_cWait == null) _cWait = StartCoroutine(_WaitToRun());
 					break;
 			}
 		}
@@ -119,12 +121,13 @@ public class Walker : MonoBehaviour
 				{
 					steeringTarget = _path.corners[_curCorner];
 					StopAllCoroutines();
+					_cWait = null;
 					_cRotate = StartCoroutine(_RotateTo(steeringTarget));
 				}
 				else
 				{
 					StopAllCoroutines();
-					_cRotate = null;
+					_cRotate = _cWait = null;
 					_bWalking = false;
 				}
 			}
@@ -141,6 +144,7 @@ public class Walker : MonoBehaviour
 	{
 		// 等待状态解除
 		yield return new WaitWhile(() => (int)_a.astate > 10 && _a.astate != AState.Charm);
+		_cWait = null;
 
 		// 设置恢复静态走路动画，暂停恢复走路
 		_a.ani.CrossFade("run", 0.24f);
@@ -153,6 +157,7 @@ public class Walker : MonoBehaviour
 	{
 		// 等待状态解除
 		yield return new WaitWhile(() => (int)_a.astate > 10 && _a.astate != AState.Charm);
+		_cWait = null;
 
 		// 继续走
 		_a.ani.CrossFade("run", 0.24f);
@@ -176,7 +181,7 @@ public class Walker : MonoBehaviour
 
 			while (!Equals(_a.myTr.rotation, q))
 			{
-				if (_bWalking) {
+				if (_bWalking || rotateInStep == false) {
 					_a.myTr.rotation = Quaternion.RotateTowards(_a.myTr.rotation, q, m_AngularSpeed * Time.deltaTime);
 				}
 				yield return null;
@@ -239,6 +244,7 @@ public class Walker : MonoBehaviour
 					}
 				}
 				StopAllCoroutines();
+				_cWait = null;
 				_cRotate = StartCoroutine(_RotateTo(steeringTarget));
 			}
 			return _bWalking;
