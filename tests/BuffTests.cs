@@ -186,6 +186,36 @@ public class BuffTests {
 		Assert.Equal(0f, p.m_TempAttr.upDamage);
 	}
 
+	// 防御Ex: the caster's defence x% on the target, a cut for a negative x, until it ends, though the caster is gone by then
+	[Fact]
+	public void ACastersDefenceBuffLastsItsTimeThoughTheCasterIsGone() {
+		var p = Start();
+		int def = p.def;
+		var dog = Dog(p);
+		var buff = ScriptableObject.CreateInstance<BuffFangYuEx>();
+		buff.ID = 9901; buff.m_Factor = -50; buff.m_effNodes = buff.m_effLeaveNodes = new BPNode[0];
+		Trap(p.gameObject, new RPG_AddBuffEx { gameObject = Target(), buff = buff, duration = 1f, caster = new FsmGameObject { Value = dog.gameObject } });
+		Assert.Equal(def - dog.def / 2, p.def);
+		Object.Destroy(dog.gameObject);
+		Engine.Run(70);
+		Assert.Equal(def, p.def);
+	}
+
+	// 极刃 drains SP while it lasts, and no longer once it has ended
+	[Fact]
+	public void JiRenDrainsSpOnlyWhileItLasts() {
+		var p = Start();
+		p.m_JYTalent.AddSP(p.m_JYTalent.SPMax);
+		var buff = ScriptableObject.CreateInstance<BuffJiRen>();
+		buff.ID = 9902; buff.m_DecSPPerSecond = 60; buff.m_effNodes = buff.m_effLeaveNodes = new BPNode[0];
+		Trap(p.gameObject, new RPG_AddBuffEx { gameObject = Target(), buff = buff, duration = 0.25f });
+		Engine.Run(30);
+		float sp = p.m_JYTalent.SP;
+		Assert.True(sp < p.m_JYTalent.SPMax - 10f);
+		Engine.Run(30);
+		Assert.True(p.m_JYTalent.SP > sp - 5f);
+	}
+
 	[Fact]
 	public void ALastingBuffStaysUntilRemoved() {
 		var p = Start();

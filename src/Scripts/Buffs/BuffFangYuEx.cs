@@ -13,7 +13,7 @@ namespace Buffs
 			GameObject obj = rtd.param1 as GameObject;
 			Actor caster = obj ? obj.GetComponent<Actor> () : null;
 			if(caster){
-				rtd.paramRT = Mathf.Max((int)(caster.def * m_Factor / 100), 1);
+				rtd.paramRT = m_Factor < 0 ? Mathf.Min((int)(caster.def * m_Factor / 100), -1) : Mathf.Max((int)(caster.def * m_Factor / 100), 1);
 				a.m_TempAttr.def += (int)rtd.paramRT;
 			}
 		}
@@ -23,8 +23,9 @@ namespace Buffs
 			base.OnLeave (a, rtd);
 			GameObject obj = rtd.param1 as GameObject;
 			Actor caster = obj ? obj.GetComponent<Actor> () : null;
-			if(caster){
+			if(rtd.paramRT != null){
 				a.m_TempAttr.def -= (int)rtd.paramRT;
+				rtd.paramRT = null;
 			}
 		}
 	}

@@ -27,6 +27,7 @@ namespace Buffs
             var p = a as Player;
             p.m_JYTalent.m_bJiRen = false;
             p.ani.speed = 1;
+            CoroutineMgr.Get.StopCoroutine(_cc);
         }
         IEnumerator PerSec(Player p)
         {
