@@ -426,6 +426,7 @@ public static class BaseFun
         UnityEngine.Object.Destroy(rt);
 
         byte[] bytes = screenShot.EncodeToJPG();
+        UnityEngine.Object.Destroy(screenShot);
         return bytes;
     }
 
@@ -853,7 +854,8 @@ public static class BaseFun
         }
         catch (Exception e)
         {
-            return bool.Parse(e.Message);
+            Debug.LogException(e);
+            return false;
         }
     }
 
