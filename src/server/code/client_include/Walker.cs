@@ -96,12 +96,13 @@ public class Walker : MonoBehaviour
 				case BMode.暂停走路:
 					if (!_bWalking) break;   // 没在走路则无须暂停恢复
 					Stop();
-					if (_cWait == null) _cWait = StartCoroutine(_WaitResume());
+					StartCoroutine(_WaitResume());
 					break;
 				case BMode.无视:
 				// 默认是等待状态解除之后再跑
 				default:
-					if (_cWait == null) _cWait = StartCoroutine(_WaitToRun());
+					if (_cWait != null) StopCoroutine(_cWait);
+					_cWait = StartCoroutine(_WaitToRun());
 					break;
 			}
 		}
@@ -121,13 +122,12 @@ public class Walker : MonoBehaviour
 				{
 					steeringTarget = _path.corners[_curCorner];
 					StopAllCoroutines();
-					_cWait = null;
 					_cRotate = StartCoroutine(_RotateTo(steeringTarget));
 				}
 				else
 				{
 					StopAllCoroutines();
-					_cRotate = _cWait = null;
+					_cRotate = null;
 					_bWalking = false;
 				}
 			}
@@ -144,7 +144,6 @@ public class Walker : MonoBehaviour
 	{
 		// 等待状态解除
 		yield return new WaitWhile(() => (int)_a.astate > 10 && _a.astate != AState.Charm);
-		_cWait = null;
 
 		// 设置恢复静态走路动画，暂停恢复走路
 		_a.ani.CrossFade("run", 0.24f);
@@ -157,7 +156,6 @@ public class Walker : MonoBehaviour
 	{
 		// 等待状态解除
 		yield return new WaitWhile(() => (int)_a.astate > 10 && _a.astate != AState.Charm);
-		_cWait = null;
 
 		// 继续走
 		_a.ani.CrossFade("run", 0.24f);
@@ -244,7 +242,6 @@ public class Walker : MonoBehaviour
 					}
 				}
 				StopAllCoroutines();
-				_cWait = null;
 				_cRotate = StartCoroutine(_RotateTo(steeringTarget));
 			}
 			return _bWalking;
