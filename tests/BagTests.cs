@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The bag (issue 9): items got through the scene's FSM actions, the bag and equipment pages, the drug keys, darts,
+// The bag: items got through the scene's FSM actions, the bag and equipment pages, the drug keys, darts,
 // plants, dropped items, equipment development.
 public class BagTests {
 	const int YuFu = 10280001, JiuXin = 10280002, Money = 10290000, JinChuangYao = 10310001, ManTou = 10310002,

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Trade, shops and stealing (issue 14): RPG_Trade opens the TradePanel to buy a shop's goods or sell the bag's items;
+// Trade, shops and stealing: RPG_Trade opens the TradePanel to buy a shop's goods or sell the bag's items;
 // RPG_Steal takes a monster's steal list.
 public class TradeTests {
 	const int JinChuangYao = 10310001, ManTou = 10310002, LingZhi = 10320001, MuJian = 10410001, YuFu = 10280001;
