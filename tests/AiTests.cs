@@ -252,7 +252,7 @@ public class AiTests {
 		Assert.Equal("Pursue", c.aiFsm.ActiveStateName);
 		Assert.Equal(player, c.aiFsm.FsmVariables.GetFsmGameObject("v_target").Value);
 		Assert.True(c.transform.position.x < 8f);
-Run(null, new RPG_AIStart { tag = "Monster" });
+		Run(null, new RPG_AIStart { tag = "Monster" });
 		Engine.Run(2);
 		Assert.True(ResMgr.monAI);
 		Assert.Equal("Pursue", b.aiFsm.ActiveStateName);
