@@ -110,12 +110,12 @@ public class TalentTreeView : PageView
     //! 构造
     public static TalentTreeView Get(Transform tr)
     {
-        TalentTreeView kxrn = tr.GetComponent<TalentTreeView>();
-        if (!kxrn)
+        TalentTreeView ret = tr.GetComponent<TalentTreeView>();
+        if (!ret)
         {
-            kxrn = tr.gameObject.AddComponent<TalentTreeView>();
-            kxrn.Init(tr);
+            ret = tr.gameObject.AddComponent<TalentTreeView>();
+            ret.Init(tr);
         }
-        return kxrn;
+        return ret;
     }
 }

@@ -12,14 +12,14 @@ public class UIF_DCLevel : MonoBehaviour
     private void Start()
     {
         Transform t = transform;
-        Button normal = t.Find("Easy").GetComponent<Button>();
-        normal.onClick.AddListener(Easy);
+        Button easy = t.Find("Easy").GetComponent<Button>();
+        easy.onClick.AddListener(Easy);
         t.Find("Normal").GetComponent<Button>().onClick.AddListener(PuTong);
         t.Find("Hard").GetComponent<Button>().onClick.AddListener(Hard);
         _infernoBtn = t.Find("Inferno").GetComponent<Button>();
         _infernoBtn.onClick.AddListener(Inferno);
         _bMenuShow = false;
-        StartCoroutine(DelayActive(normal.gameObject));
+        StartCoroutine(DelayActive(easy.gameObject));
     }
 
     IEnumerator DelayActive( GameObject go)

@@ -138,20 +138,20 @@ public class UIF_Record : EscCloseBase{
         if (_mb) {
             return;
         }
-        var oriIdx = Mathf.Clamp(_sel - 1, 0, 100-1);
-        _btns[_sel].OnDeselect(_btns[oriIdx], true);
-        _sel = oriIdx;
-        _btns[oriIdx].OnSelect(true);
+        var newIdx = Mathf.Clamp(_sel - 1, 0, 100-1);
+        _btns[_sel].OnDeselect(_btns[newIdx], true);
+        _sel = newIdx;
+        _btns[newIdx].OnSelect(true);
     }
 
     public override void OnLineDown() {
         if (_mb) {
             return;
         }
-        var oriIdx = Mathf.Clamp(_sel + 1, 0, 100-1);
-        _btns[_sel].OnDeselect(_btns[oriIdx], true);
-        _sel = oriIdx;
-        _btns[oriIdx].OnSelect(true);
+        var newIdx = Mathf.Clamp(_sel + 1, 0, 100-1);
+        _btns[_sel].OnDeselect(_btns[newIdx], true);
+        _sel = newIdx;
+        _btns[newIdx].OnSelect(true);
     }
 
     public override void OnSubmit() {

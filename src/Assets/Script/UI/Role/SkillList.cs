@@ -40,9 +40,9 @@ public class SkillList : UnityEngine.EventSystems.UIBehaviour, IPage {
         //剔除 Null
         if(dataSource != null && dataSource.Count > 0)
         {
-            List<SkillNode> xxx = dataSource;
+            List<SkillNode> withNulls = dataSource;
             dataSource = new List<SkillNode>();
-            xxx.ForEach(x=>{
+            withNulls.ForEach(x=>{
                 if(x) dataSource.Add(x);
             });
         }
@@ -162,13 +162,13 @@ public class SkillList : UnityEngine.EventSystems.UIBehaviour, IPage {
     //! 构造
     public static SkillList Get(ScrollRect go)
     {
-        SkillList kxrn = go.content.GetComponent<SkillList>();
-        if (!kxrn)
+        SkillList ret = go.content.GetComponent<SkillList>();
+        if (!ret)
         {
-            kxrn = go.content.gameObject.AddComponent<SkillList>();
-            kxrn.Init(go);
+            ret = go.content.gameObject.AddComponent<SkillList>();
+            ret.Init(go);
         }
-        return kxrn;
+        return ret;
     }
     void IPage.Show()
     {

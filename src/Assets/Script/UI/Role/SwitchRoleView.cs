@@ -169,12 +169,12 @@ public class SwitchRoleView : UnityEngine.EventSystems.UIBehaviour, IPage {
     //! 构造
     public static SwitchRoleView Get(Transform go)
     {
-        SwitchRoleView kxrn = go.GetComponent<SwitchRoleView>();
-        if (!kxrn)
+        SwitchRoleView ret = go.GetComponent<SwitchRoleView>();
+        if (!ret)
         {
-            kxrn = go.gameObject.AddComponent<SwitchRoleView>();
-            kxrn.Init(go);
+            ret = go.gameObject.AddComponent<SwitchRoleView>();
+            ret.Init(go);
         }
-        return kxrn;
+        return ret;
     }
 }

@@ -61,7 +61,7 @@ public class UIF_Talk : MonoBehaviour {
 	}
 
 	IEnumerator WaitFinish(System.Action onClick, bool bShowKeyIcon) {
-		Coroutine _c = null;
+		Coroutine keyIconWait = null;
 
 		while(true) {
 			yield return null;
@@ -74,8 +74,8 @@ public class UIF_Talk : MonoBehaviour {
 				}
 			}
 
-			if(bShowKeyIcon && !_te.isPlaying && _c == null) {
-				_c = StartCoroutine(WaitKeyIcon());
+			if(bShowKeyIcon && !_te.isPlaying && keyIconWait == null) {
+				keyIconWait = StartCoroutine(WaitKeyIcon());
 			}
 		}
 		
@@ -84,8 +84,8 @@ public class UIF_Talk : MonoBehaviour {
 			yield return 2;
 		}
 
-		if(_c != null) {
-			StopCoroutine(_c);
+		if(keyIconWait != null) {
+			StopCoroutine(keyIconWait);
 		}
 
 		if(onClick != null) {
