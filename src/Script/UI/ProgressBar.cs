@@ -11,7 +11,7 @@ public class ProgressBar : UIBehaviour {
     public string preContent { set { _preContent = value; } }
 
     public void SetData (int cur, int max) {
-        _slider.value = cur / Mathf.Clamp ((float)max, 1f, max);
+        _slider.value = cur / Mathf.Clamp (max, 1f, max);
         if (_content) {
             _content.text = _preContent + cur + "/" + max;
         }

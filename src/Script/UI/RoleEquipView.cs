@@ -22,12 +22,12 @@ public class RoleEquipView : UIBehaviour, IView {
 
     public void Refrash () {
         List<string> labels = new List<string> ();
-        labels.Add ((bool)_role.m_Equip.weapon ? _role.m_Equip.weapon.Name : "无");
-        labels.Add ((bool)_role.m_Equip.helmet ? _role.m_Equip.helmet.Name : "无");
-        labels.Add ((bool)_role.m_Equip.armour ? _role.m_Equip.armour.Name : "无");
-        labels.Add ((bool)_role.m_Equip.shoes ? _role.m_Equip.shoes.Name : "无");
-        labels.Add ((bool)_role.m_Equip.jewelry ? _role.m_Equip.jewelry.Name : "无");
-        labels.Add ((bool)_role.m_Equip.fabao ? _role.m_Equip.fabao.Name : "无");
+        labels.Add (_role.m_Equip.weapon ? _role.m_Equip.weapon.Name : "无");
+        labels.Add (_role.m_Equip.helmet ? _role.m_Equip.helmet.Name : "无");
+        labels.Add (_role.m_Equip.armour ? _role.m_Equip.armour.Name : "无");
+        labels.Add (_role.m_Equip.shoes ? _role.m_Equip.shoes.Name : "无");
+        labels.Add (_role.m_Equip.jewelry ? _role.m_Equip.jewelry.Name : "无");
+        labels.Add (_role.m_Equip.fabao ? _role.m_Equip.fabao.Name : "无");
         _equipSlot.SetPages (labels.ToArray ());
     }
 
@@ -44,13 +44,13 @@ public class RoleEquipView : UIBehaviour, IView {
     }
 
     void TakeOff (ItemEquipData.iSubType subType) {
-        if ((bool)_role) {
+        if (_role) {
             _role.m_Equip.GetSlot (subType);
         }
     }
 
     private void OnPageSelected (PageButton p) {
-        if ((bool)_role) {
+        if (_role) {
             ItemEquipData e = GetEquip (p.GetIndex ());
             SendMessageUpwards ("OnEquipSlotSelected", new SendParam (e));
         }

@@ -66,7 +66,7 @@ class TalentSubTree : UnityEngine.EventSystems.UIBehaviour, IView
 
 	void OnPageButtonClicked(PageButton p)
 	{
-		switch ((int)p.GetIndex())
+		switch (p.GetIndex())
 		{
 		default:
 		case (int)PageIdx.Page1:

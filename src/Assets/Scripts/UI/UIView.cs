@@ -20,7 +20,7 @@ public class TipView : IView
     public Func<ItemData, int> funGetItemCount { get; set; }
     public void Init(Transform tr)
     {
-        _money = tr.Find("Money/Qian")?.GetComponent<Text>() ?? null;
+        _money = tr.Find("Money/Qian")?.GetComponent<Text>();
         _type = tr.Find("Type");
         _itemIcon = tr.Find("Icon").GetComponent<Image>();
         _itemContent = tr.Find("Content").GetComponent<Text>();
@@ -603,8 +603,8 @@ public class UIF_BossHpBar : MonoBehaviour
         }
         public void SetFactor(int idx, int count)
         {
-            _minFactor = (float)idx / (float)count;
-            _maxFactor = (float)(idx + 1) / (float)count;
+            _minFactor = (float)idx / count;
+            _maxFactor = (float)(idx + 1) / count;
         }
 
         public BarNode Show()
@@ -613,9 +613,7 @@ public class UIF_BossHpBar : MonoBehaviour
             {
                 if(_a.curHP > 0)
                 {
-                    float totalNum = _a.maxHP * _minFactor;
-                    float thisNum = _a.maxHP * _maxFactor;
-                    float curCount = (float)_a.curHP / (float)_a.maxHP;
+                    float curCount = (float)_a.curHP / _a.maxHP;
                     if(curCount < _minFactor){
                         ImageActive(false);
                         return _pre != null ? _pre.Show() : null;

@@ -43,8 +43,6 @@ public class UIF_Map : EscCloseBase
 
     Vector3 World2Map(Vector3 v)
     {
-        float ratio = 1.1111112f;
-
         Vector3 o = _cfg.m_Origin.position, span = _cfg.m_TopRight.position - o;
         Rect r = _map.rectTransform.rect;   // the corners are the map image's bottom-left and top-right
         return _map.rectTransform.localPosition + new Vector3(r.x + r.width * (v.x - o.x) / span.x, r.y + r.height * (v.z - o.z) / span.z);

@@ -295,10 +295,10 @@ public class UIF_Role : MonoBehaviour
 		switch(drug.subType)
 		{
 		case 1: //体力
-			float pp = (float)Singleton<Team>.Get.player.curHP / (float)Singleton<Team>.Get.player.maxHP;
+			float pp = (float)Singleton<Team>.Get.player.curHP / Singleton<Team>.Get.player.maxHP;
 			
 			Friend f = Singleton<Team>.Get.friend;
-			float fp = f ? (f.IsDead() ? 10f : (float)f.curHP / (float)f.maxHP) : 10f;
+			float fp = f ? (f.IsDead() ? 10f : (float)f.curHP / f.maxHP) : 10f;
 
 			if ( pp < fp ) drug.OnUse(Singleton<Team>.Get.player);
 			else

@@ -58,8 +58,7 @@ public class UIF_Trade : EscCloseBase {
 		_trader.Init(trans.Find("Trader/Talk"));
 		_trader.TalkAbout(talk, delay);
 
-		var trans1 = trans.Find("OPTips");
-		var optips = trans1.GetComponent<AutoTips>();
+		var optips = trans.Find("OPTips").GetComponent<AutoTips>();
 		optips.SetTip(2, (tt == TradeType.出售) ? "出售" : "购买");
 	}
 

@@ -337,7 +337,6 @@ public class DisplayView: SysPage
         _choPref = "DisplayResolution";
         _choSel = PlayerPrefs.GetInt(_choPref, 1);
         RefrashChoArrow(ibtn, _choSel == 0, _choSel == _choMax);
-        int full = PlayerPrefs.GetInt("DisplayFullScr", 0);
         switch (_choSel) {
         case 0:
             ibtn.transform.Find("Value").GetComponentInChildren<Text>().text = "960x540";
