@@ -69,7 +69,7 @@ public class RoleAttrView : IView {
     Node _cur;
     Dictionary<int, Node> _nodes = new Dictionary<int, Node> ();
     public void Init (Transform tr) {
-        List<int> roleIds = new List<int>() { 1, 2, 3, 4 };
+        List<int> roleIds = new List<int>() { Const.ACTORID_LISHUO, Const.ACTORID_XIAOHUI, Const.ACTORID_LINGWUSI, Const.ACTORID_LINGER };
         List<Role> activeRole = Singleton<Team>.Get.QueryAllActiveRoles ();
         for (int i = 0; i < activeRole.Count; ++i) {
             int idx = roleIds.IndexOf (activeRole[i].data.ID);

@@ -35,7 +35,7 @@ public class JoyView : SysPage
         if (_sel == 0)
         {
             _choSel = Mathf.Clamp(_choSel - 1, 0, _choMax);
-            PlayerPrefs.SetInt("JoyPlan", _choSel);
+            PlayerPrefs.SetInt(Const.JoyPlan, _choSel);
             Refrash(true);
         }
     }
@@ -45,7 +45,7 @@ public class JoyView : SysPage
         if (_sel == 0)
         {
             _choSel = Mathf.Clamp(_choSel + 1, 0, _choMax);
-            PlayerPrefs.SetInt("JoyPlan", _choSel);
+            PlayerPrefs.SetInt(Const.JoyPlan, _choSel);
             Refrash(true);
         }
     }
@@ -192,7 +192,7 @@ public class JoyView : SysPage
         _sel = 0;
         _key = JoyHelper.Key.None;
         _choMax = 1;
-        _choSel = PlayerPrefs.GetInt("JoyPlan", 0);
+        _choSel = PlayerPrefs.GetInt(Const.JoyPlan, Const.JOYPLAN_DEFUALT);
         RefrashChoArrow(ibtn, _choSel == 0, _choSel == _choMax);
         _planBtn = ibtn;
 
@@ -211,7 +211,7 @@ public class JoyView : SysPage
 
     void SetPlan_DIY()
     {
-        PlayerPrefs.SetInt("JoyPlan", 1);
+        PlayerPrefs.SetInt(Const.JoyPlan, Const.JOYPLAN_DIY);
         ResMgr.joyCfgDIY = true;
         _planBtn.transform.Find("Value").GetComponentInChildren<Text>().text = "自定义";
         RefrashChoArrow(_planBtn, false, true);

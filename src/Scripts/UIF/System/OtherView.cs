@@ -73,8 +73,8 @@ public class OtherView : SysPage
     void OnJoyVibration(ItemButton ibtn)
     {
         _choMax = 1;
-        _choPref = "JoyVibration";
-        _choSel = PlayerPrefs.GetInt(_choPref, 1);
+        _choPref = Const.JoyVibration;
+        _choSel = PlayerPrefs.GetInt(_choPref, Const.JOYVIBRATION_ENABLE);
         RefrashChoArrow(ibtn, _choSel == 0, _choSel == _choMax);
 
         switch (_choSel)
@@ -93,8 +93,8 @@ public class OtherView : SysPage
     void OnCamMode(ItemButton ibtn)
     {
         _choMax = 1;
-        _choPref = "CamMode";
-        _choSel = PlayerPrefs.GetInt(_choPref, 0);
+        _choPref = Const.CamMode;
+        _choSel = PlayerPrefs.GetInt(_choPref, Const.CAM_MODE_3D);
         RefrashChoArrow(ibtn, _choSel == 0, _choSel == _choMax);
 
         switch (_choSel)

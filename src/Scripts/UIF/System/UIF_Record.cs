@@ -57,7 +57,7 @@ public class UIF_Record : EscCloseBase{
         }
 
         var records = Record.LoadView();
-        for (int index = 0; index < 100; ++index) {
+        for (int index = 0; index < Record.View.MAX; ++index) {
             Transform item = null;
             if (index < content.childCount) {
                 item = content.GetChild(index);
@@ -86,9 +86,9 @@ public class UIF_Record : EscCloseBase{
         panel.Find("Title").GetComponent<Text>().text = string.Format("{0:D3}",index);
         var haveData = (null != data) && data.valid;
         if (haveData) {
-            var texture = new Texture2D(256, 144, TextureFormat.RGB24, false);
+            var texture = new Texture2D(Const.CAPTURE_WIDTH, Const.CAPTURE_HEIGHT, TextureFormat.RGB24, false);
             texture.LoadImage(data.imageData);
-            var coords = new Rect(0f,0f,256f,144f);
+            var coords = new Rect(0f, 0f, Const.CAPTURE_WIDTH, Const.CAPTURE_HEIGHT);
             panel.Find("Image").GetComponent<Image>().sprite = Sprite.Create(texture,coords, Vector2.zero);
             panel.Find("Title/Difficulty").GetComponent<Text>().text = BaseFun.DifficultyRichString(data.m_dc);
         }else {
@@ -138,7 +138,7 @@ public class UIF_Record : EscCloseBase{
         if (_mb) {
             return;
         }
-        var newIdx = Mathf.Clamp(_sel - 1, 0, 100-1);
+        var newIdx = Mathf.Clamp(_sel - 1, 0, Record.View.MAX - 1);
         _btns[_sel].OnDeselect(_btns[newIdx], true);
         _sel = newIdx;
         _btns[newIdx].OnSelect(true);
@@ -148,7 +148,7 @@ public class UIF_Record : EscCloseBase{
         if (_mb) {
             return;
         }
-        var newIdx = Mathf.Clamp(_sel + 1, 0, 100-1);
+        var newIdx = Mathf.Clamp(_sel + 1, 0, Record.View.MAX - 1);
         _btns[_sel].OnDeselect(_btns[newIdx], true);
         _sel = newIdx;
         _btns[newIdx].OnSelect(true);

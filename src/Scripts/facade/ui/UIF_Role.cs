@@ -412,7 +412,7 @@ public class UIF_Role : MonoBehaviour
 					lpb.SetCD(f.Skill.xzSkill.GetCD());
 				}
 				
-				m_LingLiBar.gameObject.SetActive(f.data.ID == 4);
+				m_LingLiBar.gameObject.SetActive(f.data.ID == Const.ACTORID_LINGER);
 				SetGridBar(m_LingLiBar, m_LingLiGrid, f.m_CurAttr.curSpirituality, f.m_CurAttr.maxSpirituality, 12);
 				
 				m_fxFrdDanger.SetActive(f.curHP < f.maxHP/5);

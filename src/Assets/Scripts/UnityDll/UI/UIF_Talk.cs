@@ -43,7 +43,7 @@ public class UIF_Talk : MonoBehaviour {
 
 		if(rollOut < 0f) {
 			string cc = BaseFun.ClsRichColor(content);
-			rollOut = cc.Length / 10f;
+			rollOut = cc.Length / Const.TALKWORD_PER_SECOND;
 		}
 		_te.Show(content, 0f, rollOut);
 

@@ -16,7 +16,7 @@ public class TraderTalk {
 		_myTr.gameObject.SetActive(true);
 
 		string cc = BaseFun.ClsRichColor(content);
-		float rollOut = cc.Length / 10f;
+		float rollOut = cc.Length / Const.TALKWORD_PER_SECOND;
 		_te.Show(content, 0f, rollOut);
 
 		_te.StartCoroutine(WaitFinish(delay));

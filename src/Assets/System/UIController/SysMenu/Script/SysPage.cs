@@ -139,7 +139,7 @@ public class RecordView: SysPage
             ResMgr.UI_Record.Load();
         }
         else if (_choSel == 1) {
-            if (ResMgr.gevent.Contains(1)) {
+            if (ResMgr.gevent.Contains((int)FunEvent.禁止存档)) {
                 ResMgr.ShowCenterTip("当前<color=red>禁止存档</color>", 3);
                 return;
             }
