@@ -16,7 +16,7 @@ public class TraderTalk {
 		_myTr.gameObject.SetActive(true);
 
 		string cc = BaseFun.ClsRichColor(content);
-		float rollOut = cc.Length / 10f;
+		float rollOut = cc.Length / Const.TALKWORD_PER_SECOND;
 		_te.Show(content, 0f, rollOut);
 
 		_te.StartCoroutine(WaitFinish(delay));
@@ -58,8 +58,7 @@ public class UIF_Trade : EscCloseBase {
 		_trader.Init(trans.Find("Trader/Talk"));
 		_trader.TalkAbout(talk, delay);
 
-		var trans1 = trans.Find("OPTips");
-		var optips = trans1.GetComponent<AutoTips>();
+		var optips = trans.Find("OPTips").GetComponent<AutoTips>();
 		optips.SetTip(2, (tt == TradeType.出售) ? "出售" : "购买");
 	}
 

@@ -139,7 +139,7 @@ public class RecordView: SysPage
             ResMgr.UI_Record.Load();
         }
         else if (_choSel == 1) {
-            if (ResMgr.gevent.Contains(1)) {
+            if (ResMgr.gevent.Contains((int)FunEvent.禁止存档)) {
                 ResMgr.ShowCenterTip("当前<color=red>禁止存档</color>", 3);
                 return;
             }
@@ -337,7 +337,6 @@ public class DisplayView: SysPage
         _choPref = "DisplayResolution";
         _choSel = PlayerPrefs.GetInt(_choPref, 1);
         RefrashChoArrow(ibtn, _choSel == 0, _choSel == _choMax);
-        int full = PlayerPrefs.GetInt("DisplayFullScr", 0);
         switch (_choSel) {
         case 0:
             ibtn.transform.Find("Value").GetComponentInChildren<Text>().text = "960x540";
