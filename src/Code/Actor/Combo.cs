@@ -24,7 +24,7 @@ public class Combo
     public void Reset()
     {
         _num = 0;
-        Team.Get.player.funOnComboModified((Role)Team.Get.player);
+        Team.Get.player.funOnComboModified(Team.Get.player);
     }
 
     ///<summary>
@@ -33,7 +33,7 @@ public class Combo
     public void Attack()
     {
         ++_num;
-        Team.Get.player.funOnComboModified((Role)Team.Get.player);
+        Team.Get.player.funOnComboModified(Team.Get.player);
         if (_num > 1)
         {
             ResMgr.UI_Combo.Combo(_num);

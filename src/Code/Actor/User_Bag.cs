@@ -11,8 +11,8 @@ public class Bag
 		public Dictionary<int, int> newGet { get { return _newGet; } }
 
 		public int money {
-				get { return ItemCount(10290000, BagType.全部); }
-				set { SetItemCount(10290000, value); }
+				get { return ItemCount(ItemMoneyData.铜钱ID, BagType.全部); }
+				set { SetItemCount(ItemMoneyData.铜钱ID, value); }
 		}
 
 		public void Clear()
@@ -45,7 +45,7 @@ public class Bag
 		{
 				var idata = ResMgr.QueryItem(id);
 				if (idata.MainType == ItemData.iType.货币类)
-						idata = ResMgr.QueryItem(10290000);
+						idata = ResMgr.QueryItem(ItemMoneyData.铜钱ID);
 				Add(idata, num, r);
 		}
 
@@ -55,13 +55,13 @@ public class Bag
 				case Resean.拾取:
 				case Resean.开箱子:
 						ShowTip(idata, num, r);
-						if (idata.ID == 10290000)
+						if (idata.ID == ItemMoneyData.铜钱ID)
 								_Add(idata, num, _items);
 						else
 								_Add(idata, num, _newGet);
 						break;
 				case Resean.剧情获得:
-						if (idata.ID == 10290000)
+						if (idata.ID == ItemMoneyData.铜钱ID)
 								_Add(idata, num, _items);
 						else
 								_Add(idata, num, _newGet);

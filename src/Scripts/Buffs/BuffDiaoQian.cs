@@ -32,7 +32,7 @@ namespace Buffs
 				
 				Vector3 aPos=my.myTr.position+Vector3.up;
 				
-				ItemData item=ResMgr.itemMgr.QueryItem(10290000);
+				ItemData item=ResMgr.itemMgr.QueryItem(ItemMoneyData.铜钱ID);
 				
 				int aLv=my.m_FightAttr.m_Level/5;
 				int dLt=Mathf.Max(5,aLv*2/3);

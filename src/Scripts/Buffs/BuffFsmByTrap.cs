@@ -27,7 +27,7 @@ namespace Buffs
 		
 		private void OnTrapDamage(Actor a, TrapDamageParam tdp){
 			if(tdp.dDType==damageType){
-				PlayMakerFSM obj = UnityEngine.Object.Instantiate(callFsm) as PlayMakerFSM;
+				PlayMakerFSM obj = UnityEngine.Object.Instantiate(callFsm);
 				PlayMakerFSM objChild = obj.GetComponent<PlayMakerFSM> ();
 				if (objChild)
 				{

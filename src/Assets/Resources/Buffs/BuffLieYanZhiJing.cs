@@ -23,7 +23,7 @@ namespace Buffs
             base.OnPerFrame(a, rtd);
             float min = interval * interval;
             if ((a.myTr.position - (Vector3)rtd.paramRT).sqrMagnitude > min) {//自动生火球
-                var fire = GameObject.Instantiate(firePrefab, a.myTr, false) as GameObject;
+                var fire = GameObject.Instantiate(firePrefab, a.myTr, false);
                 Destroy(fire, duration);
                 fire.transform.parent = null;
                 rtd.paramRT = a.myTr.position;

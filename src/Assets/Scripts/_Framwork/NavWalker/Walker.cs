@@ -88,7 +88,7 @@ public class Walker : MonoBehaviour
 	void Update()
 	{
 		// 状态中断
-		if ((int)_a.astate > 10 && _a.astate != AState.Charm) {
+		if (_a.astate > AState.Run && _a.astate != AState.Charm) {
 			switch (m_BreakMode) {
 				case BMode.重置路径:
 					ResetPath();
@@ -143,7 +143,7 @@ public class Walker : MonoBehaviour
 	IEnumerator _WaitResume()
 	{
 		// 等待状态解除
-		yield return new WaitWhile(() => (int)_a.astate > 10 && _a.astate != AState.Charm);
+		yield return new WaitWhile(() => _a.astate > AState.Run && _a.astate != AState.Charm);
 
 		// 设置恢复静态走路动画，暂停恢复走路
 		_a.ani.CrossFade("run", 0.24f);
@@ -155,7 +155,7 @@ public class Walker : MonoBehaviour
 	IEnumerator _WaitToRun()
 	{
 		// 等待状态解除
-		yield return new WaitWhile(() => (int)_a.astate > 10 && _a.astate != AState.Charm);
+		yield return new WaitWhile(() => _a.astate > AState.Run && _a.astate != AState.Charm);
 
 		// 继续走
 		_a.ani.CrossFade("run", 0.24f);

@@ -278,14 +278,14 @@ public class Monster : Actor
                             int qidir = qi / qibase;
                             for (int i=0;i<qibase;i++)
                             {
-                                GameObject goOte = Instantiate(ResMgr.solidData.ote_qi, myTr.position, myTr.rotation) as GameObject;
+                                GameObject goOte = Instantiate(ResMgr.solidData.ote_qi, myTr.position, myTr.rotation);
                                 PlayMakerFSM fsm = goOte.GetComponent<PlayMakerFSM>();
                                 BaseFun.SetLocalInt(fsm, "v_num", qidir);
                             }
                             int qires = qi - qidir * qibase;
                             if (qires > 0)
                             {
-                                GameObject goOte = Instantiate(ResMgr.solidData.ote_qi, myTr.position, myTr.rotation) as GameObject;
+                                GameObject goOte = Instantiate(ResMgr.solidData.ote_qi, myTr.position, myTr.rotation);
                                 PlayMakerFSM fsm = goOte.GetComponent<PlayMakerFSM>();
                                 BaseFun.SetLocalInt(fsm, "v_num", qires);
                             }
@@ -293,7 +293,7 @@ public class Monster : Actor
                         }
                     default:
                         {
-                            GameObject goOte = Instantiate(ResMgr.solidData.ote_qi, myTr.position, myTr.rotation) as GameObject;
+                            GameObject goOte = Instantiate(ResMgr.solidData.ote_qi, myTr.position, myTr.rotation);
                             PlayMakerFSM fsm = goOte.GetComponent<PlayMakerFSM>();
                             BaseFun.SetLocalInt(fsm, "v_num", qi);
                             break;
@@ -353,7 +353,7 @@ public class Monster : Actor
 
         AfterDamageApply(p,damage);
 
-        if( ((int)fstate)<50 )
+        if( fstate < FState.霸体 )
         {
             base.OnHurt(p);
         }
