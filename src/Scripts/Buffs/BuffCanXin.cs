@@ -8,12 +8,12 @@ namespace Buffs
 		public SkillNode m_Skill;
 		public override void OnEntry(Actor a, BufferBase.BuffRTData rtd)	{
 			base.OnEntry (a, rtd);
-			a.funOnCastSkill = Delegate.Combine (a.funOnCastSkill, new Action<Actor, SkillNode> (OnCastSkill)) as Action<Actor, SkillNode>;
+			a.funOnCastSkill += OnCastSkill;
 		}
 		
 		public override void OnLeave(Actor a, BufferBase.BuffRTData rtd)	{
 			base.OnLeave (a, rtd);
-			a.funOnCastSkill=Delegate.Remove (a.funOnCastSkill, new Action<Actor, SkillNode> (OnCastSkill)) as Action<Actor, SkillNode>;
+			a.funOnCastSkill -= OnCastSkill;
 		}
 		
 		private void OnCastSkill(Actor a, SkillNode sk){

@@ -13,12 +13,12 @@ namespace Buffs
 		public override void OnEntry(Actor a,BufferBase.BuffRTData rtd )
 		{
 			base.OnEntry (a, rtd);
-			(a as Player).funOnFirstHit=Delegate.Combine((a as Player).funOnFirstHit, new Action<IActor,IActor,SkillNode>(OnFirstHit)) as Action<IActor, IActor, SkillNode>;
+			(a as Player).funOnFirstHit += OnFirstHit;
 		}
 		public override void OnLeave(Actor a,BufferBase.BuffRTData rtd )
 		{
 			base.OnLeave (a, rtd);
-			(a as Player).funOnFirstHit=Delegate.Remove((a as Player).funOnFirstHit, new Action<IActor,IActor,SkillNode>(OnFirstHit)) as Action<IActor, IActor, SkillNode>;
+			(a as Player).funOnFirstHit -= OnFirstHit;
 		}
 		
 		private void OnFirstHit(IActor a, IActor other, SkillNode sk){

@@ -14,12 +14,12 @@ namespace Buffs
 		public override void OnEntry(Actor a,BufferBase.BuffRTData rtd )
 		{
 			base.OnEntry (a, rtd);
-			a.funOnHitMe=Delegate.Combine(a.funOnHitMe, new Action<Actor,Actor,SkillNode>(OnHitMe)) as Action<Actor, Actor, SkillNode>;
+			a.funOnHitMe += OnHitMe;
 		}
 		public override void OnLeave(Actor a,BufferBase.BuffRTData rtd )
 		{
 			base.OnLeave (a, rtd);
-			a.funOnHitMe=Delegate.Remove(a.funOnHitMe, new Action<Actor,Actor,SkillNode>(OnHitMe)) as Action<Actor, Actor, SkillNode>;
+			a.funOnHitMe -= OnHitMe;
 		}
 		
 		private void OnHitMe(Actor me, Actor other, SkillNode sk){

@@ -19,14 +19,14 @@ namespace Buffs
 		public override void OnEntry(Actor a, BufferBase.BuffRTData rtd)
 		{
 			base.OnEntry (a, rtd);
-			a.funOnHurt = Delegate.Combine(a.funOnHurt, new Func<Actor, Actor, float, float>(DieImm)) as Func<Actor, Actor, float, float>;
+			a.funOnHurt += DieImm;
 			a.m_TempAttr.deepHurt += fDeepHurt;
 		}
 		
 		public override void OnLeave(Actor a, BufferBase.BuffRTData rtd)
 		{
 			base.OnLeave(a, rtd);
-			a.funOnHurt=Delegate.Remove(a.funOnHurt, new Func<Actor, Actor, float, float>(DieImm)) as Func<Actor, Actor, float, float>;
+			a.funOnHurt -= DieImm;
 			a.m_TempAttr.deepHurt -= fDeepHurt;
 		}
 		

@@ -30,12 +30,12 @@ namespace Buffs
 		
 		public override void OnEntry(Actor a, BufferBase.BuffRTData rtd)	{
 			base.OnEntry (a, rtd);
-			a.funOnHitOther = Delegate.Combine (a.funOnHitOther, new Action<Actor, Actor, SkillNode> (OnHitOther)) as Action<Actor, Actor, SkillNode>;
+			a.funOnHitOther += OnHitOther;
 		}
 		
 		public override void OnLeave(Actor a, BufferBase.BuffRTData rtd)	{
 			base.OnLeave (a, rtd);
-			a.funOnHitOther=Delegate.Remove (a.funOnHitOther, new Action<Actor, Actor, SkillNode> (OnHitOther)) as Action<Actor, Actor, SkillNode>;
+			a.funOnHitOther -= OnHitOther;
 		}
 		
 		private void OnHitOther(Actor killer, Actor other, SkillNode sk){

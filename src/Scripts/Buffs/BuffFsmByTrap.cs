@@ -16,13 +16,13 @@ namespace Buffs
 		public override void OnEntry(Actor a,BufferBase.BuffRTData rtd )
 		{
 			base.OnEntry (a, rtd);
-			a.funOnTrapDamage = Delegate.Combine(a.funOnTrapDamage, new Action<Actor,TrapDamageParam>(OnTrapDamage)) as Action<Actor,TrapDamageParam>;
+			a.funOnTrapDamage += OnTrapDamage;
 		}
 		
 		public override void OnLeave(Actor a,BufferBase.BuffRTData rtd )
 		{
 			base.OnLeave (a, rtd);
-			a.funOnTrapDamage = Delegate.Remove(a.funOnTrapDamage, new Action<Actor,TrapDamageParam>(OnTrapDamage)) as Action<Actor,TrapDamageParam>;
+			a.funOnTrapDamage -= OnTrapDamage;
 		}
 		
 		private void OnTrapDamage(Actor a, TrapDamageParam tdp){
