@@ -21,8 +21,6 @@ namespace Buffs
 		public override void OnLeave(Actor a,BufferBase.BuffRTData rtd )
 		{
 			base.OnLeave (a, rtd);
-			GameObject obj = rtd.param1 as GameObject;
-			Actor caster = obj ? obj.GetComponent<Actor> () : null;
 			if(rtd.paramRT != null){
 				a.m_TempAttr.def -= (int)rtd.paramRT;
 				rtd.paramRT = null;

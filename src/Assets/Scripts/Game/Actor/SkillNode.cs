@@ -168,7 +168,6 @@ public class SkillNode : SkillNodeBase
     public PlayMakerFSM Cast(GameObject caster, GameObject target)
     {
         Actor a = caster.GetComponent<Actor>();
-        Player p = a as Player;
         if (_cc != null) Singleton<CoroutineMgr>.Get.StopCoroutine(_cc);
         if (m_CD > 0) _cc = Singleton<CoroutineMgr>.Get.StartCoroutine(StartCooling());
 

@@ -179,8 +179,7 @@ public class Monster : Actor
         if (IsDead())
             return;
 
-        float fHp = UnityEngine.Mathf.Clamp(m_curHp + hp, 0f, m_maxHp);
-        m_curHp = fHp;
+        m_curHp = UnityEngine.Mathf.Clamp(m_curHp + hp, 0f, m_maxHp);
         base.ResumeHp(hp, bFlyFont);
     }
     #endregion
