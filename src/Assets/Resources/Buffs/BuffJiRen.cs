@@ -12,14 +12,14 @@ namespace Buffs
         [Range(0f, 100f)]
         public float m_AtkSpeedUp;
 
-        Coroutine _cc;
+        Coroutine _cPerSec;
         public override void OnEntry(Actor a, BufferBase.BuffRTData rtd)
         {
             base.OnEntry(a, rtd);
             var p = a as Player;
             p.m_JYTalent.m_bJiRen = true;
             p.ani.speed = 1 + m_AtkSpeedUp / 100f;
-            _cc = CoroutineMgr.Get.StartCoroutine(PerSec(a as Player));
+            _cPerSec = CoroutineMgr.Get.StartCoroutine(PerSec(a as Player));
         }
         public override void OnLeave(Actor a, BufferBase.BuffRTData rtd)
         {
@@ -27,7 +27,7 @@ namespace Buffs
             var p = a as Player;
             p.m_JYTalent.m_bJiRen = false;
             p.ani.speed = 1;
-            CoroutineMgr.Get.StopCoroutine(_cc);
+            CoroutineMgr.Get.StopCoroutine(_cPerSec);
         }
         IEnumerator PerSec(Player p)
         {

@@ -95,8 +95,8 @@ public abstract class Role : Actor
     public bool canResumVitality { get; set; }
     public bool canResumSpirituality { get; set; }
 
-    Coroutine _rspv;
-    Coroutine _rsp;
+    Coroutine _cVitality;
+    Coroutine _cSpirituality;
 
     IEnumerator VitalityResume()
     {
@@ -139,8 +139,8 @@ public abstract class Role : Actor
     {
         gameObject.SetActive(false);
         m_Buffer.Clear();
-        _rspv = null;
-        _rsp = null;
+        _cVitality = null;
+        _cSpirituality = null;
     }
 
     public void OnBattle()
@@ -166,11 +166,11 @@ public abstract class Role : Actor
         canResumVitality = true;
         canResumSpirituality = true;
 
-        if (null == _rspv && isActiveAndEnabled) {
-            _rspv = StartCoroutine(VitalityResume());
+        if (null == _cVitality && isActiveAndEnabled) {
+            _cVitality = StartCoroutine(VitalityResume());
         }
-        if (null == _rsp && isActiveAndEnabled) {
-            _rsp = StartCoroutine(ResumeSpirituality());
+        if (null == _cSpirituality && isActiveAndEnabled) {
+            _cSpirituality = StartCoroutine(ResumeSpirituality());
         }
     }
 
@@ -201,11 +201,11 @@ public abstract class Role : Actor
 
     public override void SetAI(bool bSet, bool bCC)
     {
-        if (null == _rspv && isActiveAndEnabled) {
-            _rspv = StartCoroutine(VitalityResume());
+        if (null == _cVitality && isActiveAndEnabled) {
+            _cVitality = StartCoroutine(VitalityResume());
         }
-        if (null == _rsp && isActiveAndEnabled) {
-            _rsp = StartCoroutine(ResumeSpirituality());
+        if (null == _cSpirituality && isActiveAndEnabled) {
+            _cSpirituality = StartCoroutine(ResumeSpirituality());
         }
         base.SetAI(bSet, bCC);
     }

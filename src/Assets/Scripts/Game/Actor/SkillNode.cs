@@ -121,7 +121,7 @@ public class SkillNode : SkillNodeBase
 
     bool _casting;
     float _cooling;
-    Coroutine _cc;
+    Coroutine _cCooling;
 
     HashSet<GameObject> _hurtSet = new HashSet<GameObject>();
     HashSet<GameObject> _existHurtSet = new HashSet<GameObject>();
@@ -131,7 +131,7 @@ public class SkillNode : SkillNodeBase
     public override void Init(Actor a)
     {
         _cooling = 0;
-        if (_cc != null) Singleton<CoroutineMgr>.Get.StopCoroutine(_cc);
+        if (_cCooling != null) Singleton<CoroutineMgr>.Get.StopCoroutine(_cCooling);
         _hurtSet.Clear();
         _existHurtSet.Clear();
     }
@@ -168,8 +168,8 @@ public class SkillNode : SkillNodeBase
     public PlayMakerFSM Cast(GameObject caster, GameObject target)
     {
         Actor a = caster.GetComponent<Actor>();
-        if (_cc != null) Singleton<CoroutineMgr>.Get.StopCoroutine(_cc);
-        if (m_CD > 0) _cc = Singleton<CoroutineMgr>.Get.StartCoroutine(StartCooling());
+        if (_cCooling != null) Singleton<CoroutineMgr>.Get.StopCoroutine(_cCooling);
+        if (m_CD > 0) _cCooling = Singleton<CoroutineMgr>.Get.StartCoroutine(StartCooling());
 
         _hurtSet.Clear();
         _existHurtSet.Clear();
@@ -199,7 +199,7 @@ public class SkillNode : SkillNodeBase
             _cooling -= Time.deltaTime;
         }
         _cooling = 0;
-        _cc = null;
+        _cCooling = null;
     }
     public void Break(Actor a)
     {
@@ -210,14 +210,14 @@ public class SkillNode : SkillNodeBase
     }
     public float GetCD()
     {
-        if (m_CD > 0 && _cc != null)
+        if (m_CD > 0 && _cCooling != null)
             return (m_CD - _cooling) / m_CD;
         return 1;
     }
 
     public bool IsCooled()
     {
-        if (_cc == null) _cooling = 0;
+        if (_cCooling == null) _cooling = 0;
         return _cooling == 0;
     }
 

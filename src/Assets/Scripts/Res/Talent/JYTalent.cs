@@ -52,7 +52,7 @@ public class JYTalent : Talent
     [Tooltip("增加的伤害")]
     public int m_DamageFixed;
     SkillNode _autoNext;
-    Coroutine _cc;
+    Coroutine _cSPDrain;
 
     Dictionary<int, int> _ZhiJie = new Dictionary<int, int>();
 
@@ -90,7 +90,7 @@ public class JYTalent : Talent
     public override void Init(Player p)
     {
         base.Init(p);
-        _cc = p.StartCoroutine(SPDrain());
+        _cSPDrain = p.StartCoroutine(SPDrain());
     }
     IEnumerator SPDrain()
     {
