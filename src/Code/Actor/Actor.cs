@@ -447,23 +447,23 @@ public abstract class Actor : MonoBehaviour, IActor
         funOnTrapDamage = (Actor a, TrapDamageParam b) => { return; };
 
         // 修改状态图层
-        var arrCcArr = GetComponentsInChildren<Collider>();
-        var arrRdArr = GetComponentsInChildren<Renderer>();
+        var colliders = GetComponentsInChildren<Collider>();
+        var renderers = GetComponentsInChildren<Renderer>();
 
-        layParts = new LayerObj[arrCcArr.Length + arrRdArr.Length];
+        layParts = new LayerObj[colliders.Length + renderers.Length];
 
-        for(int i = 0; i < arrCcArr.Length; i ++)
+        for(int i = 0; i < colliders.Length; i ++)
         {
             layParts[i] = new LayerObj();
-            layParts[i].obj = arrCcArr[i].gameObject;
-            layParts[i].layer = arrCcArr[i].gameObject.layer;
+            layParts[i].obj = colliders[i].gameObject;
+            layParts[i].layer = colliders[i].gameObject.layer;
         }
 
-        for (int i = 0, j = arrCcArr.Length; i < arrRdArr.Length; i ++)
+        for (int i = 0, j = colliders.Length; i < renderers.Length; i ++)
         {
             layParts[i + j] = new LayerObj();
-            layParts[i + j].obj = arrRdArr[i].gameObject;
-            layParts[i + j].layer = arrRdArr[i].gameObject.layer;
+            layParts[i + j].obj = renderers[i].gameObject;
+            layParts[i + j].layer = renderers[i].gameObject.layer;
         }
     }
 

@@ -22,9 +22,9 @@ namespace Buffs
 		}
 		
 		private void OnFirstHit(IActor a, IActor other, SkillNode sk){
-			Player smy = a as Player;
-			if(sk.m_SlotType == SkillNode.SlotType.Normal && CheckConditions(a as Actor) && !(smy.m_JYTalent.m_bWanRen || smy.m_JYTalent.m_bJiRen)){
-				smy.m_JYTalent.AddSP (m_ResumeSP);
+			Player me = a as Player;
+			if(sk.m_SlotType == SkillNode.SlotType.Normal && CheckConditions(a as Actor) && !(me.m_JYTalent.m_bWanRen || me.m_JYTalent.m_bJiRen)){
+				me.m_JYTalent.AddSP (m_ResumeSP);
 			}
 		}
 		

@@ -84,8 +84,8 @@ public class MapItem : MonoBehaviour {
     {
         if( _isGrounded && _r.velocity==Vector3.zero )
         {
-            Actor team = Singleton<Team>.Get.GetCloserRole(_t.position, 1.2f, 1.7f, 6f, true, false);
-            if (team && !team.IsDead())
+            Actor role = Singleton<Team>.Get.GetCloserRole(_t.position, 1.2f, 1.7f, 6f, true, false);
+            if (role && !role.IsDead())
             {
                 if (_aus)
                     _aus.Stop();

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class MonsterSpawnMgr : MonoBehaviour {
 
-    private float _squt;
+    private float _sqrRadius;
     private HashSet<Monster> _mons = new HashSet<Monster>();
     public static MonsterSpawnMgr inst = null;
 
@@ -11,7 +11,7 @@ public class MonsterSpawnMgr : MonoBehaviour {
 
     void Awake()
     {
-        _squt = m_forwardRadius * m_forwardRadius;
+        _sqrRadius = m_forwardRadius * m_forwardRadius;
         inst = this;
     }
 
@@ -36,7 +36,7 @@ public class MonsterSpawnMgr : MonoBehaviour {
             {
                 if (mon && !mon.IsDead())
                 {
-                    if ((mon.myTr.position - ptr.position).sqrMagnitude < _squt )
+                    if ((mon.myTr.position - ptr.position).sqrMagnitude < _sqrRadius )
                     {
                         if (!mon.isActiveAndEnabled)
                         {
