@@ -13,18 +13,18 @@ namespace Buffs
 		public override void OnEntry(Actor a,BufferBase.BuffRTData rtd )
 		{
 			base.OnEntry (a, rtd);
-			(a as Player).funOnFirstHit=Delegate.Combine((a as Player).funOnFirstHit, new Action<IActor,IActor,SkillNode>(OnFirstHit)) as Action<IActor, IActor, SkillNode>;
+			(a as Player).funOnFirstHit += OnFirstHit;
 		}
 		public override void OnLeave(Actor a,BufferBase.BuffRTData rtd )
 		{
 			base.OnLeave (a, rtd);
-			(a as Player).funOnFirstHit=Delegate.Remove((a as Player).funOnFirstHit, new Action<IActor,IActor,SkillNode>(OnFirstHit)) as Action<IActor, IActor, SkillNode>;
+			(a as Player).funOnFirstHit -= OnFirstHit;
 		}
 		
 		private void OnFirstHit(IActor a, IActor other, SkillNode sk){
-			Player smy = a as Player;
-			if(sk.m_SlotType == SkillNode.SlotType.Normal && CheckConditions(a as Actor) && !(smy.m_JYTalent.m_bWanRen || smy.m_JYTalent.m_bJiRen)){
-				smy.m_JYTalent.AddSP (m_ResumeSP);
+			Player me = a as Player;
+			if(sk.m_SlotType == SkillNode.SlotType.Normal && CheckConditions(a as Actor) && !(me.m_JYTalent.m_bWanRen || me.m_JYTalent.m_bJiRen)){
+				me.m_JYTalent.AddSP (m_ResumeSP);
 			}
 		}
 		

@@ -14,12 +14,12 @@ namespace Buffs
 		public override void OnEntry(Actor a,BufferBase.BuffRTData rtd )
 		{
 			base.OnEntry (a, rtd);
-			a.funOnHitMe=Delegate.Combine(a.funOnHitMe, new Action<Actor,Actor,SkillNode>(OnHitMe)) as Action<Actor, Actor, SkillNode>;
+			a.funOnHitMe += OnHitMe;
 		}
 		public override void OnLeave(Actor a,BufferBase.BuffRTData rtd )
 		{
 			base.OnLeave (a, rtd);
-			a.funOnHitMe=Delegate.Remove(a.funOnHitMe, new Action<Actor,Actor,SkillNode>(OnHitMe)) as Action<Actor, Actor, SkillNode>;
+			a.funOnHitMe -= OnHitMe;
 		}
 		
 		private void OnHitMe(Actor me, Actor other, SkillNode sk){
@@ -32,7 +32,7 @@ namespace Buffs
 				
 				Vector3 aPos=my.myTr.position+Vector3.up;
 				
-				ItemData item=ResMgr.itemMgr.QueryItem(10290000);
+				ItemData item=ResMgr.itemMgr.QueryItem(ItemMoneyData.铜钱ID);
 				
 				int aLv=my.m_FightAttr.m_Level/5;
 				int dLt=Mathf.Max(5,aLv*2/3);

@@ -179,8 +179,7 @@ public class Monster : Actor
         if (IsDead())
             return;
 
-        float fHp = UnityEngine.Mathf.Clamp(m_curHp + hp, 0f, m_maxHp);
-        m_curHp = fHp;
+        m_curHp = UnityEngine.Mathf.Clamp(m_curHp + hp, 0f, m_maxHp);
         base.ResumeHp(hp, bFlyFont);
     }
     #endregion
@@ -278,14 +277,14 @@ public class Monster : Actor
                             int qidir = qi / qibase;
                             for (int i=0;i<qibase;i++)
                             {
-                                GameObject goOte = Instantiate(ResMgr.solidData.ote_qi, myTr.position, myTr.rotation) as GameObject;
+                                GameObject goOte = Instantiate(ResMgr.solidData.ote_qi, myTr.position, myTr.rotation);
                                 PlayMakerFSM fsm = goOte.GetComponent<PlayMakerFSM>();
                                 BaseFun.SetLocalInt(fsm, "v_num", qidir);
                             }
                             int qires = qi - qidir * qibase;
                             if (qires > 0)
                             {
-                                GameObject goOte = Instantiate(ResMgr.solidData.ote_qi, myTr.position, myTr.rotation) as GameObject;
+                                GameObject goOte = Instantiate(ResMgr.solidData.ote_qi, myTr.position, myTr.rotation);
                                 PlayMakerFSM fsm = goOte.GetComponent<PlayMakerFSM>();
                                 BaseFun.SetLocalInt(fsm, "v_num", qires);
                             }
@@ -293,7 +292,7 @@ public class Monster : Actor
                         }
                     default:
                         {
-                            GameObject goOte = Instantiate(ResMgr.solidData.ote_qi, myTr.position, myTr.rotation) as GameObject;
+                            GameObject goOte = Instantiate(ResMgr.solidData.ote_qi, myTr.position, myTr.rotation);
                             PlayMakerFSM fsm = goOte.GetComponent<PlayMakerFSM>();
                             BaseFun.SetLocalInt(fsm, "v_num", qi);
                             break;
@@ -353,7 +352,7 @@ public class Monster : Actor
 
         AfterDamageApply(p,damage);
 
-        if( ((int)fstate)<50 )
+        if( fstate < FState.霸体 )
         {
             base.OnHurt(p);
         }
