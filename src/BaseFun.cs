@@ -113,7 +113,7 @@ public static class BaseFun
     public static Transform GetBP(this Transform parent, string name, bool nofindSetParent = true)
     {
         Transform bp = FindChild(parent, name);
-        return (bool)bp ? bp : (nofindSetParent ? parent : null);
+        return bp ? bp : (nofindSetParent ? parent : null);
     }
 
     public static Transform GetBP(this Transform parent, BindPoint bp, bool nofindSetParent = true)
@@ -549,7 +549,7 @@ public static class BaseFun
             return;
         }
 
-        GameObject goL = GameObject.Instantiate(idata.mapItem) as GameObject;
+        GameObject goL = GameObject.Instantiate(idata.mapItem);
         MapItem mi = goL.GetComponent<MapItem>();
         if (mi)
         {

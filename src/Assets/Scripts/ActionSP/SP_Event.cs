@@ -12,7 +12,7 @@ namespace ActionSP
 
         public void ModifyEvent()
         {
-            int e = (int)(m_FunEvent == InteEvent.无 ? m_Event : (int)m_FunEvent);
+            int e = m_FunEvent == InteEvent.无 ? m_Event : (int)m_FunEvent;
 
             if (m_bSet) { ResMgr.gevent.Add(e); }
             else { ResMgr.gevent.Remove(e); }

@@ -639,7 +639,7 @@ public class BPNode
             Quaternion rot = hookPoint ? hookPoint.rotation : Quaternion.identity;
 
             GameObject eobj = GameObject.Instantiate(effPrefab, pos,
-                rot, hookPoint) as GameObject;
+                rot, hookPoint);
 
             if(dur > 0)
                 GameObject.Destroy(eobj, dur);

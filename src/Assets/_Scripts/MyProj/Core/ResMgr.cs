@@ -423,7 +423,7 @@ public class ResMgr
     public static void IncDCLevel()
     {
         difficulty = (DC)((int)difficulty + 1);
-        if ((int)difficulty > (int)DC.Inferno)
+        if (difficulty > DC.Inferno)
             difficulty = DC.Inferno;
         RollCenterTip("增加难度: " + difficulty, 0.618f, 3);
 
@@ -431,7 +431,7 @@ public class ResMgr
     public static void DecDCLevel()
     {
         difficulty = (DC)((int)difficulty - 1);
-        if ((int)difficulty < (int)DC.Easy)
+        if (difficulty < DC.Easy)
             difficulty = DC.Easy;
         RollCenterTip("降低难度: " + difficulty, 0.618f, 3);
     }
