@@ -1048,7 +1048,7 @@ public static class BaseFun
     {
         if (path.corners.Length < 2)
         {
-            return 2147483647;
+            return int.MaxValue;
         }
 
         float dis = 0f;

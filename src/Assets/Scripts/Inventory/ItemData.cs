@@ -576,7 +576,7 @@ public class ItemEquipData : ItemData
         OnTakeOff(r);
         OnPutOn(r);
         //弹出界面
-        if (subType == 0 )
+        if (subType == (int)iSubType.武器 )
         {
             //武器
             if ( m_SpecialAttr == SpeAttr.装备技能 )

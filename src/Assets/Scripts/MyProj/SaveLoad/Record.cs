@@ -353,7 +353,7 @@ public class Record
             m_Actor3Level = bus.Count > 2 ? bus[2].level : 0,
             m_Actor4ShowID = bus.Count > 3 ? bus[3].m_ShowID : 0,
             m_Actor4Level = bus.Count > 3 ? bus[3].level : 0,
-            imageData = BaseFun.CaptureCamera(new Camera[] { Camera.main }, new Rect(0, 0, 256, 144))
+            imageData = BaseFun.CaptureCamera(new Camera[] { Camera.main }, new Rect(0, 0, Const.CAPTURE_WIDTH, Const.CAPTURE_HEIGHT))
         };
     }
 

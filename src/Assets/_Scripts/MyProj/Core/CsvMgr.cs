@@ -134,10 +134,10 @@ public class CsvMgr
         FtAttr ret = null;
         switch (actorID)
         {
-            case 1: lsFtAttr.TryGetValue(level, out ret); break;
-            case 2: xhFtAttr.TryGetValue(level, out ret); break;
-            case 3: lwsFtAttr.TryGetValue(level, out ret); break;
-            case 4: leFtAttr.TryGetValue(level, out ret); break;
+            case Const.ACTORID_LISHUO: lsFtAttr.TryGetValue(level, out ret); break;
+            case Const.ACTORID_XIAOHUI: xhFtAttr.TryGetValue(level, out ret); break;
+            case Const.ACTORID_LINGWUSI: lwsFtAttr.TryGetValue(level, out ret); break;
+            case Const.ACTORID_LINGER: leFtAttr.TryGetValue(level, out ret); break;
             default: Debug.LogError("获取战斗属性失败: id=" + actorID + " level=" + level); break;
         }
         return ret;

@@ -59,7 +59,7 @@ public class ResMgr
     public static DC diffBak = DC.InValid; // 替代之前的难度
     public static DC difficulty = DC.Normal;                           //难度等级
 
-    public static int randID = 20000000;
+    public static int randID = Const.ITEM_RANDID_BASE;
 
     public static void Init()
     {

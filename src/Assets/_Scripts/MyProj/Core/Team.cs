@@ -124,7 +124,7 @@ public class Team : Singleton<Team>
     //True Vision
     bool _ZhenTong = false;
     //Drug Shortcut
-    public ShortCut drug = new ShortCut(4);
+    public ShortCut drug = new ShortCut((int)Def.DrugShortCutCount);
 
     //////////////////////////////////////////////
     //---------------Item Related---------------//
