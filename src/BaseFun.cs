@@ -726,17 +726,17 @@ public static class BaseFun
         ResMgr.joyCfgDIY = PlayerPrefs.GetInt("JoyPlan", 0) != 0;
         ResMgr.joyVibration = PlayerPrefs.GetInt("JoyVibration", 1) == 1;
         
-        float ii = PlayerPrefs.GetFloat("MasterVolue", 0.8f);
-        ResMgr.soundMgr.mainMixer.audioMixer.SetFloat("MasterVolue", Float2DB(ii));
+        float volume = PlayerPrefs.GetFloat("MasterVolue", 0.8f);
+        ResMgr.soundMgr.mainMixer.audioMixer.SetFloat("MasterVolue", Float2DB(volume));
 
-        ii = PlayerPrefs.GetFloat("BMGVolue", 1f);
-        ResMgr.soundMgr.bmgMixer.audioMixer.SetFloat("BMGVolue", Float2DB(ii));
+        volume = PlayerPrefs.GetFloat("BMGVolue", 1f);
+        ResMgr.soundMgr.bmgMixer.audioMixer.SetFloat("BMGVolue", Float2DB(volume));
 
-        ii = PlayerPrefs.GetFloat("SEVolue", 1f);
-        ResMgr.soundMgr.seMixer.audioMixer.SetFloat("SEVolue", Float2DB(ii));
+        volume = PlayerPrefs.GetFloat("SEVolue", 1f);
+        ResMgr.soundMgr.seMixer.audioMixer.SetFloat("SEVolue", Float2DB(volume));
 
-        ii = PlayerPrefs.GetFloat("TalkVolue", 1f);
-        ResMgr.soundMgr.seMixer.audioMixer.SetFloat("TalkVolue", Float2DB(ii));
+        volume = PlayerPrefs.GetFloat("TalkVolue", 1f);
+        ResMgr.soundMgr.seMixer.audioMixer.SetFloat("TalkVolue", Float2DB(volume));
     }
 
     //unity混音器加了-20的偏移，所以从-60开始增加1分贝也没效果了，正是造成每次调节语音都重置为3的元凶
@@ -956,24 +956,24 @@ public static class BaseFun
         //上下4格
         Vector3 selectPos = select.position;
         //剩余距离
-        Vector3 aphlPos = Vector3.zero;
+        Vector3 offset = Vector3.zero;
 
         if (refTop.position.y < selectPos.y)
         {
-            aphlPos = refTop.position - selectPos;
+            offset = refTop.position - selectPos;
         }
         else if (refBottom.position.y > selectPos.y)
         {
-            aphlPos = refBottom.position - selectPos;
+            offset = refBottom.position - selectPos;
         }
         else
         {
             return;
         }
 
-        aphlPos.z = 0; aphlPos.x = 0;
+        offset.z = 0; offset.x = 0;
 
-        Vector3 nv = panel.position + aphlPos;
+        Vector3 nv = panel.position + offset;
 
         var ul = new Hashtable();
         ul.Add("position", nv);

@@ -647,12 +647,12 @@ public class ItemEquipData : ItemData
         }
 
         //根据熟练度计算属性
-        float facotr = r.m_Equip.QueryDevelop(this) / m_DevelopMax;
-        facotr = Mathf.Clamp(facotr, 0.0f, 1.0f);
+        float devFactor = r.m_Equip.QueryDevelop(this) / m_DevelopMax;
+        devFactor = Mathf.Clamp(devFactor, 0.0f, 1.0f);
 
         foreach (DevNode node in m_DevelopNode)
         {
-            node.ModifyAttr(r, factor * facotr);
+            node.ModifyAttr(r, factor * devFactor);
         }
         
 
