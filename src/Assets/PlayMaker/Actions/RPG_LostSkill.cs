@@ -18,7 +18,7 @@ namespace HutongGames.PlayMaker.Actions
 			SkillNodeBase s = this.skill.Value as SkillNodeBase;
 			if (actor && s)
 			{
-				(actor as Role).skill.SkillLost(s);
+				actor.skill.SkillLost(s);
 			}
 			else
 			{

@@ -32,9 +32,9 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			if (!follow.IsNone)
-				destFreeVCam.Follow = (bool)follow.Value ? follow.Value.transform : null;
+				destFreeVCam.Follow = follow.Value ? follow.Value.transform : null;
 			if (!lookAt.IsNone)
-				destFreeVCam.LookAt = (bool)lookAt.Value ? lookAt.Value.transform : null;
+				destFreeVCam.LookAt = lookAt.Value ? lookAt.Value.transform : null;
 			destFreeVCam.m_XAxis.Value = 0f;
 			destFreeVCam.m_YAxis.Value = 0.5f;
 			destFreeVCam.gameObject.SetActive(false);

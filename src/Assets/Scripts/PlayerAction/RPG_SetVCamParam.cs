@@ -24,9 +24,9 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			if (!follow.IsNone)
-				vcam.Follow = (bool)follow.Value ? follow.Value.transform : null;
+				vcam.Follow = follow.Value ? follow.Value.transform : null;
 			if (!lookAt.IsNone)
-				vcam.LookAt = (bool)lookAt.Value ? lookAt.Value.transform : null;
+				vcam.LookAt = lookAt.Value ? lookAt.Value.transform : null;
 			if (vcam is Cinemachine.CinemachineFreeLook)
 			{
 				var ver = vcam as Cinemachine.CinemachineFreeLook;
