@@ -24,10 +24,10 @@ namespace HutongGames.PlayMaker.Actions
 		}
 		public override void OnEnter()
 		{
-			var theft = Fsm.GetOwnerDefaultTarget(gameObject);
-			if (theft)
+			var thief = Fsm.GetOwnerDefaultTarget(gameObject);
+			if (thief)
 			{
-				var actor = theft.GetComponent<Actor>();
+				var actor = thief.GetComponent<Actor>();
 				var monster = targetObject.Value ? targetObject.Value.GetComponent<Monster>() : null;
 				
 				if (actor && monster)

@@ -36,8 +36,8 @@ namespace HutongGames.PlayMaker.Actions
 		}
 		public override void OnEnter()
 		{
-			var tauntString = id.IsNone ? content.Value : (CsvMgr.talks.ContainsKey(id.Value) ? CsvMgr.talks[id.Value].content : string.Empty); 
-			ResMgr.UI_Trade.Show(tradeType, GetItems(), discount.Value, delegate() { Finish();}, tauntString, showDelay.Value);
+			var greeting = id.IsNone ? content.Value : (CsvMgr.talks.ContainsKey(id.Value) ? CsvMgr.talks[id.Value].content : string.Empty); 
+			ResMgr.UI_Trade.Show(tradeType, GetItems(), discount.Value, delegate() { Finish();}, greeting, showDelay.Value);
 		}
 		
 		private List<int> GetItems()

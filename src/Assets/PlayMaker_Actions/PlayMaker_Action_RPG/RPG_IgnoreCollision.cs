@@ -16,8 +16,8 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            GameObject[] respwans = GameObject.FindGameObjectsWithTag(collideTag.Value);
-            foreach (GameObject s in respwans)
+            GameObject[] tagged = GameObject.FindGameObjectsWithTag(collideTag.Value);
+            foreach (GameObject s in tagged)
             {
                 Collider tempCollider = s.GetComponent<Collider>();
                 Physics.IgnoreCollision(ownCollider, tempCollider, ignore.Value);

@@ -29,11 +29,11 @@ namespace HutongGames.PlayMaker.Actions
 				vcam.LookAt = lookAt.Value ? lookAt.Value.transform : null;
 			if (vcam is Cinemachine.CinemachineFreeLook)
 			{
-				var ver = vcam as Cinemachine.CinemachineFreeLook;
+				var freeLook = vcam as Cinemachine.CinemachineFreeLook;
 				if (!xAxis.IsNone)
-					ver.m_XAxis.Value = xAxis.Value;
+					freeLook.m_XAxis.Value = xAxis.Value;
 				if (!yAxis.IsNone)
-					ver.m_YAxis.Value = yAxis.Value;
+					freeLook.m_YAxis.Value = yAxis.Value;
 			}
 			if (!camCtrl.IsNone)
 			{

@@ -32,9 +32,9 @@ namespace HutongGames.PlayMaker.Actions
         {
             if (bSameScene.Value)
             {
-                Transform tparent = rolePoint.Value.transform;
-                Singleton<Team>.Get.player.myTr.position = tparent.position;
-                Singleton<Team>.Get.player.myTr.rotation = tparent.rotation;
+                Transform pointTr = rolePoint.Value.transform;
+                Singleton<Team>.Get.player.myTr.position = pointTr.position;
+                Singleton<Team>.Get.player.myTr.rotation = pointTr.rotation;
 
                 Finish();
                 return;
@@ -226,8 +226,8 @@ namespace HutongGames.PlayMaker.Actions
             {
                 if (collideTag.IsNone || other.gameObject.tag == collideTag.Value)
                 {
-                    bool bb = !isMustCurPlayer.Value || (Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject);
-                    if (bb)
+                    bool allowed = !isMustCurPlayer.Value || (Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject);
+                    if (allowed)
                     {
                         StoreCollisionInfo(other);
                         ApplyDamage(other);
@@ -243,8 +243,8 @@ namespace HutongGames.PlayMaker.Actions
             {
                 if (collideTag.IsNone || other.gameObject.tag == collideTag.Value)
                 {
-                    bool bb = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
-                    if (bb)
+                    bool allowed = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
+                    if (allowed)
                     {
                         StoreCollisionInfo(other);
                         ApplyDamage(other);
@@ -260,8 +260,8 @@ namespace HutongGames.PlayMaker.Actions
             {
                 if (collideTag.IsNone || other.gameObject.tag == collideTag.Value)
                 {
-                    bool bb = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
-                    if (bb)
+                    bool allowed = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
+                    if (allowed)
                     {
                         StoreCollisionInfo(other);
                         ApplyDamage(other);
@@ -429,8 +429,8 @@ namespace HutongGames.PlayMaker.Actions
             {
                 if (collideTag.IsNone || BaseFun.IsTag(other.gameObject.tag, collideTag.Value))
                 {
-                    bool bb = !isMustCurPlayer.Value || (Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject);
-                    if (bb || ResMgr.triggerTransportObj.Contains(other.gameObject))
+                    bool allowed = !isMustCurPlayer.Value || (Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject);
+                    if (allowed || ResMgr.triggerTransportObj.Contains(other.gameObject))
                     {
                         StoreCollisionInfo(other);
                         Fsm.Event(sendEvent);
@@ -449,8 +449,8 @@ namespace HutongGames.PlayMaker.Actions
             {
                 if (collideTag.IsNone || BaseFun.IsTag(other.gameObject.tag, collideTag.Value))
                 {
-                    bool bb = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
-                    if (bb)
+                    bool allowed = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
+                    if (allowed)
                     {
                         StoreCollisionInfo(other);
                         Fsm.Event(sendEvent);
@@ -469,8 +469,8 @@ namespace HutongGames.PlayMaker.Actions
             {
                 if (collideTag.IsNone || BaseFun.IsTag(other.gameObject.tag, collideTag.Value))
                 {
-                    bool bb = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
-                    if (bb)
+                    bool allowed = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
+                    if (allowed)
                     {
                         StoreCollisionInfo(other);
                         Fsm.Event(sendEvent);
