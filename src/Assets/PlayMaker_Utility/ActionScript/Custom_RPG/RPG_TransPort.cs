@@ -283,7 +283,7 @@ namespace HutongGames.PlayMaker.Actions
             {
                 AState state = AState.Empty;
                 Vector3 v3 = Vector3.zero;
-                float speed = BaseFun.GetInitialVelocityByDistance(hitDistance.Value, 9.8f);
+                float speed = BaseFun.GetInitialVelocityByDistance(hitDistance.Value, Const.FRICTION_ACC);
                 switch (hurtType)
                 {
                     case Type.Damage:
