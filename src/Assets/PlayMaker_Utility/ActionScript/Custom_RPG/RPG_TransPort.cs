@@ -193,7 +193,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void Reset()
         {
-            trigger = TriggerType.TRIGGER_ENTER;
+            trigger = TriggerType.OnTriggerEnter;
             collideTag = "Untagged";
             sendEvent = null;
             storeCollider = null;
@@ -203,13 +203,13 @@ namespace HutongGames.PlayMaker.Actions
         {
             switch (trigger)
             {
-                case TriggerType.TRIGGER_ENTER:
+                case TriggerType.OnTriggerEnter:
                     Fsm.HandleTriggerEnter = true;
                     break;
-                case TriggerType.TRIGGER_STAY:
+                case TriggerType.OnTriggerStay:
                     Fsm.HandleTriggerStay = true;
                     break;
-                case TriggerType.TRIGGER_EXIT:
+                case TriggerType.OnTriggerExit:
                     Fsm.HandleTriggerExit = true;
                     break;
             }
@@ -222,7 +222,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void DoTriggerEnter(Collider other)
         {
-            if (trigger == TriggerType.TRIGGER_ENTER)
+            if (trigger == TriggerType.OnTriggerEnter)
             {
                 if (collideTag.IsNone || other.gameObject.tag == collideTag.Value)
                 {
@@ -239,7 +239,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void DoTriggerStay(Collider other)
         {
-            if (trigger == TriggerType.TRIGGER_STAY)
+            if (trigger == TriggerType.OnTriggerStay)
             {
                 if (collideTag.IsNone || other.gameObject.tag == collideTag.Value)
                 {
@@ -256,7 +256,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void DoTriggerExit(Collider other)
         {
-            if (trigger == TriggerType.TRIGGER_EXIT)
+            if (trigger == TriggerType.OnTriggerExit)
             {
                 if (collideTag.IsNone || other.gameObject.tag == collideTag.Value)
                 {
@@ -396,7 +396,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void Reset()
         {
-            trigger = TriggerType.TRIGGER_ENTER;
+            trigger = TriggerType.OnTriggerEnter;
             collideTag = "Untagged";
             sendEvent = null;
             storeCollider = null;
@@ -406,13 +406,13 @@ namespace HutongGames.PlayMaker.Actions
         {
             switch (trigger)
             {
-                case TriggerType.TRIGGER_ENTER:
+                case TriggerType.OnTriggerEnter:
                     Fsm.HandleTriggerEnter = true;
                     break;
-                case TriggerType.TRIGGER_STAY:
+                case TriggerType.OnTriggerStay:
                     Fsm.HandleTriggerStay = true;
                     break;
-                case TriggerType.TRIGGER_EXIT:
+                case TriggerType.OnTriggerExit:
                     Fsm.HandleTriggerExit = true;
                     break;
             }
@@ -425,7 +425,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void DoTriggerEnter(Collider other)
         {
-            if (trigger == TriggerType.TRIGGER_ENTER)
+            if (trigger == TriggerType.OnTriggerEnter)
             {
                 if (collideTag.IsNone || BaseFun.IsTag(other.gameObject.tag, collideTag.Value))
                 {
@@ -445,7 +445,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void DoTriggerStay(Collider other)
         {
-            if (trigger == TriggerType.TRIGGER_STAY)
+            if (trigger == TriggerType.OnTriggerStay)
             {
                 if (collideTag.IsNone || BaseFun.IsTag(other.gameObject.tag, collideTag.Value))
                 {
@@ -465,7 +465,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void DoTriggerExit(Collider other)
         {
-            if (trigger == TriggerType.TRIGGER_EXIT)
+            if (trigger == TriggerType.OnTriggerExit)
             {
                 if (collideTag.IsNone || BaseFun.IsTag(other.gameObject.tag, collideTag.Value))
                 {
