@@ -37,7 +37,7 @@ namespace HutongGames.PlayMaker.Actions
             Transform myTr = Fsm.GetOwnerDefaultTarget(gameObject).transform;
             float angleCos = Mathf.Cos(Mathf.Deg2Rad * angle);
             float sqrR = radius.Value * radius.Value;
-            float pdis = BaseFun.GetInitialVelocityByDistance(distance.Value, acc.Value);
+            float speed = BaseFun.GetInitialVelocityByDistance(distance.Value, acc.Value);
             GameObject[] objs = BaseFun.FindGameObjectsWithTag(collideTag.Value);
             List<Node> ls = new List<Node>();
             foreach (var item in objs)
@@ -79,11 +79,11 @@ namespace HutongGames.PlayMaker.Actions
                             dir = myTr.TransformDirection(Vector3.left);
                         }
                     }
-                    ls.Add(new Node() { tr = item.transform, accSpeed = dir * pdis });
+                    ls.Add(new Node() { tr = item.transform, accSpeed = dir * speed });
 
                 }
             }
-            float duration = pdis / acc.Value;
+            float duration = speed / acc.Value;
             float counter = 0;
             while (counter < duration)
             {
