@@ -32,9 +32,9 @@ namespace HutongGames.PlayMaker.Actions
         {
             if (bSameScene.Value)
             {
-                Transform tparent = rolePoint.Value.transform;
-                Singleton<Team>.Get.player.myTr.position = tparent.position;
-                Singleton<Team>.Get.player.myTr.rotation = tparent.rotation;
+                Transform pointTr = rolePoint.Value.transform;
+                Singleton<Team>.Get.player.myTr.position = pointTr.position;
+                Singleton<Team>.Get.player.myTr.rotation = pointTr.rotation;
 
                 Finish();
                 return;
@@ -193,7 +193,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void Reset()
         {
-            trigger = TriggerType.TRIGGER_ENTER;
+            trigger = TriggerType.OnTriggerEnter;
             collideTag = "Untagged";
             sendEvent = null;
             storeCollider = null;
@@ -203,13 +203,13 @@ namespace HutongGames.PlayMaker.Actions
         {
             switch (trigger)
             {
-                case TriggerType.TRIGGER_ENTER:
+                case TriggerType.OnTriggerEnter:
                     Fsm.HandleTriggerEnter = true;
                     break;
-                case TriggerType.TRIGGER_STAY:
+                case TriggerType.OnTriggerStay:
                     Fsm.HandleTriggerStay = true;
                     break;
-                case TriggerType.TRIGGER_EXIT:
+                case TriggerType.OnTriggerExit:
                     Fsm.HandleTriggerExit = true;
                     break;
             }
@@ -222,12 +222,12 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void DoTriggerEnter(Collider other)
         {
-            if (trigger == TriggerType.TRIGGER_ENTER)
+            if (trigger == TriggerType.OnTriggerEnter)
             {
                 if (collideTag.IsNone || other.gameObject.tag == collideTag.Value)
                 {
-                    bool bb = !isMustCurPlayer.Value || (Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject);
-                    if (bb)
+                    bool allowed = !isMustCurPlayer.Value || (Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject);
+                    if (allowed)
                     {
                         StoreCollisionInfo(other);
                         ApplyDamage(other);
@@ -239,12 +239,12 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void DoTriggerStay(Collider other)
         {
-            if (trigger == TriggerType.TRIGGER_STAY)
+            if (trigger == TriggerType.OnTriggerStay)
             {
                 if (collideTag.IsNone || other.gameObject.tag == collideTag.Value)
                 {
-                    bool bb = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
-                    if (bb)
+                    bool allowed = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
+                    if (allowed)
                     {
                         StoreCollisionInfo(other);
                         ApplyDamage(other);
@@ -256,12 +256,12 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void DoTriggerExit(Collider other)
         {
-            if (trigger == TriggerType.TRIGGER_EXIT)
+            if (trigger == TriggerType.OnTriggerExit)
             {
                 if (collideTag.IsNone || other.gameObject.tag == collideTag.Value)
                 {
-                    bool bb = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
-                    if (bb)
+                    bool allowed = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
+                    if (allowed)
                     {
                         StoreCollisionInfo(other);
                         ApplyDamage(other);
@@ -283,7 +283,7 @@ namespace HutongGames.PlayMaker.Actions
             {
                 AState state = AState.Empty;
                 Vector3 v3 = Vector3.zero;
-                float speed = BaseFun.GetInitialVelocityByDistance(hitDistance.Value, 9.8f);
+                float speed = BaseFun.GetInitialVelocityByDistance(hitDistance.Value, Const.FRICTION_ACC);
                 switch (hurtType)
                 {
                     case Type.Damage:
@@ -396,7 +396,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void Reset()
         {
-            trigger = TriggerType.TRIGGER_ENTER;
+            trigger = TriggerType.OnTriggerEnter;
             collideTag = "Untagged";
             sendEvent = null;
             storeCollider = null;
@@ -406,13 +406,13 @@ namespace HutongGames.PlayMaker.Actions
         {
             switch (trigger)
             {
-                case TriggerType.TRIGGER_ENTER:
+                case TriggerType.OnTriggerEnter:
                     Fsm.HandleTriggerEnter = true;
                     break;
-                case TriggerType.TRIGGER_STAY:
+                case TriggerType.OnTriggerStay:
                     Fsm.HandleTriggerStay = true;
                     break;
-                case TriggerType.TRIGGER_EXIT:
+                case TriggerType.OnTriggerExit:
                     Fsm.HandleTriggerExit = true;
                     break;
             }
@@ -425,12 +425,12 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void DoTriggerEnter(Collider other)
         {
-            if (trigger == TriggerType.TRIGGER_ENTER)
+            if (trigger == TriggerType.OnTriggerEnter)
             {
                 if (collideTag.IsNone || BaseFun.IsTag(other.gameObject.tag, collideTag.Value))
                 {
-                    bool bb = !isMustCurPlayer.Value || (Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject);
-                    if (bb || ResMgr.triggerTransportObj.Contains(other.gameObject))
+                    bool allowed = !isMustCurPlayer.Value || (Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject);
+                    if (allowed || ResMgr.triggerTransportObj.Contains(other.gameObject))
                     {
                         StoreCollisionInfo(other);
                         Fsm.Event(sendEvent);
@@ -445,12 +445,12 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void DoTriggerStay(Collider other)
         {
-            if (trigger == TriggerType.TRIGGER_STAY)
+            if (trigger == TriggerType.OnTriggerStay)
             {
                 if (collideTag.IsNone || BaseFun.IsTag(other.gameObject.tag, collideTag.Value))
                 {
-                    bool bb = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
-                    if (bb)
+                    bool allowed = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
+                    if (allowed)
                     {
                         StoreCollisionInfo(other);
                         Fsm.Event(sendEvent);
@@ -465,12 +465,12 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void DoTriggerExit(Collider other)
         {
-            if (trigger == TriggerType.TRIGGER_EXIT)
+            if (trigger == TriggerType.OnTriggerExit)
             {
                 if (collideTag.IsNone || BaseFun.IsTag(other.gameObject.tag, collideTag.Value))
                 {
-                    bool bb = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
-                    if (bb)
+                    bool allowed = !isMustCurPlayer.Value || Singleton<Team>.Get.player && other.gameObject == Singleton<Team>.Get.player.gameObject;
+                    if (allowed)
                     {
                         StoreCollisionInfo(other);
                         Fsm.Event(sendEvent);
