@@ -246,7 +246,7 @@ public class CombatTests {
 		trap.GetComponent<BoxCollider>().center = new Vector3(0, 1, 0);
 		trap.AddComponent<Rigidbody>().isKinematic = true;
 		var fsm = trap.AddComponent<PlayMakerFSM>();
-		fsm.Fsm.AddState("Armed", new RPG_TrapDamage { trigger = TriggerType.TRIGGER_ENTER, collideTag = tag, hurtType = RPG_TrapDamage.Type.HitBack, hitDistance = 2,
+		fsm.Fsm.AddState("Armed", new RPG_TrapDamage { trigger = TriggerType.OnTriggerEnter, collideTag = tag, hurtType = RPG_TrapDamage.Type.HitBack, hitDistance = 2,
 			damageHp = hp > 0 ? hp : new FsmFloat { UseVariable = true }, damagePercent = percent, storeCollider = new FsmGameObject() });
 		Engine.Run(30);
 		Assert.Equal(left, player.m_CurAttr.curHp);

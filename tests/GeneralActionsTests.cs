@@ -210,7 +210,7 @@ public class GeneralActionsTests {
 		Collider who = isPlayer ? Team.Get.player.cc : other.AddComponent<BoxCollider>();
 		if(!isPlayer) other.AddComponent<Rigidbody>().isKinematic = true;
 		area.transform.position = other.transform.position = isPlayer ? Team.Get.player.transform.position : new Vector3(50f, 0f, 50f);
-		var v = Run(area, new[] { new FsmGameObject("who") }, new RPG_TriggerEvent { trigger = TriggerType.TRIGGER_ENTER, collideTag = "Player",
+		var v = Run(area, new[] { new FsmGameObject("who") }, new RPG_TriggerEvent { trigger = TriggerType.OnTriggerEnter, collideTag = "Player",
 			isMustCurPlayer = true, sendEvent = Ev("T"), storeCollider = new FsmGameObject("who") });
 		ResMgr.triggerTransportObj.Remove(other);
 		Assert.Equal(state, State(area));

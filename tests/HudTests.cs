@@ -149,7 +149,7 @@ public class HudTests {
 		trap.transform.position = p.transform.position + p.transform.forward * 0.5f;
 		trap.AddComponent<BoxCollider>().isTrigger = true;
 		trap.AddComponent<Rigidbody>().isKinematic = true;
-		trap.AddComponent<PlayMakerFSM>().Fsm.AddState("Armed", new RPG_TrapDamage { trigger = TriggerType.TRIGGER_ENTER, collideTag = "Player", hurtType = RPG_TrapDamage.Type.HitBack,
+		trap.AddComponent<PlayMakerFSM>().Fsm.AddState("Armed", new RPG_TrapDamage { trigger = TriggerType.OnTriggerEnter, collideTag = "Player", hurtType = RPG_TrapDamage.Type.HitBack,
 			hitDistance = 2, damageHp = 80f, storeCollider = new FsmGameObject() });
 		Engine.Run(60);
 		Assert.Equal(20, p.curHP);

@@ -170,7 +170,7 @@ public class MapTests {
 		var zone = new GameObject("Zone");
 		zone.transform.position = new Vector3(100f, 0f, 100f);
 		zone.AddComponent<BoxCollider>().isTrigger = true;
-		var f = Run(zone, new RPG_TriggerEvent { trigger = TriggerType.TRIGGER_ENTER, collideTag = "Untagged", isMustCurPlayer = true,
+		var f = Run(zone, new RPG_TriggerEvent { trigger = TriggerType.OnTriggerEnter, collideTag = "Untagged", isMustCurPlayer = true,
 			autoFinished = false, sendEvent = Ev("T"), storeCollider = new FsmGameObject("c") });
 		Assert.Equal(fires ? "T" : "S0", f.ActiveStateName);
 	}

@@ -41,7 +41,7 @@ public class WalkTests {
 		zone.transform.position = Camera.main.transform.right * 2f;
 		zone.AddComponent<BoxCollider>().isTrigger = true;
 		var fsm = zone.AddComponent<PlayMakerFSM>();
-		fsm.Fsm.AddState("Wait", new RPG_TriggerEvent { trigger = TriggerType.TRIGGER_ENTER, collideTag = "Player", isMustCurPlayer = true, sendEvent = FsmEvent.GetFsmEvent("T") }).AddTransition("T", "T");
+		fsm.Fsm.AddState("Wait", new RPG_TriggerEvent { trigger = TriggerType.OnTriggerEnter, collideTag = "Player", isMustCurPlayer = true, sendEvent = FsmEvent.GetFsmEvent("T") }).AddTransition("T", "T");
 		fsm.Fsm.AddState("T");
 		Engine.Run(1);
 		Input.SetKey(KeyCode.D, true);

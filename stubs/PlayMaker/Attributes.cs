@@ -11,8 +11,7 @@ namespace HutongGames.PlayMaker
 
 	public enum TriggerType
 	{
-		OnTriggerEnter, OnTriggerStay, OnTriggerExit,
-		TRIGGER_ENTER = OnTriggerEnter, TRIGGER_STAY = OnTriggerStay, TRIGGER_EXIT = OnTriggerExit
+		OnTriggerEnter, OnTriggerStay, OnTriggerExit
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
