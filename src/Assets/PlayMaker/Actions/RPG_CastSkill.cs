@@ -22,9 +22,7 @@ namespace HutongGames.PlayMaker.Actions
         public RPG_CastSkill()
         {
             this.ignoreCD = true;
-            FsmObject fsmObj = new FsmObject();
-            fsmObj.UseVariable = true;
-            this.skillFsm = fsmObj;
+            this.skillFsm = new FsmObject { UseVariable = true };
         }
 
         public override void OnEnter()

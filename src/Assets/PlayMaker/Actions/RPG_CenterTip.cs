@@ -39,9 +39,7 @@ namespace HutongGames.PlayMaker.Actions
         public RPG_CenterTip()
         {
             this.alginType = TextAnchor.MiddleCenter;
-            FsmString FsmString = new FsmString();
-            FsmString.UseVariable = true;
-            this.content = FsmString;
+            this.content = new FsmString { UseVariable = true };
             this.bNullCharDelay = false;
             this.bBGImage = true;
             this.bBlackBG = false;

@@ -189,17 +189,9 @@ namespace HutongGames.PlayMaker.Actions
 
         public RPG_CheckActorParam()
         {
-            FsmObject fsmObj = new FsmObject();
-            fsmObj.UseVariable = true;
-            m_InParam = fsmObj;
-
-            FsmFloat f = new FsmFloat();
-            f.UseVariable = true;
-            m_Param = f;
-
-            FsmInt fint = new FsmInt();
-            fint.UseVariable = true;
-            m_IntParam = fint;
+            m_InParam = new FsmObject { UseVariable = true };
+            m_Param = new FsmFloat { UseVariable = true };
+            m_IntParam = new FsmInt { UseVariable = true };
         }
 
         public override void OnEnter()

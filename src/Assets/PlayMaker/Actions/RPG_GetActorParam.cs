@@ -26,17 +26,9 @@ namespace HutongGames.PlayMaker.Actions
 
         public RPG_GetActorParam()
         {
-            FsmObject fsmObj = new FsmObject();
-            fsmObj.UseVariable = true;
-            m_InParam = fsmObj;
-
-            FsmFloat f = new FsmFloat();
-            f.UseVariable = true;
-            store = f;
-
-            FsmInt fint = new FsmInt();
-            fint.UseVariable = true;
-            intStore = fint;
+            m_InParam = new FsmObject { UseVariable = true };
+            store = new FsmFloat { UseVariable = true };
+            intStore = new FsmInt { UseVariable = true };
         }
 
         public override void OnEnter()

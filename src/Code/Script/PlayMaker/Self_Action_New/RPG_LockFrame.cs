@@ -16,9 +16,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public RPG_LockFrame()
         {
-            FsmGameObject targetObject = new FsmGameObject();
-            this.targetObject = targetObject;
-            targetObject.UseVariable = true;
+            this.targetObject = new FsmGameObject { UseVariable = true };
         }
 
         public override void OnEnter()

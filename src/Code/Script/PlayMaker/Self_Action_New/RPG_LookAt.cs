@@ -34,18 +34,10 @@ namespace HutongGames.PlayMaker.Actions
 		{
             onlyRotateY = true;
 
-            FsmBool fsmBool = new FsmBool();
-            this.everyFrame = fsmBool;
-			fsmBool.UseVariable = true;
-            FsmFloat fsmFloat = new FsmFloat();
-            this.duration = fsmFloat;
-            fsmFloat.UseVariable = true;
-            fsmBool = new FsmBool();
-            this.keepOnExit = fsmBool;
-            fsmBool.UseVariable = true;
-            fsmBool = new FsmBool();
-            this.stopOnTargetDeath = fsmBool;
-            fsmBool.UseVariable = true;
+            this.everyFrame = new FsmBool { UseVariable = true };
+            this.duration = new FsmFloat { UseVariable = true };
+            this.keepOnExit = new FsmBool { UseVariable = true };
+            this.stopOnTargetDeath = new FsmBool { UseVariable = true };
         }
 
 		public override void OnEnter()

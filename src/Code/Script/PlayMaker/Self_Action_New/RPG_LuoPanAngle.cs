@@ -14,8 +14,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public RPG_LuoPanAngle()
         {
-            FsmFloat angle = new FsmFloat();
-            this.angle = angle; angle.UseVariable = true;
+            this.angle = new FsmFloat { UseVariable = true };
         }
 
         public override void OnEnter()

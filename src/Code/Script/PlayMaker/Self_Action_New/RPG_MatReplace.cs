@@ -47,12 +47,8 @@ namespace HutongGames.PlayMaker.Actions
 
         public RPG_MatReplace()
         {
-            FsmColor fromColor = new FsmColor();
-            this.fromColor = fromColor;
-            fromColor.UseVariable = true;
-            FsmColor toColor = new FsmColor();
-            this.toColor = toColor;
-            toColor.UseVariable = true;
+            this.fromColor = new FsmColor { UseVariable = true };
+            this.toColor = new FsmColor { UseVariable = true };
 
             _oldDict = new Dictionary<Renderer, Material>();
             _alphaMats = new List<Material>();

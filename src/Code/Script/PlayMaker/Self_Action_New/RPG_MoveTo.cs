@@ -53,24 +53,12 @@ namespace HutongGames.PlayMaker.Actions
 
         public RPG_MoveTo()
         {
-            FsmGameObject viewTarget = new FsmGameObject();
-            this.viewTarget = viewTarget;
-            viewTarget.UseVariable = true;
-            FsmGameObject viewUp = new FsmGameObject();
-            this.viewUp = viewUp;
-            viewUp.UseVariable = true;
-            FsmBool modifyFov = new FsmBool();
-            this.modifyFov = modifyFov;
-            modifyFov.UseVariable = true;
-            FsmBool isXZReset = new FsmBool();
-            this.isXZReset = isXZReset;
-            isXZReset.UseVariable = true;
-            FsmBool isFinishImm = new FsmBool();
-            this.isFinishImm = isFinishImm;
-            isFinishImm.UseVariable = true;
-            FsmBool modifiedToActive = new FsmBool();
-            this.modifiedToActive = modifiedToActive;
-            modifiedToActive.UseVariable = true;
+            this.viewTarget = new FsmGameObject { UseVariable = true };
+            this.viewUp = new FsmGameObject { UseVariable = true };
+            this.modifyFov = new FsmBool { UseVariable = true };
+            this.isXZReset = new FsmBool { UseVariable = true };
+            this.isFinishImm = new FsmBool { UseVariable = true };
+            this.modifiedToActive = new FsmBool { UseVariable = true };
         }
 
         public override void OnEnter()
