@@ -47,7 +47,7 @@ namespace HutongGames.PlayMaker.Actions
                 case Type.生命值:
                     return a.curHP;
                 case Type.生命比:
-                    return (float)a.curHP / (float)a.maxHP;
+                    return (float)a.curHP / a.maxHP;
                 case Type.等级:
                     return a.level;
                 case Type.体力:
@@ -121,7 +121,7 @@ namespace HutongGames.PlayMaker.Actions
                     }
                     break;
                 case Type.生命比:
-                    int newHP = (int)((float)a.maxHP * v);
+                    int newHP = (int)(a.maxHP * v);
                     a.ResumeHp(newHP - a.curHP, true);
                     break;
                 case Type.等级:
@@ -131,7 +131,7 @@ namespace HutongGames.PlayMaker.Actions
                     p.m_CurAttr.curVitality = (int)v;
                     break;
                 case Type.生命比增量:
-                    a.ResumeHp((int)((float)a.maxHP * v), true);
+                    a.ResumeHp((int)(a.maxHP * v), true);
                     break;
                 case Type.剑意比:
                     p.m_JYTalent.AddSP((int)(p.m_JYTalent.SPMax * v));

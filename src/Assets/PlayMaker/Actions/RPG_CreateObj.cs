@@ -128,11 +128,11 @@ namespace HutongGames.PlayMaker.Actions
             GameObject go;
             if (parentTr)
             {
-                go = GameObject.Instantiate(gameObject.Value, spawnPos, Quaternion.identity, parentTr) as GameObject;
+                go = GameObject.Instantiate(gameObject.Value, spawnPos, Quaternion.identity, parentTr);
             }
             else
             {
-                go = GameObject.Instantiate(gameObject.Value, spawnPos, Quaternion.identity) as GameObject;
+                go = GameObject.Instantiate(gameObject.Value, spawnPos, Quaternion.identity);
             }
 
             storeObject.Value = go;

@@ -38,7 +38,7 @@ namespace HutongGames.PlayMaker.Actions
 				break;
 			}
 			
-            GameObject go = GameObject.Instantiate(gameObject.Value, Vector3.zero, Quaternion.identity, parent) as GameObject;
+            GameObject go = GameObject.Instantiate(gameObject.Value, Vector3.zero, Quaternion.identity, parent);
             storeObject.Value = go;
 			Finish();
 		}

@@ -249,7 +249,7 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			if (null!=targetObject)
 			{
-				targetTr = ((bool)targetObject.Value) ? targetObject.Value.transform:null;
+				targetTr = targetObject.Value ? targetObject.Value.transform:null;
 				if (targetTr)
 				{
 					Vector3 selfPos1 = myTr.position-targetTr.position;

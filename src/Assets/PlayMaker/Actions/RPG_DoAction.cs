@@ -67,7 +67,6 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			if (isLoop.Value)
 			{
-				AnimatorStateInfo stateInfo = _animator.GetCurrentAnimatorStateInfo(0);
 				Singleton<CoroutineMgr>.Get.FunStart(go, _croutineStr, Loop(_animator));
 			}
 			else

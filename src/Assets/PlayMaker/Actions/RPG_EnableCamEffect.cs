@@ -42,7 +42,7 @@ namespace HutongGames.PlayMaker.Actions
                     sao.enabled = true;
                     break;
                 case CEType.速度线:
-                    GameObject sp = GameObject.Instantiate(ResMgr.solidData.speedline, ResMgr.UIRoot, false) as GameObject;
+                    GameObject sp = GameObject.Instantiate(ResMgr.solidData.speedline, ResMgr.UIRoot, false);
                     sp.name = "OTE_SpeedLine";
                     break;
             }

@@ -57,7 +57,7 @@ namespace HutongGames.PlayMaker.Actions
 			if (fxFace.Value)
 			{
 				Transform bpParent = BaseFun.GetBP(t, "BP_Top", true);
-				tmpFace = Object.Instantiate(fxFace.Value, bpParent) as GameObject;
+				tmpFace = Object.Instantiate(fxFace.Value, bpParent);
 				tmpFace.transform.localPosition = Vector3.zero;
 				if (duration.IsNone == false)
 				{
@@ -70,7 +70,7 @@ namespace HutongGames.PlayMaker.Actions
 				if (myActor && myActor.face)
 				{
 					tmpFace = myActor.face.gameObject;
-					myActor.face.Init((object) faceMat == null ? null : faceMat.Value, duration.Value);
+					myActor.face.Init(faceMat == null ? null : faceMat.Value, duration.Value);
 				}
 				else
 				{
@@ -80,7 +80,7 @@ namespace HutongGames.PlayMaker.Actions
 					{
 						face = ResMgr.CreateObject<ActorFace>(bpParent, ResPath.UI_FacePlane);
 					}
-					face.Init((object) faceMat == null ? null : faceMat.Value, duration.Value);
+					face.Init(faceMat == null ? null : faceMat.Value, duration.Value);
 					tmpFace = face.gameObject;
 				}
 			}
@@ -93,7 +93,7 @@ namespace HutongGames.PlayMaker.Actions
 				tmpFace.transform.localScale = new Vector3(scale.Value, scale.Value, scale.Value);
 			}
 			storeObject.Value = tmpFace;
-			if (!auClip.IsNone && (bool) auClip.Value)
+			if (!auClip.IsNone && auClip.Value)
 			{
 				BaseFun.PlayClipAtPoint((AudioClip) auClip.Value, t.position, ResMgr.soundMgr.seMixer, 1f, 0f);
 			}

@@ -14,7 +14,7 @@ namespace HutongGames.PlayMaker.Actions
         public FsmObject clip;
 
         [HasFloatSlider(0, 1)]
-        public FsmFloat volume = (FsmFloat)1f;
+        public FsmFloat volume = 1f;
 
         public FsmBool m_3DEffect = false;
 
