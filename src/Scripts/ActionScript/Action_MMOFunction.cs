@@ -172,16 +172,16 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             Actor actor = targetObject.Value.GetComponent<Actor>();
-            ItemDartData dSo = dart.Value as ItemDartData;
-            if (actor && dSo)
+            ItemDartData dartData = dart.Value as ItemDartData;
+            if (actor && dartData)
             {
                 switch (applyMethod)
                 {
                     case AMethod.全部应用:
-                        BaseFun.BufferApply(Singleton<Team>.Get.player, actor, dart.Value, dSo.buffs);
+                        BaseFun.BufferApply(Singleton<Team>.Get.player, actor, dart.Value, dartData.buffs);
                         break;
                     case AMethod.多选一:
-                        foreach (Buffs.CfgNode node in dSo.buffs)
+                        foreach (Buffs.CfgNode node in dartData.buffs)
                         {
                             if (BaseFun.BufferApply(Singleton<Team>.Get.player, actor, dart.Value, new Buffs.CfgNode[] { node }))
                             {

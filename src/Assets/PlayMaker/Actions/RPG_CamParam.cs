@@ -20,10 +20,10 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            GameObject ower = Fsm.GetOwnerDefaultTarget(gameObject);
-            if (null != ower)
+            GameObject owner = Fsm.GetOwnerDefaultTarget(gameObject);
+            if (null != owner)
             {
-                SP_CamParam param = ower.GetComponent<SP_CamParam>();
+                SP_CamParam param = owner.GetComponent<SP_CamParam>();
                 if (param && targetObject.Value)
                 {
                     Camera cam = targetObject.Value.GetComponent<Camera>();

@@ -27,13 +27,13 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            GameObject ower = Fsm.GetOwnerDefaultTarget(gameObject);
-            if (ower == null)
+            GameObject owner = Fsm.GetOwnerDefaultTarget(gameObject);
+            if (owner == null)
             {
                 Finish();
                 return;
             }
-            Actor actor = ower.GetComponent<Actor>();
+            Actor actor = owner.GetComponent<Actor>();
             Monster m = actor as Monster;
             Role r = actor as Role;
             Friend f = actor as Friend;
@@ -112,7 +112,7 @@ namespace HutongGames.PlayMaker.Actions
                     {
                         r.curSkill = skill;
                     }
-                    skillFsm.Value = skill.Cast(ower, target.Value);
+                    skillFsm.Value = skill.Cast(owner, target.Value);
                 }
                 else
                 {

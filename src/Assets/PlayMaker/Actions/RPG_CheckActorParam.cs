@@ -213,10 +213,10 @@ namespace HutongGames.PlayMaker.Actions
         {
             if(null == _actor)
             {
-                GameObject ower = Fsm.GetOwnerDefaultTarget(gameObject);
-                if (ower)
+                GameObject owner = Fsm.GetOwnerDefaultTarget(gameObject);
+                if (owner)
                 {
-                    IActor act = ower.GetComponent<IActor>();
+                    IActor act = owner.GetComponent<IActor>();
                     if(act is BodyPart)
                     {
                         _actor = act.host;

@@ -252,23 +252,23 @@ namespace HutongGames.PlayMaker.Actions
 				targetTr = targetObject.Value ? targetObject.Value.transform:null;
 				if (targetTr)
 				{
-					Vector3 selfPos1 = myTr.position-targetTr.position;
-					if(selfPos1.y>-1 && selfPos1.y<1) selfPos1.y = 0;
-                    Vector3 selfPos2 = targetTr.position-myTr.position;
-					float cosTheta = Vector3.Dot(myTr.forward, selfPos2.normalized);
+					Vector3 toSelf = myTr.position-targetTr.position;
+					if(toSelf.y>-1 && toSelf.y<1) toSelf.y = 0;
+                    Vector3 toTarget = targetTr.position-myTr.position;
+					float cosTheta = Vector3.Dot(myTr.forward, toTarget.normalized);
 					
 					if(cosTheta > _angleCos)
 					{
                         if(detectType == Type.Inner)
                         {
-                            if (selfPos1.sqrMagnitude < detectDis.Value * detectDis.Value)
+                            if (toSelf.sqrMagnitude < detectDis.Value * detectDis.Value)
                             {
                                 storeObject.Value = targetObject.Value;
                                 this.Fsm.Event(getEvent);
                                 Finish();
                             }
                         }
-                        else if(selfPos1.sqrMagnitude > detectDis.Value * detectDis.Value)
+                        else if(toSelf.sqrMagnitude > detectDis.Value * detectDis.Value)
                         {
                             storeObject.Value = targetObject.Value;
                             this.Fsm.Event(getEvent);
@@ -526,8 +526,8 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			GameObject go = base.Fsm.GetOwnerDefaultTarget(gameObject);
-			GameObject goto_ = base.Fsm.GetOwnerDefaultTarget(targetObject);
-			go.transform.LookAt(goto_.transform);
+			GameObject target = base.Fsm.GetOwnerDefaultTarget(targetObject);
+			go.transform.LookAt(target.transform);
 			Finish();
 		}
 	}

@@ -31,8 +31,8 @@ namespace HutongGames.PlayMaker.Actions
                     motionBlur.enabled = false;
                     break;
                 case CEType.真瞳:
-                    SP_ZhenTong hh = ResMgr.UICam.GetComponent<SP_ZhenTong>();
-                    hh.FadeOut();
+                    SP_ZhenTong zhenTong = ResMgr.UICam.GetComponent<SP_ZhenTong>();
+                    zhenTong.FadeOut();
                     break;
                 case CEType.景深:
                     DepthOfFieldDeprecated dof = Camera.main.GetComponent<DepthOfFieldDeprecated>();

@@ -20,14 +20,14 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            HashSet<int> tmp = setToMemory.Value ? ResMgr.mevent : ResMgr.gevent;
+            HashSet<int> events = setToMemory.Value ? ResMgr.mevent : ResMgr.gevent;
             if (funEventID != InteEvent.None)
             {
-                tmp.Add((int)funEventID);
+                events.Add((int)funEventID);
             }
             else if (eventID.Value != 0)
             {
-                tmp.Add(eventID.Value);
+                events.Add(eventID.Value);
             }
             else if (selfSPEvent.Value)
             {

@@ -33,10 +33,10 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            GameObject ower = Fsm.GetOwnerDefaultTarget(gameObject);
-            if (ower)
+            GameObject owner = Fsm.GetOwnerDefaultTarget(gameObject);
+            if (owner)
             {
-                Actor actor = ower.GetComponent<Actor>();
+                Actor actor = owner.GetComponent<Actor>();
                 store.Value = ActorParamBase.GetParam(m_Type, actor, m_InParam);
                 intStore.Value = (int)ActorParamBase.GetParam(m_Type, actor, m_InParam);
             }

@@ -26,10 +26,10 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            GameObject ower = Fsm.GetOwnerDefaultTarget(gameObject);
-            if (ower)
+            GameObject owner = Fsm.GetOwnerDefaultTarget(gameObject);
+            if (owner)
             {
-                Actor actor = ower.GetComponent<Actor>();
+                Actor actor = owner.GetComponent<Actor>();
                 ActorParamBase.SetParam(m_Type, actor, m_ParamValue.Value);
             }
             Finish();

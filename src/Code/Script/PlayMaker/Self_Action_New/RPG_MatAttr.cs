@@ -19,7 +19,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public FsmVar varValue;
 
-        private Renderer _rt;
+        private Renderer _renderer;
 
         public FsmBool everyFrame = true;
 
@@ -33,7 +33,7 @@ namespace HutongGames.PlayMaker.Actions
             var obj = Fsm.GetOwnerDefaultTarget(gameObject);
             if (obj)
             {
-                _rt = obj.GetComponent<Renderer>();
+                _renderer = obj.GetComponent<Renderer>();
 
                 SetValue();
             }
@@ -46,7 +46,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnUpdate()
         {
-            if (!_rt)
+            if (!_renderer)
             {
                 Finish();
                 return;
@@ -60,7 +60,7 @@ namespace HutongGames.PlayMaker.Actions
             varValue.UpdateValue();
             if(varValue.RealType == typeof(Color))
             {
-                _rt.material.SetColor(varName.Value, varValue.colorValue);
+                _renderer.material.SetColor(varName.Value, varValue.colorValue);
             }
         }
     }

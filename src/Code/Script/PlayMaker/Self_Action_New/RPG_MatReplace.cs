@@ -66,8 +66,8 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     if (null == targets[i].Value) continue;
 
-                    Renderer[] sds = targets[i].Value.GetComponentsInChildren<Renderer>();
-                    foreach (Renderer r in sds)
+                    Renderer[] renderers = targets[i].Value.GetComponentsInChildren<Renderer>();
+                    foreach (Renderer r in renderers)
                     {
                         //保存原材质列表
                         _oldDict.Add(r, r.material);

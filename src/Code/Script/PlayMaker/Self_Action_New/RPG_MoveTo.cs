@@ -77,10 +77,10 @@ namespace HutongGames.PlayMaker.Actions
                 targetGo.SetActive(modifiedToActive.Value);
             }
 
-            CameraPathBezier lastPoint = alongPathObject.Value.GetComponent<CameraPathBezier>();
-            lastPoint.mode = viewMode;
-            lastPoint.target = !viewTarget.IsNone && viewTarget.Value ? viewTarget.Value.transform : null;
-            lastPoint.m_Up = !viewUp.IsNone && viewUp.Value ? viewUp.Value.transform : null;
+            CameraPathBezier path = alongPathObject.Value.GetComponent<CameraPathBezier>();
+            path.mode = viewMode;
+            path.target = !viewTarget.IsNone && viewTarget.Value ? viewTarget.Value.transform : null;
+            path.m_Up = !viewUp.IsNone && viewUp.Value ? viewUp.Value.transform : null;
 
 
             _alongPathAni = alongPathObject.Value.GetComponent<CameraPathBezierAnimator>();
