@@ -48,7 +48,7 @@ namespace HutongGames.PlayMaker.Actions
             myActor = go.GetComponent<Actor>();
             targetTr = targetObject.Value.transform;
             _curSpeed = 0;
-            if (myActor.agent.m_Mode == 0)
+            if (myActor.agent.m_Mode == Walker.Mode.导航网格)
             {
                 _bakPos = targetTr.position - new Vector3(10, 0, 10);
             }
@@ -110,7 +110,7 @@ namespace HutongGames.PlayMaker.Actions
                 }
             }
 
-            if (myActor.agent.m_Mode == 0)
+            if (myActor.agent.m_Mode == Walker.Mode.导航网格)
             {
                 if (Vector3.Distance(_bakPos, targetTr.position) > 0.1f)
                 {

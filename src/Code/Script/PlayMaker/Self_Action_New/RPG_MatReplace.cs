@@ -77,11 +77,11 @@ namespace HutongGames.PlayMaker.Actions
                         newMat.mainTexture = r.material.mainTexture;
                         if (fromColor.IsNone)
                         {
-                            newMat.SetFloat(varFloatName.Value, (int)this.fade == 0 ? 0 : 1);
+                            newMat.SetFloat(varFloatName.Value, this.fade == FadeDir.淡入 ? 0 : 1);
                         }
                         else
                         {
-                            newMat.SetColor(varFloatName.Value, (int)this.fade == 0 ? fromColor.Value : toColor.Value);
+                            newMat.SetColor(varFloatName.Value, this.fade == FadeDir.淡入 ? fromColor.Value : toColor.Value);
                         }
                         r.material = newMat;   //用新材质替换旧材质
                         _alphaMats.Add(newMat);
@@ -100,7 +100,7 @@ namespace HutongGames.PlayMaker.Actions
             this._timer += Time.deltaTime;
 
             float fade = this._timer/this.duration.Value;
-            if((int)this.fade != 0)
+            if(this.fade != FadeDir.淡入)
             {
                 fade = 1 - fade;
             }
