@@ -229,14 +229,14 @@ namespace HutongGames.PlayMaker.Actions
             }
             if (_actor)
             {
-                float t = ActorParamBase.GetParam(m_Type, _actor, m_InParam);
+                float value = ActorParamBase.GetParam(m_Type, _actor, m_InParam);
                 if (m_IntParam.IsNone)
                 {
-                    if (Mathf.Abs(t - m_Param.Value) <= 0.0001f)
+                    if (Mathf.Abs(value - m_Param.Value) <= 0.0001f)
                     {
                         Fsm.Event(equal);
                     }
-                    else if (t < m_Param.Value)
+                    else if (value < m_Param.Value)
                     {
                         Fsm.Event(lessThan);
                     }
@@ -247,12 +247,12 @@ namespace HutongGames.PlayMaker.Actions
                 }
                 else
                 {
-                    int tt = (int)t;
-                    if (tt == m_IntParam.Value)
+                    int intValue = (int)value;
+                    if (intValue == m_IntParam.Value)
                     {
                         Fsm.Event(equal);
                     }
-                    else if (tt < m_IntParam.Value)
+                    else if (intValue < m_IntParam.Value)
                     {
                         Fsm.Event(lessThan);
                     }

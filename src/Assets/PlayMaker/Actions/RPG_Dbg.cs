@@ -369,10 +369,10 @@ namespace HutongGames.PlayMaker.Actions
             {
                 bool hit = false;
 
-                var go = BaseFun.FindGameObjectsWithTag(collideTag.Value);
+                var others = BaseFun.FindGameObjectsWithTag(collideTag.Value);
                 SkillNode curSN = skill.Value as SkillNode;
 
-                foreach (GameObject other in go)
+                foreach (GameObject other in others)
                 {
                     if(null == other.transform)
                     {

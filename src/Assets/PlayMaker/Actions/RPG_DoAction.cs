@@ -28,14 +28,14 @@ namespace HutongGames.PlayMaker.Actions
 
 		private Animator _animator;
 		private GameObject _go;
-		private string _croutineStr;
+		private string _coroutineName;
 
 		public override void OnEnter()
 		{
 			_go = Fsm.GetOwnerDefaultTarget(gameObject);
 			if (_go)
 			{
-				_croutineStr = base.State.Name;
+				_coroutineName = base.State.Name;
 				if (!isGroup.Value)
 				{
 					DoPlay(_go);
@@ -55,7 +55,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		private void DoPlay(GameObject go)
 		{
-			Singleton<CoroutineMgr>.Get.FunStop(_go, _croutineStr);
+			Singleton<CoroutineMgr>.Get.FunStop(_go, _coroutineName);
 			_animator = go.GetComponent<Animator>();
 			if (fadeIn.Value > 0)
 			{
@@ -67,11 +67,11 @@ namespace HutongGames.PlayMaker.Actions
 			}
 			if (isLoop.Value)
 			{
-				Singleton<CoroutineMgr>.Get.FunStart(go, _croutineStr, Loop(_animator));
+				Singleton<CoroutineMgr>.Get.FunStart(go, _coroutineName, Loop(_animator));
 			}
 			else
 			{
-				Singleton<CoroutineMgr>.Get.FunStart(go, _croutineStr, Next(_animator));
+				Singleton<CoroutineMgr>.Get.FunStart(go, _coroutineName, Next(_animator));
 			}
 		}
 

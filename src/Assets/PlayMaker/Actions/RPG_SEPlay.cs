@@ -23,26 +23,26 @@ namespace HutongGames.PlayMaker.Actions
         
         public override void OnEnter()
 		{
-			AudioSource aClip = ResMgr.soundMgr.sound;
-			if (aClip != null)
+			AudioSource audio = ResMgr.soundMgr.sound;
+			if (audio != null)
 			{
-				AudioClip cc = null;
+				AudioClip clip = null;
 				if(id!=BGMData.ID.无)
 				{
-					cc = ResMgr.bgmData.GetClip(id);
+					clip = ResMgr.bgmData.GetClip(id);
 					ResMgr.seID = id;
 				}
 				else
 				{
-					cc = oneShotClip.Value as AudioClip;
+					clip = oneShotClip.Value as AudioClip;
 					ResMgr.seID = BGMData.ID.无;
 				}
 				
-                aClip.volume = volume.Value;
-                aClip.loop = loop.Value;
-                aClip.clip = cc;
-				aClip.Stop();
-                aClip.Play();
+                audio.volume = volume.Value;
+                audio.loop = loop.Value;
+                audio.clip = clip;
+				audio.Stop();
+                audio.Play();
             }
             Finish();
 		}
@@ -56,11 +56,11 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnEnter()
 		{
-			AudioSource aClip = ResMgr.soundMgr.sound;
-			if (aClip != null)
+			AudioSource audio = ResMgr.soundMgr.sound;
+			if (audio != null)
 			{
 				ResMgr.seID = BGMData.ID.无;
-				aClip.Stop();
+				audio.Stop();
             }
             Finish();
 		}
