@@ -47,12 +47,8 @@ namespace HutongGames.PlayMaker.Actions
 
         public RPG_MatReplace()
         {
-            FsmColor fromColor = new FsmColor();
-            this.fromColor = fromColor;
-            fromColor.UseVariable = true;
-            FsmColor toColor = new FsmColor();
-            this.toColor = toColor;
-            toColor.UseVariable = true;
+            this.fromColor = new FsmColor { UseVariable = true };
+            this.toColor = new FsmColor { UseVariable = true };
 
             _oldDict = new Dictionary<Renderer, Material>();
             _alphaMats = new List<Material>();
@@ -70,8 +66,8 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     if (null == targets[i].Value) continue;
 
-                    Renderer[] sds = targets[i].Value.GetComponentsInChildren<Renderer>();
-                    foreach (Renderer r in sds)
+                    Renderer[] renderers = targets[i].Value.GetComponentsInChildren<Renderer>();
+                    foreach (Renderer r in renderers)
                     {
                         //保存原材质列表
                         _oldDict.Add(r, r.material);
@@ -81,11 +77,11 @@ namespace HutongGames.PlayMaker.Actions
                         newMat.mainTexture = r.material.mainTexture;
                         if (fromColor.IsNone)
                         {
-                            newMat.SetFloat(varFloatName.Value, (int)this.fade == 0 ? 0 : 1);
+                            newMat.SetFloat(varFloatName.Value, this.fade == FadeDir.淡入 ? 0 : 1);
                         }
                         else
                         {
-                            newMat.SetColor(varFloatName.Value, (int)this.fade == 0 ? fromColor.Value : toColor.Value);
+                            newMat.SetColor(varFloatName.Value, this.fade == FadeDir.淡入 ? fromColor.Value : toColor.Value);
                         }
                         r.material = newMat;   //用新材质替换旧材质
                         _alphaMats.Add(newMat);
@@ -104,7 +100,7 @@ namespace HutongGames.PlayMaker.Actions
             this._timer += Time.deltaTime;
 
             float fade = this._timer/this.duration.Value;
-            if((int)this.fade != 0)
+            if(this.fade != FadeDir.淡入)
             {
                 fade = 1 - fade;
             }

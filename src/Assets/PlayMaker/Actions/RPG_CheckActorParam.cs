@@ -47,7 +47,7 @@ namespace HutongGames.PlayMaker.Actions
                 case Type.生命值:
                     return a.curHP;
                 case Type.生命比:
-                    return (float)a.curHP / (float)a.maxHP;
+                    return (float)a.curHP / a.maxHP;
                 case Type.等级:
                     return a.level;
                 case Type.体力:
@@ -121,7 +121,7 @@ namespace HutongGames.PlayMaker.Actions
                     }
                     break;
                 case Type.生命比:
-                    int newHP = (int)((float)a.maxHP * v);
+                    int newHP = (int)(a.maxHP * v);
                     a.ResumeHp(newHP - a.curHP, true);
                     break;
                 case Type.等级:
@@ -131,7 +131,7 @@ namespace HutongGames.PlayMaker.Actions
                     p.m_CurAttr.curVitality = (int)v;
                     break;
                 case Type.生命比增量:
-                    a.ResumeHp((int)((float)a.maxHP * v), true);
+                    a.ResumeHp((int)(a.maxHP * v), true);
                     break;
                 case Type.剑意比:
                     p.m_JYTalent.AddSP((int)(p.m_JYTalent.SPMax * v));
@@ -189,17 +189,9 @@ namespace HutongGames.PlayMaker.Actions
 
         public RPG_CheckActorParam()
         {
-            FsmObject fsmObj = new FsmObject();
-            fsmObj.UseVariable = true;
-            m_InParam = fsmObj;
-
-            FsmFloat f = new FsmFloat();
-            f.UseVariable = true;
-            m_Param = f;
-
-            FsmInt fint = new FsmInt();
-            fint.UseVariable = true;
-            m_IntParam = fint;
+            m_InParam = new FsmObject { UseVariable = true };
+            m_Param = new FsmFloat { UseVariable = true };
+            m_IntParam = new FsmInt { UseVariable = true };
         }
 
         public override void OnEnter()
@@ -221,10 +213,10 @@ namespace HutongGames.PlayMaker.Actions
         {
             if(null == _actor)
             {
-                GameObject ower = Fsm.GetOwnerDefaultTarget(gameObject);
-                if (ower)
+                GameObject owner = Fsm.GetOwnerDefaultTarget(gameObject);
+                if (owner)
                 {
-                    IActor act = ower.GetComponent<IActor>();
+                    IActor act = owner.GetComponent<IActor>();
                     if(act is BodyPart)
                     {
                         _actor = act.host;
@@ -237,14 +229,14 @@ namespace HutongGames.PlayMaker.Actions
             }
             if (_actor)
             {
-                float t = ActorParamBase.GetParam(m_Type, _actor, m_InParam);
+                float value = ActorParamBase.GetParam(m_Type, _actor, m_InParam);
                 if (m_IntParam.IsNone)
                 {
-                    if (Mathf.Abs(t - m_Param.Value) <= 0.0001f)
+                    if (Mathf.Abs(value - m_Param.Value) <= 0.0001f)
                     {
                         Fsm.Event(equal);
                     }
-                    else if (t < m_Param.Value)
+                    else if (value < m_Param.Value)
                     {
                         Fsm.Event(lessThan);
                     }
@@ -255,12 +247,12 @@ namespace HutongGames.PlayMaker.Actions
                 }
                 else
                 {
-                    int tt = (int)t;
-                    if (tt == m_IntParam.Value)
+                    int intValue = (int)value;
+                    if (intValue == m_IntParam.Value)
                     {
                         Fsm.Event(equal);
                     }
-                    else if (tt < m_IntParam.Value)
+                    else if (intValue < m_IntParam.Value)
                     {
                         Fsm.Event(lessThan);
                     }

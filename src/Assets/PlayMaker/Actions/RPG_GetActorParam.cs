@@ -26,25 +26,17 @@ namespace HutongGames.PlayMaker.Actions
 
         public RPG_GetActorParam()
         {
-            FsmObject fsmObj = new FsmObject();
-            fsmObj.UseVariable = true;
-            m_InParam = fsmObj;
-
-            FsmFloat f = new FsmFloat();
-            f.UseVariable = true;
-            store = f;
-
-            FsmInt fint = new FsmInt();
-            fint.UseVariable = true;
-            intStore = fint;
+            m_InParam = new FsmObject { UseVariable = true };
+            store = new FsmFloat { UseVariable = true };
+            intStore = new FsmInt { UseVariable = true };
         }
 
         public override void OnEnter()
         {
-            GameObject ower = Fsm.GetOwnerDefaultTarget(gameObject);
-            if (ower)
+            GameObject owner = Fsm.GetOwnerDefaultTarget(gameObject);
+            if (owner)
             {
-                Actor actor = ower.GetComponent<Actor>();
+                Actor actor = owner.GetComponent<Actor>();
                 store.Value = ActorParamBase.GetParam(m_Type, actor, m_InParam);
                 intStore.Value = (int)ActorParamBase.GetParam(m_Type, actor, m_InParam);
             }
