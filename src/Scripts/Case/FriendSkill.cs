@@ -75,7 +75,7 @@ public class FriendSkill : SkillBase
         SetSkillLevel(_comSkills, isk, level);
         isk.Init(_owner);
 
-        if (isk as SkillNode != null && (isk as SkillNode))
+        if (isk as SkillNode)
         {
             var sn = isk as SkillNode;
             switch (sn.m_SlotType)
@@ -96,7 +96,7 @@ public class FriendSkill : SkillBase
         var n = _comSkills.Find(n1 => n1.skillID == isk.ID);
         if (n != null) _comSkills.Remove(n);
 
-        if (isk as SkillNode != null && (isk as SkillNode))
+        if (isk as SkillNode)
         {
             switch ((isk as SkillNode).m_SlotType)
             {

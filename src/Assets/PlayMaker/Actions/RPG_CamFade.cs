@@ -45,11 +45,7 @@ namespace HutongGames.PlayMaker.Actions
             }
             else
             {
-                componentTo.FadeTo(fromCam, toCam, mat.Value, re.ToArray(), duration.Value, delaydisapear.Value, new Action(() =>
-                {
-                    Finish();
-                }
-                ));
+                componentTo.FadeTo(fromCam, toCam, mat.Value, re.ToArray(), duration.Value, delaydisapear.Value, Finish);
             }
         }
     }

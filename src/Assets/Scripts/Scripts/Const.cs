@@ -189,11 +189,11 @@ public class AttrModifier
                 break;
             case Type.剑意上限:
                 if( r is Player )
-                    ((r as Player)).m_JYTalent.SPMax += factor * param;
+                    (r as Player).m_JYTalent.SPMax += factor * param;
                 break;
             case Type.厥阴攻击:
                 if (r is Player)
-                    ((r as Player)).m_JYTalent.m_Str += factor * param;
+                    (r as Player).m_JYTalent.m_Str += factor * param;
                 break;
             case Type.体力回复:
                 r.m_CurAttr.resumVitality +=  factor * param;
@@ -203,7 +203,7 @@ public class AttrModifier
                 break;
             case Type.剑意流失:
                 if (r is Player)
-                    ((r as Player)).m_JYTalent.m_SPBrainFactor += factor * param /100f;
+                    (r as Player).m_JYTalent.m_SPBrainFactor += factor * param /100f;
                 break;
             case Type.生命回复速度:
                 r.m_CurAttr.resumHp += factor * param ;
